@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Brain element with 100 health and speed 1, looping its Idle animation after base start.
+/// </summary>
+public class BrainFreeElement : FreeElement 
+{
+	public	BrainFreeElement () 
+	{
+		
+	}
+	
+	protected override string GetTypeName ()
+	{
+		return "Brain_Element";
+	}
+	
+	public override void CreateObject ()
+	{
+		
+	}
+	
+	public override void InitData ()
+	{
+		this.SetHealthPoint(100);
+		this.SetSpeed(1f);
+		this.SetTouched(false);
+		this.SetElementType(Utils.FREE_ELEMENT_TYPE.BRAIN);
+		
+		base.InitData();
+	}
+	
+	protected override void Start ()
+	{
+		base.Start();
+		
+		this.PlayLoop("Idle");
+	}
+
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Clown element with 100 health and speed 1, looping its Idle animation after base start.
+/// </summary>
+public class ClownFreeElement : FreeElement 
+{
+	public	ClownFreeElement () {
+		
+	}
+	
+	protected override string GetTypeName ()
+	{
+		return "Clown_Element";
+	}
+	
+	public override void CreateObject ()
+	{
+		
+	}
+	
+	public override void InitData ()
+	{
+		this.SetHealthPoint(100);
+		this.SetSpeed(1f);
+		this.SetTouched(false);
+		this.SetElementType(Utils.FREE_ELEMENT_TYPE.CLOWN);
+		
+		base.InitData();
+	}
+	
+	protected override void Start ()
+	{
+		base.Start();
+		
+		this.PlayLoop("Idle");
+	}
+	
+	protected override void Update ()
+	{
+		base.Update();
+	}
+}

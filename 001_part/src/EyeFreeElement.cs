@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Eye element with 100 health and speed 1, looping its Idle animation after base start.
+/// </summary>
+public class EyeFreeElement : FreeElement 
+{
+	public	EyeFreeElement () 
+	{
+		
+	}
+	
+	protected override string GetTypeName ()
+	{
+		return "Eye_Element";
+	}
+	
+	public override void CreateObject ()
+	{
+		
+	}
+	
+	public override void InitData ()
+	{
+		this.SetHealthPoint(100);
+		this.SetSpeed(1f);
+		this.SetTouched(false);
+		this.SetElementType(Utils.FREE_ELEMENT_TYPE.EYE);
+		
+		base.InitData();
+	}
+	
+	protected override void Start ()
+	{
+		base.Start();
+		
+		this.PlayLoop("Idle");
+	}
+}

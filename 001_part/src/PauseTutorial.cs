@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PauseTutorial
+{
+    static readonly PauseTutorial instance = new PauseTutorial();
+    private PauseTutorial()
+    {
+    }
+
+    public static PauseTutorial Instance
+    {
+        get
+        {
+            return instance;
+        }
+    }
+
+    private Color textCol = new Color(0.7843137254901961f, 0.9450980392156862f, 1f, 0f);
+    private bool cantouch = false;
+    private TextMesh helperText;
+    private float imageTime = 0;
+    private Vector3 origScale;
+
+    public void Enter()
+    {
+        GUIManager.HideHUD();
+        MenuManager.PauseButtonActive(false);        
+        LineManager.IsPaused = true;
+        List<FreeElement> lst = GameManager.GetListElement();
+        for (int i = 0; i < lst.Count; i++)
+        {
+            if (lst[i] != null)
+                lst[i].isPause = true;
+        }
+        Flow4Gameplay.Instance.StopCreate = true;
+        imageTime = 0f;
+        cantouch = false;
+        helperText = GameObject.Find("helperText").GetComponent<TextMesh>();
+        helperText.renderer.enabled = false;
+
+        var bg = GameManager.GetBackground();
+        helperText.transform.position = new Vector3(bg.position.x, bg.position.y - bg.size.y / 2.5f, helperText.transform.position.z);
+        // The prompt is scaled to half size while shown, and Exit restores the original scale.
+        origScale = helperText.transform.localScale;
+        helperText.transform.localScale = new Vector3(origScale.x / 2, origScale.y / 2, origScale.z / 2);
+        GameManager.instance.pauseTutorial.SetActiveRecursively(true);
+    }
+
+    public void Execute()
+    {
+        // A held touch is not rejected here. The timing branch decides cantouch regardless of this
+        // check.
+        if (!Input.GetMouseButton(0))
+            cantouch = imageTime > 2.5f || imageTime < 0f;
+
+        if (imageTime >= 0)
+        {
+            imageTime += Time.deltaTime;
+            cantouch = imageTime > 2.5f;
+            if (imageTime > 2.5f)
+            {
+                // After 2.5 s, touching is allowed straight away, even while the prompt is still
+                // fading in.
+                imageTime = -1;
+                textCol.a = 0;
+                helperText.renderer.material.color = textCol;
+                helperText.renderer.enabled = true;
+                helperText.text = "Tap to continue";
+            }
+        }
+        else
+        {
+            textCol.a = Mathf.Min(1, textCol.a + Time.deltaTime * 2);
+            helperText.renderer.material.color = textCol;
+            cantouch = true;
+        }
+
+        if (Input.GetMouseButton(0) && cantouch)
+        {
+            Flow4Gameplay.Instance.EndPauseTutorial();
+        }
+    }
+
+    public void Exit()
+    {
+        helperText.transform.localScale = origScale;
+        helperText.renderer.enabled = false;
+        List<FreeElement> lst = GameManager.GetListElement();
+        for (int i = 0; i < lst.Count; i++)
+        {
+            if (lst[i] != null)
+                lst[i].isPause = false;
+        }
+        LineManager.IsPaused = false;
+        MenuManager.PauseButtonActive(true);
+        GUIManager.ShowHUD();
+        Flow4Gameplay.Instance.StopCreate = false;
+        GameManager.instance.pauseTutorial.SetActiveRecursively(false);
+        // Saves stats when the pause help screen closes.
+        PlayerStatInfo.SaveStatInfo();
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Skull variant that differs only in its type and name.
+/// </summary>
+public class SkullFreeElement : FreeElement
+{
+    public SkullFreeElement()
+    {
+		
+	}
+
+	protected override string GetTypeName()
+	{
+		return "Skull_Element";
+	}
+	
+	public override void CreateObject()
+	{
+	
+	}
+
+	/// <summary>
+	/// Sets the skull type and stats before the base sizes it from its frame.
+	/// </summary>
+	public override void InitData()
+	{
+		SetHealthPoint(100);
+		SetSpeed(1.0f);
+		SetTouched(false);
+		SetElementType(Utils.FREE_ELEMENT_TYPE.SKULL);
+		
+		base.InitData();
+	}
+
+	protected override void Start()
+	{
+		base.Start();
+	    PlayLoop("Idle");
+	}
+	protected override void Update()
+	{
+	    base.Update();
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Pool line variant with no behaviour of its own; it inherits everything from Line.
+/// </summary>
+public class SoulLine : Line
+{
+    public SoulLine()
+    {
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+    public void Inicialize()
+    {
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+    }
+}
