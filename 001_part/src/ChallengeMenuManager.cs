@@ -71,6 +71,7 @@ public class ChallengeMenuManager : MonoBehaviour
     void Start()
     {
         _Initialize();
+        LevelManager.CreateLevel();
     }
     #endregion
 

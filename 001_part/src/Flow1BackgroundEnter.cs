@@ -168,7 +168,7 @@ public sealed class Flow1BackgroundEnter : FSMState<GameManager> {
         // Only runs while the blur is still active.
         if (!isEndBlure && gManager.mblure.blurAmount > 0)
         {
-            gManager.mblure.blurAmount = -Time.deltaTime;
+            gManager.mblure.blurAmount -= Time.deltaTime;
         }
 
 

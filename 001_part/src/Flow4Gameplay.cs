@@ -154,6 +154,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
             }
             set {
                 _stopCreate = value;
+                FlowChallenge.Instance.StopCreate = value;
             }
         }
 
@@ -278,6 +279,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
             }
             set {
                 _isNightmareProtector = value;
+                FlowChallenge.Instance.IsNightmareProtector = value;
             }
         }
     #endregion

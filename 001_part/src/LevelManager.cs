@@ -246,9 +246,9 @@ public class LevelManager : MonoBehaviour
 			tmp.elementText =  parser.LevelDictionary[i].levelInfoData.elementText;
 			tmp.musicName = parser.LevelDictionary[i].levelInfoData.music;
 
-			tmp.CreateObjectSpeed = parser.LevelDictionary[i].levelInfoData.createObjectSpeed;
-			tmp.ElementMoveSpeed = parser.LevelDictionary[i].levelInfoData.elementMoveSpeed;
-			tmp.ElementSize = parser.LevelDictionary[i].levelInfoData.elementSize;
+			tmp.CreateObjectSpeed = (float)parser.LevelDictionary[i].levelInfoData.createObjectSpeed;
+			tmp.ElementMoveSpeed = (float)parser.LevelDictionary[i].levelInfoData.elementMoveSpeed;
+			tmp.ElementSize = (float)parser.LevelDictionary[i].levelInfoData.elementSize;
 
 			if( parser.LevelDictionary[i].timeline != null && parser.LevelDictionary[i].timeline.Count > 0 ) // if has timeline
 			{

@@ -145,7 +145,10 @@ public class NightmareFreeElement : FreeElement
 
         if (GameManager.SGameType == EndType.ElementSurvival)
         {
-            Flow4Gameplay.Instance.AddNightmare();
+            if (GameManager.GetCurrentState == FlowChallenge.Instance)
+                FlowChallenge.Instance.AddNightmare();
+            else
+                Flow4Gameplay.Instance.AddNightmare();
         }
     }
 }

@@ -46,10 +46,10 @@ public class OptionsManager : MonoBehaviour {
 	public float SAVE_W = 0.3f;
 	public float SAVE_H = 0.08f;
 	
-	public float RL_X = 0.62f;
-	public float RL_Y = 0.88f;
-	public float RL_W = 0.38f;
-	public float RL_H = 0.12f;
+	public float RL_X = 0.6f;
+	public float RL_Y = 0.6f;
+	public float RL_W = 0.3f;
+	public float RL_H = 0.08f;
 	
 	public float PROGRESS_X = 0.2f;
 	public float PROGRESS_Y = 0.38f;

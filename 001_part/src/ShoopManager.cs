@@ -592,10 +592,7 @@ public class ShoopManager : MonoBehaviour
 			
 			actualMenuItem.botton.frameIndex = normalButton;
 
-			// Uses a strict comparison, unlike the inclusive check in _SetBuyInfo: with 50 mana
-			// left and an upgrade cost of 50 the charm stays disabled here but would show as
-			// buyable when the item is reopened.
-			if (PlayerStatInfo.Mana > actualMenuItem.upgradeCost && PlayerStatInfo.IsUpgradeCharm)
+			if (PlayerStatInfo.Mana >= actualMenuItem.upgradeCost && PlayerStatInfo.IsUpgradeCharm)
 			{
 				charmButton.image = charmActive;
 				charmButton.registerInput = true;
@@ -654,9 +651,7 @@ public class ShoopManager : MonoBehaviour
 			
 			actualMenuItem.botton.frameIndex = charmButtonIndex;
 
-			// Same strict comparison as the possess handler, so exact mana leaves enchant disabled
-			// until the item is reopened.
-			if (PlayerStatInfo.Mana > actualMenuItem.secondUpgradeCost && PlayerStatInfo.IsUpgrateEnchant)
+			if (PlayerStatInfo.Mana >= actualMenuItem.secondUpgradeCost && PlayerStatInfo.IsUpgrateEnchant)
 			{
 				enchantButton.image = enchantActive;
 				enchantButton.registerInput = true;

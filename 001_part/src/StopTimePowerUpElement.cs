@@ -218,6 +218,7 @@ public class StopTimePowerUpElement : PowerUpElement
         _loadTime = 20.0f;
         _endEffectTime = false;
         _animSpeed = 1.0f;
+        Flow4Gameplay.Instance.StopCreate = false;
         _blurSpeed = 0.8f;
         _stopSlow = false;
         _stopMovingElement = false;

@@ -315,9 +315,7 @@ public class TouchManager : MonoBehaviour
 				
 				// Record the total movement / distance fingers traveled
 				int intTrackingCount = -1;					// How many steps did the finger travel
-				// Starts at 0, so the first finger's distance is halved: 20 px gives (0+20)/2 =
-				// 10.
-				int intDistance = 0;						// How far did that finger travel
+				int intDistance = -1;						// How far did that finger travel
 				int intDirection = 0;						// What was the final direction of this finger
 				// An x of -1 marks "not set yet" for the averages below.
 				Vector2 vecAveStart = new Vector2(-1,0);	// what was the average position of the start position

@@ -116,7 +116,7 @@ public class Tutorial11: Tutorial
 
 		iTween.MoveTo(fingerParent, iTween.Hash ("x", tmpPosition.x + 100, "y", tmpPosition.y + 100,
 		                                         "time", 1f, "delay", startTime,
-		                                         "type", iTween.EaseType.easeInOutCubic));
+		                                         "easetype", iTween.EaseType.easeInOutCubic));
 
 		// The dummy scale lasts 1 s and then restarts the loop, matching the finger's move away.
 		iTween.ScaleTo(dummy, iTween.Hash("time", 1f, "x", 1, "oncomplete", "InitAnimations", "oncompleteparams", this,"delay", startTime));

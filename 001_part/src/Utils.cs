@@ -27,7 +27,8 @@ public class Utils
 		SKULL			= 1 << 14,		
 		DANDELION		= 1 << 15,
 		RANDOM			= 1 << 16,
-		OUT_OF_RANGE	= 1 << 17
+		OUT_OF_RANGE	= 1 << 17,
+		END				= OUT_OF_RANGE
 	}
 	
 	public enum POWER_UP_ELEMENT_TYPE
@@ -44,7 +45,8 @@ public class Utils
 		DANDYLION_MULTI			= 1 << 8,
 		STRONG_DREAM			= 1 << 9,
 		ANIHILATION				= 1 << 10,
-		OUT_OF_RANGE			= 1 << 11
+		OUT_OF_RANGE			= 1 << 11,
+		NONE					= EMPTY
 	}
 	
 	public enum POWER_UP_LEVEL

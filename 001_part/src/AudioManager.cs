@@ -1,7 +1,31 @@
 using UnityEngine;
 
-public class AudioManager2 : MonoBehaviour {
-    public static AudioManager2 Instance = null;
+/// <summary>
+/// The Dreams scene's sounds: the line and element sounds, the menu and event sounds, and the
+/// level music on backgroundSource, which fades in and out.
+/// </summary>
+public class AudioManager : MonoBehaviour {
+    public static AudioManager Instance = null;
+
+    public AudioSource backgroundSource;			//Audio Source for the level music
+
+    public AudioSource effectSource;				//Audio Source for the menu and event sounds
+
+    public AudioClip menuTapSound;
+    public AudioClip spellSound;
+    public AudioClip dandylionSound;
+    public AudioClip budzikSound;               //Alarm clock sound
+    public AudioClip resumeSound;
+    public AudioClip nowyElementSound;          //New element sound
+    public AudioClip otwarcieDrzwiSound;        //Door opening sound
+    public AudioClip fantasyCompletedSound;
+    public AudioClip fantasyFaildSound;
+
+    public float musicVolume = 1f;
+    public float fadeTime = 1f;                 //Seconds the music takes to fade in or out
+
+    private bool _fadeIn = false;
+    private bool _fadeOut = false;
 
     public AudioSource drawSoulLine;				//Audio Source to play all sounds related to Line draw
 
@@ -230,14 +254,23 @@ public class AudioManager2 : MonoBehaviour {
     {
         DRAW_LINE,
         END_DRAW,
-        DESTROY_LINE
+        DESTROY_LINE,
+        MENU_TAP,
+        SPELL,
+        DANDYLION,
+        BUDZIK,
+        RESUME,
+        NOWY_ELEMENT,
+        OTWARCIE_DRZWI,
+        FANTASY_COMPLETED,
+        FANTASY_FAILD
     }
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
-        // Instance is set here, so IsSound and other callers through Instance need this Start to
-        // have run first.
+        // Instance is set here, before any Start, because the first game state can play a sound
+        // or load the music from GameManager.Start.
         Instance = this;
         // The setting is copied once at start, and later changes to PlayerStatInfo are only seen
         // through IsSound.
@@ -247,12 +280,66 @@ public class AudioManager2 : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
+        // The music volume moves by musicVolume over fadeTime; a finished fade-out stops the music.
+        if (_fadeIn)
+        {
+            backgroundSource.volume = Mathf.Min(musicVolume, backgroundSource.volume + musicVolume * Time.deltaTime / fadeTime);
+            if (backgroundSource.volume >= musicVolume)
+                _fadeIn = false;
+        }
+        if (_fadeOut)
+        {
+            backgroundSource.volume = Mathf.Max(0f, backgroundSource.volume - musicVolume * Time.deltaTime / fadeTime);
+            if (backgroundSource.volume <= 0f)
+            {
+                _fadeOut = false;
+                backgroundSource.Stop();
+            }
+        }
     }
 
     /// <summary>
-    /// Nothing plays while sound is off. isLoop is not read.
+    /// Starts the music clip from silence and fades it in, only while music is on.
     /// </summary>
-    public void PlaySound(SOUND_PLAY playType, Utils.LINE_TYPE lineType, bool isLoop = false)
+    public void SoundIn()
+    {
+        _fadeOut = false;
+        if (!PlayerStatInfo.IsMusicOn)
+            return;
+        backgroundSource.volume = 0f;
+        backgroundSource.Play();
+        _fadeIn = true;
+    }
+
+    public void SoundOut()
+    {
+        _fadeIn = false;
+        _fadeOut = true;
+    }
+
+    /// <summary>
+    /// Music on or off after PlayerStatInfo.IsMusicOn; turning it on fades the current clip in.
+    /// </summary>
+    public void InicializeMusic()
+    {
+        if (PlayerStatInfo.IsMusicOn)
+        {
+            if (!backgroundSource.isPlaying)
+                SoundIn();
+        }
+        else
+        {
+            _fadeIn = false;
+            _fadeOut = false;
+            backgroundSource.Stop();
+        }
+    }
+
+    /// <summary>
+    /// Nothing plays while sound is off. isLoop is not read. The line sounds go to the line being
+    /// drawn.
+    /// </summary>
+    public void PlaySound(SOUND_PLAY playType, bool isLoop = false)
     {
         if (!_isSound) return;
         switch (playType)
@@ -267,7 +354,35 @@ public class AudioManager2 : MonoBehaviour {
                 break;
 
             case SOUND_PLAY.DESTROY_LINE:
-                PlayDestroyLine(lineType);
+                PlayDestroyLine(LineManager.ActualLine.typeLine);
+                break;
+
+            case SOUND_PLAY.MENU_TAP:
+                effectSource.PlayOneShot(menuTapSound);
+                break;
+            case SOUND_PLAY.SPELL:
+                effectSource.PlayOneShot(spellSound);
+                break;
+            case SOUND_PLAY.DANDYLION:
+                effectSource.PlayOneShot(dandylionSound);
+                break;
+            case SOUND_PLAY.BUDZIK:
+                effectSource.PlayOneShot(budzikSound);
+                break;
+            case SOUND_PLAY.RESUME:
+                effectSource.PlayOneShot(resumeSound);
+                break;
+            case SOUND_PLAY.NOWY_ELEMENT:
+                effectSource.PlayOneShot(nowyElementSound);
+                break;
+            case SOUND_PLAY.OTWARCIE_DRZWI:
+                effectSource.PlayOneShot(otwarcieDrzwiSound);
+                break;
+            case SOUND_PLAY.FANTASY_COMPLETED:
+                effectSource.PlayOneShot(fantasyCompletedSound);
+                break;
+            case SOUND_PLAY.FANTASY_FAILD:
+                effectSource.PlayOneShot(fantasyFaildSound);
                 break;
         }
     }

@@ -1,10 +1,12 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Builds the bottom HUD sprites and the blue goal bar and red failure bar. Each bar is filled by
 /// the alpha cutoff of its shader.
+/// Bars move to a new size over time. The power-up slots hold the bought power-ups.
 /// </summary>
-public class HUDManager : MonoBehaviour {
+public class GUIManager : MonoBehaviour {
     public OTSpriteSheet testSpriteSheet;
 
     public Texture blueBarImage;
@@ -29,13 +31,31 @@ public class HUDManager : MonoBehaviour {
     public BoostPowerUpElement boost;
     private float size_screen = 1;
 
-    private static HUDManager instance = null;
+    public List<PowerUpSlot> powerUpSlots = new List<PowerUpSlot>();
+    public float barSpeed = 1f;    // cutoff change per second of a moving bar
+
+    float _blueCutoff = 1, _blueTarget = 1, _redCutoff = 1, _redTarget = 1;
+    int _disActiveSlot;
+    bool _isShown, _isShoop, _isInput = true;
+    List<Utils.POWER_UP_ELEMENT_TYPE> _savedSlots;
+
+    private static GUIManager _instance = null;
+
+    // Builds the HUD at first use, maybe before Start.
+    private static GUIManager instance {
+        get {
+            if(!_instance.initialized)
+                _instance._Initialize();
+            return _instance;
+        }
+    }
 
     void Awake() {
-        instance = this;
+        _instance = this;
     }
 
     void _Initialize() {
+        initialized = true;
         InicializedDownHUD();
         SetDownHUD("HUD");
 
@@ -43,6 +63,8 @@ public class HUDManager : MonoBehaviour {
         SetBlueBar("bluebarhud");
         // The bar name argument is ignored; the red bar always uses redBarImage.
         SetRedBar("sadasf");
+        _InicializeSlots();
+        _HideHUD();
         initialized = true;
     }
 
@@ -57,7 +79,7 @@ public class HUDManager : MonoBehaviour {
     }
 
     public static void Initialize() {
-        instance._Initialize();
+        _instance._Initialize();
     }
 
     public static void SetBlueBarSize(int countElement, int actualCount) {
@@ -66,6 +88,89 @@ public class HUDManager : MonoBehaviour {
 
     public static void SetRedBarSize(int countElement, int actualCount) {
         instance._SetRedBarSize(countElement, actualCount);
+    }
+
+    public static void SetBlueBarSizeInstant(int countElement, int actualCount) {
+        instance._SetBlueBarSizeInstant(countElement, actualCount);
+    }
+    public static void SetRedBarSizeInstant(int countElement, int actualCount) {
+        instance._SetRedBarSizeInstant(countElement, actualCount);
+    }
+    public static bool IsBlueBarChange { get { return instance._blueCutoff != instance._blueTarget; } }
+    public static bool IsAnimating { get { return IsBlueBarChange || _instance._redCutoff != _instance._redTarget; } }
+    public static List<PowerUpSlot> PowerUpSlots { get { return instance.powerUpSlots; } }
+
+    // Locked slots, the last ones.
+    public static int DisActiveSlot {
+        get { return instance._disActiveSlot; }
+        set { instance._disActiveSlot = value; instance._RefreshSlots(); }
+    }
+
+    public static void SaveSlotInfo() {
+        PlayerStatInfo.DisActiveSlot = instance._disActiveSlot;
+    }
+
+    public static void RestartPowerUp() {
+        foreach(PowerUpSlot slot in instance.powerUpSlots)
+            if(slot.PUpElement != null)
+                slot.PUpElement.RestartPowerUp();
+        instance.boost.RestartPowerUp();
+        // A power-up cut short never frees the one-at-a-time gate itself.
+        StateGPManager.CanUseBoost = true;
+    }
+
+    // Minigames and challenges are played without the bought power-ups.
+    public static void PrepareSlotsForMinigame() {
+        List<PowerUpSlot> slots = instance.powerUpSlots;
+        if(_instance._savedSlots == null)
+            _instance._savedSlots = slots.ConvertAll(slot => slot.PUpElement != null ? slot.PUpElement.powerUpType : Utils.POWER_UP_ELEMENT_TYPE.NONE);
+        foreach(PowerUpSlot slot in slots)
+            slot.RemovePOwerUpElement();
+    }
+
+    public static void RestoreSlotsAfterMinigame() {
+        if(instance._savedSlots == null)
+            return;
+        for(int i = 0; i < _instance.powerUpSlots.Count; i++)
+            _instance.powerUpSlots[i].SetPowerUPOnSlot(_instance._savedSlots[i]);
+        _instance._savedSlots = null;
+        _instance._ShowSlots(_instance._isShown);
+    }
+
+    // Takes the first free slot, or the first open one.
+    public static void SetPowerUPFromBuyClick(MenuPowerUpItem item) {
+        PowerUpSlot target = null;
+        foreach(PowerUpSlot slot in instance.powerUpSlots) {
+            if(slot.PUpElement == PowerUpPrefabFactory.CreatePowerUp(item.itemType))
+                return;
+            if(!slot.IsBlocked && (target == null || (!target.IsEmptySlot && slot.IsEmptySlot)))
+                target = slot;
+        }
+        if(target != null)
+            target.SetPowerUPOnSlot(item);
+        ShoopTutorial.instance.EmptySlot = _instance.powerUpSlots.Exists(slot => !slot.IsBlocked && slot.IsEmptySlot);
+    }
+
+    public static void ShoopMode() {
+        ChangeGUIDownDrawtext("Shoop");
+        ShowHUD();
+    }
+    // The shop draws no bars and no boost.
+    public static void ChangeGUIDownDrawtext(string sceneName) {
+        instance._isShoop = sceneName == "Shoop";
+    }
+
+    // false while a line is drawn, so dragging across the HUD fires no power-up.
+    public static void LockInputGUI(bool isInput) {
+        instance._isInput = isInput;
+        _instance._ShowSlots(_instance._isShown);
+    }
+
+    public static void ResetGUI() {
+        PrepareSlotsForMinigame();
+        _instance._savedSlots = null;
+        _instance._SetBlueBarSizeInstant(40, 0);
+        _instance._SetRedBarSizeInstant(40, 0);
     }
 
     public static void InicializedDownHUD() {
@@ -89,6 +194,15 @@ public class HUDManager : MonoBehaviour {
     }
 
     void Update() {
+        _blueCutoff = _MoveBar(_blueBar, _blueCutoff, _blueTarget);
+        _redCutoff = _MoveBar(_redBar, _redCutoff, _redTarget);
+    }
+
+    float _MoveBar(OTAnimatingSprite bar, float value, float target) {
+        float step = barSpeed * Time.deltaTime;
+        value = value < target ? Mathf.Min(value + step, target) : Mathf.Max(value - step, target);
+        bar.renderer.material.SetFloat("_Cutoff", value);
+        return value;
     }
 
     void Start() {
@@ -97,20 +211,53 @@ public class HUDManager : MonoBehaviour {
     }
 
     void _ShowHUD() {
+        _isShown = true;
         _downHud.gameObject.renderer.enabled = true;
-        _blueBar.gameObject.renderer.enabled = true;
-        _redBar.gameObject.renderer.enabled = true;
-        _emptyBarHud.gameObject.renderer.enabled = true;
-            boost.gameObject.renderer.enabled = true;
-            boost.registerInput = true;
+        _blueBar.gameObject.renderer.enabled = !_isShoop;
+        _redBar.gameObject.renderer.enabled = !_isShoop;
+        _emptyBarHud.gameObject.renderer.enabled = !_isShoop;
+            boost.gameObject.renderer.enabled = !_isShoop;
+        _ShowSlots(true);
     }
     void _HideHUD() {
+        _isShown = false;
         _downHud.gameObject.renderer.enabled = false;
         _blueBar.gameObject.renderer.enabled = false;
         _redBar.gameObject.renderer.enabled = false;
         _emptyBarHud.gameObject.renderer.enabled = false;
         boost.gameObject.renderer.enabled = false;
-        boost.registerInput = false;
+        _ShowSlots(false);
+    }
+
+    void _ShowSlots(bool show) {
+        boost.registerInput = show && _isInput && !_isShoop;
+        foreach(PowerUpSlot slot in powerUpSlots) {
+            if(slot.PUpElement != null) {
+                slot.PUpElement.gameObject.renderer.enabled = show;
+                slot.PUpElement.registerInput = show && _isInput;
+            }
+        }
+    }
+
+    // Fills the open slots with the bought power-ups in order; the others leave the screen.
+    void _InicializeSlots() {
+        _disActiveSlot = PlayerStatInfo.DisActiveSlot;
+        _RefreshSlots();
+        int i = 0;
+        foreach(PowerUp pUp in PlayerStatInfo.PowerUpInf.powersUp) {
+            if(pUp.isUnlock && pUp.level != Utils.POWER_UP_LEVEL.NONE && pUp.type != Utils.POWER_UP_ELEMENT_TYPE.BOOST
+                && i < powerUpSlots.Count && !powerUpSlots[i].IsBlocked)
+                powerUpSlots[i++].SetPowerUPOnSlot(pUp.type);
+        }
+        foreach(PowerUpElement element in PowerUpElementStorage.powerUpElementLookup.Values)
+            if(element != boost && element.slot == null)
+                element.gameObject.SetActiveRecursively(false);
+    }
+
+    void _RefreshSlots() {
+        for(int i = 0; i < powerUpSlots.Count; i++)
+            if(powerUpSlots[i].IsBlocked = i >= powerUpSlots.Count - _disActiveSlot)
+                powerUpSlots[i].RemovePOwerUpElement();
     }
 
     void _InicializedDownHUD() {
@@ -210,18 +357,31 @@ public class HUDManager : MonoBehaviour {
     /// Caps the count at one below the goal, so the bar never goes fully empty. With a goal of 40
     /// and 10 done the cutoff is InverseLerp(40, 0, 10) = 0.75, and a count of 40 or more gives
     /// 0.025. A goal of 0 or less gives a cap of -1 or less and a cutoff from a degenerate range.
+    /// Update moves the bar to this cutoff.
     /// </summary>
     void _SetRedBarSize(int countElement, int actualCount) {
         if(actualCount >= countElement) {
             actualCount = countElement - 1;
         }
-        _redBar.renderer.material.SetFloat("_Cutoff", Mathf.InverseLerp(countElement, 0, actualCount));
+        _redTarget = Mathf.InverseLerp(countElement, 0, actualCount);
     }
 
     void _SetBlueBarSize(int countElement, int actualCount) {
         if(actualCount >= countElement) {
             actualCount = countElement - 1;
         }
-        _blueBar.renderer.material.SetFloat("_Cutoff", Mathf.InverseLerp(countElement, 0, actualCount));
+        _blueTarget = Mathf.InverseLerp(countElement, 0, actualCount);
+    }
+
+    void _SetRedBarSizeInstant(int countElement, int actualCount) {
+        _SetRedBarSize(countElement, actualCount);
+        _redCutoff = _redTarget;
+        _redBar.renderer.material.SetFloat("_Cutoff", _redCutoff);
+    }
+
+    void _SetBlueBarSizeInstant(int countElement, int actualCount) {
+        _SetBlueBarSize(countElement, actualCount);
+        _blueCutoff = _blueTarget;
+        _blueBar.renderer.material.SetFloat("_Cutoff", _blueCutoff);
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a gameplay element.
+/// </summary>
+public interface IElement
+{
+}

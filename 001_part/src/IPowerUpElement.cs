@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a power-up button.
+/// </summary>
+public interface IPowerUpElement
+{
+}
