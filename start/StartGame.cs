@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+// What the Unity player does at launch: sets the engine up, registers every scene the game loads and loads the first, MainMenu.
+// Program and the tests both start the game here.
+public static class StartGame
+{
+	// The repository folder above dir (the one holding 001_part), or null.
+	static string Repo(string dir)
+	{
+		while (dir != null && !Directory.Exists(Path.Combine(dir, "001_part")))
+			dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+		return dir;
+	}
+
+	// This file's folder when it was built (for builds whose output lies outside the repository).
+	static string Here([CallerFilePath] string path = "")
+	{
+		return Path.GetDirectoryName(path);
+	}
+
+	public static void Setup(string saveFolder)
+	{
+		EngineHost.Reset();
+		EngineHost.ResourcesPath = Path.Combine(Repo(AppContext.BaseDirectory) ?? Repo(Here()), "001_part", "Resources");
+		Directory.CreateDirectory(saveFolder);
+		Application.persistentDataPath = Path.GetFullPath(saveFolder);
+		UnityEngine.Random.seed = 1;
+		EngineHost.RegisterScene("MainMenu", MainMenuScene.Build);
+		EngineHost.RegisterScene("Loading", LoadingScene.Build);
+		EngineHost.RegisterScene("ShopScene", ShopSceneScene.Build);
+		EngineHost.RegisterScene("Dreams", DreamsScene.Build);
+		EngineHost.RegisterScene("Shoop", ShoopScene.Build);
+		EngineHost.LoadLevelNow("MainMenu");
+		Driver.Booted();
+	}
+}
