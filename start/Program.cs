@@ -11,6 +11,7 @@ press LABEL          click the GUI button or toggle drawn with that text
 click X Y            click a screen point (pixels from the top-left, as show prints places)
 key KEY              Escape, Space or LeftArrow: down one frame, up the next
 answer yes|no|ok     answer the open dialog
+pause on|off         the application loses or regains the screen (OnApplicationPause)
 wait SECONDS         run the frames for that long
 show                 scene, visible sprites and texts, the last frame's GUI, the open dialog
 help                 this list
@@ -38,6 +39,7 @@ quit                 end";
 					case "click": Driver.Click(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 					case "key": Driver.Key(rest); break;
 					case "answer": Driver.Answer(rest); break;
+					case "pause": EngineHost.Pause(rest != "off"); break;
 					case "wait": Driver.Wait(float.Parse(rest, CultureInfo.InvariantCulture)); break;
 					case "show": Console.Write(Driver.Show()); break;
 					case "help": Console.WriteLine(Help); break;

@@ -239,7 +239,7 @@ public class GUIManager : MonoBehaviour {
         }
     }
 
-    // Fills the open slots with the bought power-ups in order; the others leave the screen.
+    // Fills the open slots with the bought power-ups in order; the others, but any boost, leave the screen.
     void _InicializeSlots() {
         _disActiveSlot = PlayerStatInfo.DisActiveSlot;
         _RefreshSlots();
@@ -250,7 +250,7 @@ public class GUIManager : MonoBehaviour {
                 powerUpSlots[i++].SetPowerUPOnSlot(pUp.type);
         }
         foreach(PowerUpElement element in PowerUpElementStorage.powerUpElementLookup.Values)
-            if(element != boost && element.slot == null)
+            if(!(element is BoostPowerUpElement) && element.slot == null)
                 element.gameObject.SetActiveRecursively(false);
     }
 

@@ -9,6 +9,7 @@ public class StateGPManager
 	private static bool _canDrawn = true;
 	private static bool _startCanDrawn = false;
 	private static bool _canUseBoost = true;
+	private static float _closedAt;
 	
 	public static bool CanUseBoost
 	{
@@ -18,11 +19,11 @@ public class StateGPManager
 	
 	/// <summary>
 	/// SetCanDrawn(false) follows a tap that has been used, so that tap draws nothing more;
-	/// drawing is allowed again once the pointer is lifted.
+	/// drawing is allowed again once the pointer is lifted (a new press in a later frame shows it was).
 	/// </summary>
 	public static bool CanDrawn()
 	{
-		if(!_canDrawn && !Input.GetMouseButton(0))
+		if(!_canDrawn && (!Input.GetMouseButton(0) || (Input.GetMouseButtonDown(0) && Time.realtimeSinceStartup > _closedAt)))
 		{
 			_canDrawn = true;
 		}
@@ -32,6 +33,7 @@ public class StateGPManager
 	public static void SetCanDrawn(bool value)
 	{
 		_canDrawn = value;
+		_closedAt = Time.realtimeSinceStartup;
 	}
 	
 	public static bool StartCanDrawn()

@@ -72,7 +72,7 @@ public class OT : MonoBehaviour
         HandleCollisions(objects);
     }
 
-    // Input events: button down, held and moved, up, or touches; every input object under the pointer hears it.
+    // Input events: button down, held and moved, up, or touches; every input object under the pointer hears it, hidden ones too (Orthello ray-casts colliders).
     void HandleInput(List<OTObject> objects)
     {
         bool moved = Input.mousePosition != lastMouse;
@@ -82,12 +82,12 @@ public class OT : MonoBehaviour
         Vector2 point = view.mouseWorldPosition;
         List<OTObject> hit = new List<OTObject>();
         foreach (OTObject o in objects)
-            if (o.registerInput && o.enabled && o.visible && o.onInput != null && o.Hit(point)) hit.Add(o);
+            if (o.registerInput && o.enabled && o.onInput != null && o.Hit(point)) hit.Add(o);
         foreach (OTObject o in hit)
             if (o != null && o.onInput != null) o.onInput(o);
     }
 
-    // onCollision (with collisionObject set) for both of two collidable objects on the frame their rects start to overlap.
+    // onCollision (with collisionObject set) for both of two collidable objects on the frame they start to touch.
     void HandleCollisions(List<OTObject> objects)
     {
         List<OTObject> solid = objects.FindAll(delegate(OTObject o) { return o.collidable && o.enabled; });
@@ -96,7 +96,7 @@ public class OT : MonoBehaviour
         for (int i = 0; i < solid.Count; i++)
             for (int j = i + 1; j < solid.Count; j++)
             {
-                if (!solid[i].rect.Overlaps(solid[j].rect)) continue;
+                if (!solid[i].Touches(solid[j])) continue;
                 OTObject[] pair = { solid[i], solid[j] };
                 now.Add(pair);
                 if (!touching.Exists(delegate(OTObject[] p) { return p[0] == pair[0] && p[1] == pair[1]; })) started.Add(pair);

@@ -80,8 +80,21 @@ public class OTObject : MonoBehaviour
     {
         SphereCollider sc = GetComponent<SphereCollider>();
         if (sc == null) return rect.Contains(point);
+        return Vector2.Distance(point, position) <= ColliderRadius(sc);
+    }
+
+    float ColliderRadius(SphereCollider sc)
+    {
         Vector2 s = worldSize;
-        return Vector2.Distance(point, position) <= sc.radius * Mathf.Max(s.x, s.y);
+        return sc.radius * Mathf.Max(s.x, s.y);
+    }
+
+    // Contact for onCollision: the two SphereColliders when both have one (as Orthello uses the physics colliders), else the rects.
+    internal bool Touches(OTObject other)
+    {
+        SphereCollider a = GetComponent<SphereCollider>(), b = other.GetComponent<SphereCollider>();
+        if (a == null || b == null) return rect.Overlaps(other.rect);
+        return Vector2.Distance(position, other.position) <= ColliderRadius(a) + other.ColliderRadius(b);
     }
 
     protected virtual void Awake() { }
