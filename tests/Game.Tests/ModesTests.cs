@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Jobs 16, 17 and 22: endless, Nap and Slumber, and the buy-full-version gate, driven as the start program drives them.
+// The trial flag stays on, so a mode's play begins behind its gate the way the menu goes on after it: SwitchToLayer.
+public class ModesTests
+{
+	static bool Over()
+	{
+		return GameManager.GetCurrentState == FlowGameOverRestart.Instance;
+	}
+
+	// Past the goal window into play, then (when asked) lines through two elements of one type until the run has a
+	// score, then on until the restart screen.
+	static void PlayToTheEnd(bool score)
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			Driver.Click(320, 480);
+			Driver.Wait(2);
+		}
+		for (int i = 0; i < 120 && !Over(); i++)
+		{
+			List<FreeElement> els = GameManager.GetListElement().FindAll(e => !e.isDestroy && Mathf.Abs(e.position.y) < 380 && e.GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE);
+			FreeElement a = els.Find(x => els.Exists(y => y != x && y.GetElementType() == x.GetElementType()));
+			if (score && PlayerStatInfo.Score == 0 && a != null)
+				Driver.Drag(Driver.NameOf(a.gameObject), Driver.NameOf(els.Find(y => y != a && y.GetElementType() == a.GetElementType()).gameObject));
+			Driver.Wait(1);
+		}
+		Driver.Wait(2);
+	}
+
+	[Fact]
+	public void Job16_EndlessIsGatedThenARunEndsOnTheRestartScreenAndTheShopLinkOpensTheShop()
+	{
+		StartTests.Boot();
+		Driver.Tap("EndlessDreamButton");
+		Driver.Wait(2);
+		Assert.Contains("sprite FullVersionScreen image fvscreen1", Driver.Show());
+		Assert.True(LayerManager.CurrentLayer == LayerManager.MainMenuLayer);
+
+		LayerManager.SwitchToLayer(LayerManager.EndlessLayer);
+		Driver.Wait(1);
+		Driver.Tap("PlayEndless");
+		Driver.Wait(2);
+		Driver.Press("Play");
+		Driver.Wait(3);
+		Assert.Equal(Utils.LEVEL.ENDLESS, LevelManager.actualLevel);
+		PlayToTheEnd(true);
+		int score = PlayerStatInfo.GetScore(Utils.LEVEL.ENDLESS);
+		Assert.True(score > 0);
+		Assert.Contains("gui Label \"Score: " + score + "\"", Driver.Show());
+		Driver.Press("Exit");
+		Driver.Wait(3);
+		Assert.True(LayerManager.CurrentLayer == LayerManager.EndlessLayer);
+		Assert.Contains("text EndlessScore \"" + score + "\"", Driver.Show());
+
+		Driver.Tap("ShopEndless");
+		Driver.Wait(3);
+		Assert.Equal("Shoop", Application.loadedLevelName);
+	}
+
+	// Again keeps the best score of the first run; after Exit a mode can be played again (a second Dreams load found the
+	// HUD boost put away by the main menu's GUIManager).
+	[Fact]
+	public void Job17_SlumberKeepsItsBestScoreOverAnotherRunAndPlaysAgainAfterExit()
+	{
+		StartTests.Boot();
+		LayerManager.SwitchToLayer(LayerManager.TakeANapLayer);
+		Driver.Wait(1);
+		Driver.Tap("Game2");
+		Driver.Wait(2);
+		Assert.Contains("gui Label \"SLUMBER\"", Driver.Show());
+		Driver.Press("Play");
+		Driver.Wait(3);
+		Assert.Equal(Utils.LEVEL.MINIGAME_2, LevelManager.actualLevel);
+		PlayToTheEnd(true);
+		int best = PlayerStatInfo.Score;
+		Assert.Contains("gui Label \"NEW RECORD!\"", Driver.Show());
+
+		Driver.Press("Again");
+		Driver.Wait(2);
+		PlayToTheEnd(false);
+		Assert.DoesNotContain("NEW RECORD!", Driver.Show());
+		Driver.Press("Exit");
+		Driver.Wait(3);
+		Assert.Contains("text score2 \"" + best + "\"", Driver.Show());
+
+		Driver.Tap("Game1");
+		Driver.Wait(2);
+		Driver.Press("Play");
+		Driver.Wait(3);
+		Assert.Equal("Dreams", Application.loadedLevelName);
+	}
+
+	// The gate of level 8 in Dreams (the saved level set as SetTmpLevel does): two screens, the dialog, and Yes.
+	[Fact]
+	public void Job22_TheGateShowsTwoScreensThenYesOpensTheStoreAndEndsTheRun()
+	{
+		List<string> log = StartTests.Boot();
+		LevelManager.SetTmpLevel(Utils.LEVEL.LEVEL_8);
+		LoadingManager.LoadScene("Dreams");
+		Driver.Wait(3);
+		Assert.Contains("sprite FullVersionScreen image fvscreen1", Driver.Show());
+		Driver.Click(320, 100);
+		Driver.Wait(2);
+		Assert.Contains("sprite FullVersionScreen image fvscreen2", Driver.Show());
+		Driver.Click(320, 100);
+		Driver.Wait(1);
+		Driver.Press("Yes");
+		Driver.Wait(3);
+		Assert.Contains(log, l => l.StartsWith("OpenURL http")); // the store page of the full version
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Contains("text LevelText \"[START]\"", Driver.Show());
+	}
+}
