@@ -28,13 +28,13 @@ public static class StartGame
 		Directory.CreateDirectory(saveFolder);
 		Application.persistentDataPath = Path.GetFullPath(saveFolder);
 		UnityEngine.Random.seed = 1;
-		PlayerSave.Load(); // the profile of this save folder, also when the game starts again in one process (tests)
 		EngineHost.RegisterScene("MainMenu", MainMenuScene.Build);
 		EngineHost.RegisterScene("Loading", LoadingScene.Build);
 		EngineHost.RegisterScene("ShopScene", ShopSceneScene.Build);
 		EngineHost.RegisterScene("Dreams", DreamsScene.Build);
 		EngineHost.RegisterScene("Shoop", ShoopScene.Build);
 		EngineHost.LoadLevelNow("MainMenu");
+		PlayerSave.Load(); // this save folder's profile before the menu's first Start, also when the game starts again in one process (tests)
 		Driver.Booted();
 	}
 }

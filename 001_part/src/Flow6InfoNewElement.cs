@@ -16,7 +16,7 @@ public sealed class Flow6InfoNewElement : FSMState<GameManager>
     public TextMesh helperText;
     Vector3 origScale;
 	float time;
-	bool newClick;
+	bool newClick = true;
     bool showDialog;
 	bool isEndBlure;
 	public bool badComplete;

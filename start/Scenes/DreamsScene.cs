@@ -146,7 +146,10 @@ public static class DreamsScene
 		GameObject moveTo = SceneKit.Obj("FreeElementParticle", null, typeof(MoveToObject));
 		Particles("Trail", false).transform.parent = moveTo.transform;
 		SceneKit.Prefab(moveTo);
-		SceneKit.Prefab(Particles("Particle", false));
+		// The power-ups' spinning particle: an ActionParticleTimer over its emitter.
+		GameObject particle = SceneKit.Obj("Particle", null, typeof(ActionParticleTimer));
+		Particles("Emiter", false).transform.parent = particle.transform;
+		SceneKit.Prefab(particle);
 
 		// Elements: a prefab for each type (its class, a collider, and a child OT object with the input collider), with a
 		// sprite sheet and the Idle / Destroy animation.
@@ -227,8 +230,9 @@ public static class DreamsScene
 		SceneKit.Sprite<OTAnimatingSprite>("ClockFreeElement", lastScene.gameObject, 0, 300, 120, 120);
 		SceneKit.Sprite<OTSprite>("BlackScreen", lastScene.gameObject, 0, 0, 640, 960).depth = -200;
 		SceneKit.Text("EndGameInfoTxt", lastScene.gameObject, 0, 0, "");
-		SceneKit.Text("text1", lastScene.gameObject, 0, 0, "You woke up.");
-		SceneKit.Text("text2", lastScene.gameObject, 0, 0, "It was only a dream.");
+		// The two info texts the final scene reads, not shown themselves.
+		SceneKit.Text("text1", lastScene.gameObject, 0, 0, "You woke up.").renderer.enabled = false;
+		SceneKit.Text("text2", lastScene.gameObject, 0, 0, "It was only a dream.").renderer.enabled = false;
 
 		// The tutorial overlay: its texts and resume button, the demo screen with the finger, the demo bars and the
 		// finger paths (iTweenPath Tut<N>FingerParent, 13 nodes or more).
@@ -261,7 +265,8 @@ public static class DreamsScene
 			for (int k = 0; k < 16; k++)
 				path.nodes.Add(new Vector3(-150 + 20 * k, 250 - 15 * k, 0));
 		}
-		Off(tutorial);
+		// Active at load but aside (the state moves it to the view), so the demo bars have started before a demo sets them.
+		tutorial.position = new Vector2(-1280, 0);
 
 		SceneKit.WireScene();
 	}

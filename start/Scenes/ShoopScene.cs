@@ -74,7 +74,8 @@ public static class ShoopScene
 			SceneKit.Text(tiers[i] + "Price", null, 1080 + 200 * i, -270, "");
 		}
 		SceneKit.Text("YourMana", null, 1280, -350, "");
-		OTSprite buyExit = Button<OTSprite>("BuyExitButton", 1280 - 220, 430, 160, 90);
+		// Bottom left, away from the shop view's BackButton: the release of a tap here must not land on what is there.
+		OTSprite buyExit = Button<OTSprite>("BuyExitButton", 1280 - 220, -420, 160, 90);
 
 		// The first-visit tutorial: the dimming layer, the arrow on the pointed-at button, the hint and its places.
 		ShoopTutorial tutorial = SceneKit.Add<ShoopTutorial>("ShoopTutorial", null);

@@ -72,7 +72,7 @@ public class OT : MonoBehaviour
         HandleCollisions(objects);
     }
 
-    // Input events: button down, held and moved, up, or touches; every input object under the pointer hears it, hidden ones too (Orthello ray-casts colliders).
+    // Input events: button down, held and moved, up, or touches; the nearest input objects under the pointer hear it (one ray cast: an object in front takes it from those behind), hidden ones too (Orthello ray-casts colliders).
     void HandleInput(List<OTObject> objects)
     {
         bool moved = Input.mousePosition != lastMouse;
@@ -83,6 +83,9 @@ public class OT : MonoBehaviour
         List<OTObject> hit = new List<OTObject>();
         foreach (OTObject o in objects)
             if (o.registerInput && o.enabled && o.onInput != null && o.Hit(point)) hit.Add(o);
+        float near = float.MaxValue;
+        foreach (OTObject o in hit) near = Mathf.Min(near, o.transform.position.z);
+        hit.RemoveAll(delegate(OTObject o) { return o.transform.position.z > near; });
         foreach (OTObject o in hit)
             if (o != null && o.onInput != null) o.onInput(o);
     }
