@@ -10,7 +10,6 @@ public class OT : MonoBehaviour
     static OTView _view;
     static Dictionary<string, GameObject> prototypes = new Dictionary<string, GameObject>();
     List<OTObject[]> touching = new List<OTObject[]>();
-    Vector3 lastMouse;
 
     public static OTView view
     {
@@ -72,12 +71,10 @@ public class OT : MonoBehaviour
         HandleCollisions(objects);
     }
 
-    // Input events: button down, held and moved, up, or touches; the nearest input objects under the pointer hear it (one ray cast: an object in front takes it from those behind), hidden ones too (Orthello ray-casts colliders).
+    // Input events: button down, held (each frame, as a held button is touched), up, or touches; the nearest input objects under the pointer hear it (one ray cast: an object in front takes it from those behind), hidden ones too (Orthello ray-casts colliders).
     void HandleInput(List<OTObject> objects)
     {
-        bool moved = Input.mousePosition != lastMouse;
-        lastMouse = Input.mousePosition;
-        if (!Input.GetMouseButtonDown(0) && !Input.GetMouseButtonUp(0) && !(Input.GetMouseButton(0) && moved) && Input.touchCount == 0)
+        if (!Input.GetMouseButton(0) && !Input.GetMouseButtonUp(0) && Input.touchCount == 0)
             return;
         Vector2 point = view.mouseWorldPosition;
         List<OTObject> hit = new List<OTObject>();
