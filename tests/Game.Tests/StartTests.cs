@@ -72,6 +72,27 @@ public class StartTests
 	}
 
 	[Fact]
+	public void Job21_APurchaseReportedByTheStoreIsKeptInStoreBinAfterARestart()
+	{
+		Boot();
+		Driver.Tap("DonateButton");
+		Driver.Wait(2);
+		try
+		{
+			SmartIAP.TestOnly_SetPurchasesSucceed(true);
+			Driver.Press("Buy donate2");
+		}
+		finally
+		{
+			SmartIAP.TestOnly_SetPurchasesSucceed(false);
+		}
+		StartGame.Setup(Application.persistentDataPath);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Store.bin")));
+		Assert.True(StoreAssets.IsItemOwned("donate2"));
+		Assert.False(StoreAssets.IsItemOwned("donate1"));
+	}
+
+	[Fact]
 	public void Job28_LoadSceneGoesThroughTheLoadingScene()
 	{
 		List<string> log = Boot();
