@@ -16,22 +16,7 @@ public class ChallengeGalleryTests
 	// Draws lines between the nearest two on-screen elements of one type (not nightmares) until the challenge ends.
 	static void PlayOut()
 	{
-		for (float t = 0; t < 120 && GameManager.GetCurrentState == FlowChallenge.Instance; t += 0.25f)
-		{
-			List<FreeElement> els = GameManager.GetListElement().FindAll(e => !e.isDestroy && Mathf.Abs(e.position.y) < 380);
-			FreeElement a = null, b = null;
-			foreach (FreeElement x in els)
-				foreach (FreeElement y in els)
-					if (x != y && x.GetElementType() == y.GetElementType() && x.GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE
-						&& (a == null || Vector2.Distance(x.position, y.position) < Vector2.Distance(a.position, b.position)))
-					{
-						a = x;
-						b = y;
-					}
-			if (a != null)
-				Driver.Drag(Driver.NameOf(a.gameObject), Driver.NameOf(b.gameObject));
-			Driver.Wait(0.25f);
-		}
+		Play.Lines(() => !Play.In(FlowChallenge.Instance), 120, clear: false);
 		Driver.Wait(1);
 	}
 
@@ -64,13 +49,12 @@ public class ChallengeGalleryTests
 		Driver.Wait(3);
 		Driver.Click(320, 480);
 		Driver.Wait(1);
-		Assert.True(GameManager.GetCurrentState == FlowChallenge.Instance);
+		Assert.True(Play.In(FlowChallenge.Instance));
 		PlayOut();
 		Assert.Contains("gui Label \"Challenge completed!\"", Driver.Show());
 		Assert.Contains("Challenges=000001000000", File.ReadAllText(PlayerSave.FilePath));
 
-		while (DialogManager.Instance.IsOpen)
-			Driver.Answer("no");
+		Play.Answer();
 		Driver.Press("Exit");
 		Driver.Wait(4);
 		tiles = Lines("ChallengeButton(Clone)");

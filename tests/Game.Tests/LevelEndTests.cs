@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,11 +7,6 @@ using Xunit;
 // them. Levels are set up as the saved level (as LevelManager.SetTmpLevel does); the trial flag stays on.
 public class LevelEndTests
 {
-	static bool In(FSMState<GameManager> state)
-	{
-		return GameManager.GetCurrentState == state;
-	}
-
 	// From a fresh boot with this saved level through the level menu, the intro, the text and the goal.
 	static void IntoLevel(Utils.LEVEL level)
 	{
@@ -22,43 +15,8 @@ public class LevelEndTests
 		LevelManager.actualLevel = level;
 		Driver.Tap("FallAsleepButton");
 		Driver.Wait(4);
-		while (DialogManager.Instance.IsOpen)
-			Driver.Answer("no");
-		Driver.Tap("IntoDreamButton");
-		Driver.Wait(2);
-		for (int i = 0; i < 4; i++)
-		{
-			Driver.Click(320, 480);
-			Driver.Wait(2);
-		}
-	}
-
-	static List<FreeElement> OnScreen()
-	{
-		return GameManager.GetListElement().FindAll(e => e != null && !e.isDestroy && Mathf.Abs(e.position.y) < 380);
-	}
-
-	// Plays on until done (at most 200 s): taps away the tutorials' "Tap to continue", and while draw holds drags
-	// through the two nearest on-screen elements of one type (of the goal type first) with no other element between.
-	static void Play(Func<bool> done, Func<bool> draw, Utils.FREE_ELEMENT_TYPE goal)
-	{
-		for (float t = 0; t < 200 && !done(); t += 0.25f)
-		{
-			if (Driver.Show().Contains("\"Tap to continue\""))
-				Driver.Click(320, 480);
-			List<FreeElement> els = OnScreen();
-			var pairs = from x in els from y in els
-				where x != y && x.GetElementType() == y.GetElementType() && x.GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE
-					&& x.GetElementType() != Utils.FREE_ELEMENT_TYPE.DANDELION
-					&& els.All(z => z == x || z == y || Vector2.Distance(z.position, x.position + (y.position - x.position)
-						* Mathf.Clamp01(Vector2.Dot(z.position - x.position, y.position - x.position) / (y.position - x.position).sqrMagnitude)) > 0.7f * z.size.x + 20)
-				orderby x.GetElementType() != goal, Vector2.Distance(x.position, y.position)
-				select new string[] { Driver.NameOf(x.gameObject), Driver.NameOf(y.gameObject) };
-			string[] pair = draw() ? pairs.FirstOrDefault() : null;
-			if (pair != null)
-				Driver.Drag(pair);
-			Driver.Wait(0.25f);
-		}
+		Play.Answer();
+		Play.IntoDream();
 	}
 
 	[Fact]
@@ -66,14 +24,14 @@ public class LevelEndTests
 	{
 		IntoLevel(Utils.LEVEL.LEVEL_6);
 		FreeElement dandelion = null;
-		Play(() => (dandelion = OnScreen().Find(e => e.GetElementType() == Utils.FREE_ELEMENT_TYPE.DANDELION && e.position.y > 0)) != null, () => false, 0);
+		Play.Lines(() => (dandelion = Play.OnScreen().Find(e => e.GetElementType() == Utils.FREE_ELEMENT_TYPE.DANDELION && e.position.y > 0)) != null, 200, () => false);
 		Driver.Tap(Driver.NameOf(dandelion.gameObject));
 		string label = EngineHost.Objects.First(o => o.name == "ManaPoint(Clone)").GetComponent<TextMesh>().text;
 		Assert.Equal(3 * int.Parse(label.Substring(1)), PlayerStatInfo.Mana);
 		Assert.True(PlayerStatInfo.Mana > 0);
 
 		int mana = PlayerStatInfo.Mana;
-		Play(() => PlayerStatInfo.Mana > mana, () => true, 0);
+		Play.Lines(() => PlayerStatInfo.Mana > mana, 200);
 		Driver.Wait(2);
 		Driver.Tap("PauseButton");
 		Driver.Wait(1);
@@ -88,7 +46,7 @@ public class LevelEndTests
 	{
 		IntoLevel(Utils.LEVEL.LEVEL_2);
 		bool banner = false;
-		Play(() => (banner |= Driver.Show().Contains("sprite FantasyComplited")) && In(Flow5NewElement.Instance), () => true, Utils.FREE_ELEMENT_TYPE.MASK);
+		Play.Lines(() => (banner |= Driver.Show().Contains("sprite FantasyComplited")) && Play.In(Flow5NewElement.Instance), 200, null, Utils.FREE_ELEMENT_TYPE.MASK);
 		Assert.True(banner);
 		Assert.Contains("CurrentLevel=LEVEL_3", File.ReadAllText(PlayerSave.FilePath));
 		Assert.Contains("sprite NewUnlockElement image Elements/Firefly ", Driver.Show());
@@ -100,7 +58,7 @@ public class LevelEndTests
 		// One tap leaves the info screen, also on its first showing.
 		Driver.Click(320, 480);
 		Driver.Wait(2);
-		Assert.True(In(Menu.Instance));
+		Assert.True(Play.In(Menu.Instance));
 		Assert.Contains("sprite IntoDreamButton", Driver.Show());
 	}
 
@@ -109,24 +67,20 @@ public class LevelEndTests
 	{
 		IntoLevel(Utils.LEVEL.LEVEL_2);
 		bool banner = false;
-		Play(() => (banner |= Driver.Show().Contains("sprite FantasyFailed")) && In(FlowGameOver.Instance), () => false, 0);
+		Play.Lines(() => (banner |= Driver.Show().Contains("sprite FantasyFailed")) && Play.In(FlowGameOver.Instance), 200, () => false);
 		Assert.True(banner);
 		Assert.True(GameManager.instance.actualDestroyCount >= Flow4Gameplay.Instance.destroyCount);
 		Driver.Wait(1);
 		Assert.Contains("sprite FallASleepButtonGameOver", Driver.Show());
 		Driver.Tap("FallASleepButtonGameOver");
 		Driver.Wait(3);
-		Assert.True(In(Menu.Instance));
+		Assert.True(Play.In(Menu.Instance));
 
 		Driver.Tap("IntoDreamButton");
 		Driver.Wait(1);
-		Assert.True(In(Flow1BackgroundEnter.Instance));
-		for (int i = 0; i < 4; i++)
-		{
-			Driver.Click(320, 480);
-			Driver.Wait(2);
-		}
-		Play(() => In(FlowGameOver.Instance), () => false, 0);
+		Assert.True(Play.In(Flow1BackgroundEnter.Instance));
+		Play.Taps(4);
+		Play.Lines(() => Play.In(FlowGameOver.Instance), 200, () => false);
 		Driver.Wait(1);
 		Driver.Tap("WakeUpButtonGameOver");
 		Driver.Wait(3);
@@ -138,18 +92,9 @@ public class LevelEndTests
 	public void Job11_TheRestartScreenShowsTheScoreAndTheRecordItSavesAndEscapeExits()
 	{
 		StartTests.Boot();
-		LayerManager.SwitchToLayer(LayerManager.TakeANapLayer);
-		Driver.Wait(1);
-		Driver.Tap("Game1");
-		Driver.Wait(2);
-		Driver.Press("Play");
-		Driver.Wait(3);
-		for (int i = 0; i < 3; i++)
-		{
-			Driver.Click(320, 480);
-			Driver.Wait(2);
-		}
-		Play(() => In(FlowGameOverRestart.Instance), () => PlayerStatInfo.Score == 0, 0);
+		Play.Mode(LayerManager.TakeANapLayer, "Game1");
+		Play.Taps(3);
+		Play.Lines(() => Play.In(FlowGameOverRestart.Instance), 200, () => PlayerStatInfo.Score == 0);
 		Driver.Wait(2);
 		int score = PlayerStatInfo.Score;
 		string show = Driver.Show();

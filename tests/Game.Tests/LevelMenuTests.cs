@@ -7,11 +7,6 @@ using Xunit;
 // Levels are set up as the saved level (as LevelManager.SetTmpLevel does); the trial flag stays on.
 public class LevelMenuTests
 {
-	static bool In(FSMState<GameManager> state)
-	{
-		return GameManager.GetCurrentState == state;
-	}
-
 	// The level menu of this saved level.
 	static string MenuAt(Utils.LEVEL level)
 	{
@@ -19,18 +14,6 @@ public class LevelMenuTests
 		LoadingManager.LoadScene("Dreams");
 		Driver.Wait(3);
 		return Driver.Show();
-	}
-
-	// From the level menu through the intro, the text and the goal into play.
-	static void IntoPlay()
-	{
-		Driver.Tap("IntoDreamButton");
-		Driver.Wait(2);
-		for (int i = 0; i < 4; i++)
-		{
-			Driver.Click(320, 480);
-			Driver.Wait(2);
-		}
 	}
 
 	[Fact]
@@ -42,7 +25,7 @@ public class LevelMenuTests
 		LevelManager.actualLevel = Utils.LEVEL.LEVEL_2;
 		Driver.Tap("FallAsleepButton");
 		Driver.Wait(4);
-		Assert.True(In(Menu.Instance) && PlayerStatInfo.IsManaUnlock);
+		Assert.True(Play.In(Menu.Instance) && PlayerStatInfo.IsManaUnlock);
 		Assert.DoesNotContain("ShoopButton", Driver.Show());
 		Driver.Tap("WakeUpButton");
 		Driver.Wait(3);
@@ -51,7 +34,7 @@ public class LevelMenuTests
 		Driver.Wait(4);
 		Driver.Tap("IntoDreamButton");
 		Driver.Wait(0.2f);
-		Assert.True(In(Flow1BackgroundEnter.Instance));
+		Assert.True(Play.In(Flow1BackgroundEnter.Instance));
 		// The intro blur eases out over the frames from its 0.8 (issue 5 #6).
 		Assert.InRange(GameManager.instance.mblure.blurAmount, 0.5f, 0.7f);
 
@@ -76,7 +59,7 @@ public class LevelMenuTests
 	{
 		StartTests.Boot();
 		MenuAt(Utils.LEVEL.LEVEL_2);
-		IntoPlay();
+		Play.IntoDream();
 		Driver.Wait(1);
 		Driver.Click(320, 480);
 		Driver.Wait(1);
@@ -96,8 +79,8 @@ public class LevelMenuTests
 		Driver.Wait(1);
 		Driver.Press("Restart");
 		Driver.Wait(1);
-		Assert.True(In(Menu.Instance));
-		IntoPlay();
+		Assert.True(Play.In(Menu.Instance));
+		Play.IntoDream();
 		Driver.Tap("PauseButton");
 		Driver.Wait(1);
 		Driver.Press("Wake up");
@@ -113,7 +96,7 @@ public class LevelMenuTests
 	{
 		StartTests.Boot();
 		MenuAt(Utils.LEVEL.LEVEL_2);
-		IntoPlay();
+		Play.IntoDream();
 		Assert.Contains("sprite PauseTutorial", Driver.Show());
 		Driver.Wait(1);
 		Driver.Click(320, 480);
@@ -125,16 +108,15 @@ public class LevelMenuTests
 		Driver.Wait(3);
 		Assert.Contains("IsPauseTutorialEnded=True", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerStat.txt")));
 		MenuAt(Utils.LEVEL.LEVEL_2);
-		IntoPlay();
+		Play.IntoDream();
 		Assert.DoesNotContain("PauseTutorial", Driver.Show());
 
 		// Level 6 (the shop's first-visit tutorial seen, as saved): the dandelion demo on the 5th element, its finger easing
 		// in and out of the move away (issue 5 #8).
 		PlayerStatInfo.IsShoopTutorialEnter = false;
 		MenuAt(Utils.LEVEL.LEVEL_6);
-		IntoPlay();
-		for (int i = 0; i < 100 && !Flow4Gameplay.Instance.IsTutorial; i++)
-			Driver.Wait(0.1f);
+		Play.IntoDream();
+		Play.Until(() => Flow4Gameplay.Instance.IsTutorial, 10, 0.1f);
 		Assert.Contains("text TutorialText \"You don't have to connect dandelions.", Driver.Show());
 		GameObject finger = Driver.Find("FingerParent");
 		iTween away = null;

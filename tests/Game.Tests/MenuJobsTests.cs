@@ -79,11 +79,7 @@ public class MenuJobsTests
 		StartTests.Boot();
 		LoadingManager.LoadScene("Dreams");
 		Driver.Wait(2);
-		for (int i = 0; i < 4; i++)
-		{
-			Driver.Click(320, 480);
-			Driver.Wait(2);
-		}
+		Play.Taps(4);
 		Assert.Contains("sprite PauseButton", Driver.Show());
 		EngineHost.Pause(true);
 		Driver.Wait(1);

@@ -6,28 +6,12 @@ using Xunit;
 // The trial flag stays on, so a mode's play begins behind its gate the way the menu goes on after it: SwitchToLayer.
 public class ModesTests
 {
-	static bool Over()
-	{
-		return GameManager.GetCurrentState == FlowGameOverRestart.Instance;
-	}
-
 	// Past the goal window into play, then (when asked) lines through two elements of one type until the run has a
 	// score, then on until the restart screen.
 	static void PlayToTheEnd(bool score)
 	{
-		for (int i = 0; i < 3; i++)
-		{
-			Driver.Click(320, 480);
-			Driver.Wait(2);
-		}
-		for (int i = 0; i < 120 && !Over(); i++)
-		{
-			List<FreeElement> els = GameManager.GetListElement().FindAll(e => !e.isDestroy && Mathf.Abs(e.position.y) < 380 && e.GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE);
-			FreeElement a = els.Find(x => els.Exists(y => y != x && y.GetElementType() == x.GetElementType()));
-			if (score && PlayerStatInfo.Score == 0 && a != null)
-				Driver.Drag(Driver.NameOf(a.gameObject), Driver.NameOf(els.Find(y => y != a && y.GetElementType() == a.GetElementType()).gameObject));
-			Driver.Wait(1);
-		}
+		Play.Taps(3);
+		Play.Lines(() => Play.In(FlowGameOverRestart.Instance), 120, () => score && PlayerStatInfo.Score == 0, clear: false, step: 1);
 		Driver.Wait(2);
 	}
 
@@ -40,12 +24,7 @@ public class ModesTests
 		Assert.Contains("sprite FullVersionScreen image fvscreen1", Driver.Show());
 		Assert.True(LayerManager.CurrentLayer == LayerManager.MainMenuLayer);
 
-		LayerManager.SwitchToLayer(LayerManager.EndlessLayer);
-		Driver.Wait(1);
-		Driver.Tap("PlayEndless");
-		Driver.Wait(2);
-		Driver.Press("Play");
-		Driver.Wait(3);
+		Play.Mode(LayerManager.EndlessLayer, "PlayEndless");
 		Assert.Equal(Utils.LEVEL.ENDLESS, LevelManager.actualLevel);
 		PlayToTheEnd(true);
 		int score = PlayerStatInfo.GetScore(Utils.LEVEL.ENDLESS);

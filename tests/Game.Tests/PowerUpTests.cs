@@ -7,20 +7,6 @@ using Xunit;
 // Job 14, the power-ups in the HUD slots, driven as the start program drives them: its scenes, its Driver input.
 public class PowerUpTests
 {
-	// From the level menu into play: the rating prompts, Into the dream, then the background, the text and the goal.
-	static void Play()
-	{
-		while (DialogManager.Instance.IsOpen)
-			Driver.Answer("no");
-		Driver.Tap("IntoDreamButton");
-		Driver.Wait(3);
-		for (int i = 0; i < 4; i++)
-		{
-			Driver.Click(320, 480);
-			Driver.Wait(2);
-		}
-	}
-
 	// A saved profile at level 19 (its four slots open) that has bought these power-ups; then Fall Asleep and play.
 	static void IntoPlay(params Utils.POWER_UP_ELEMENT_TYPE[] bought)
 	{
@@ -40,7 +26,8 @@ public class PowerUpTests
 		Driver.Wait(1);
 		Driver.Tap("FallAsleepButton");
 		Driver.Wait(3);
-		Play();
+		Play.Answer();
+		Play.IntoDream(3);
 	}
 
 	// The falling elements as show lists them (names and places).
@@ -109,7 +96,8 @@ public class PowerUpTests
 		Driver.Wait(1);
 		Driver.Press("Restart");
 		Driver.Wait(3);
-		Play();
+		Play.Answer();
+		Play.IntoDream(3);
 		Driver.Wait(2);
 		Assert.Contains("(Clone)", Elements());
 	}

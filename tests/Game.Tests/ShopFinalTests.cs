@@ -16,8 +16,7 @@ public class ShopFinalTests
 		PlayerStatInfo.Mana = mana;
 		LoadingManager.LoadScene("Dreams");
 		Driver.Wait(3);
-		while (DialogManager.Instance.IsOpen)
-			Driver.Answer("no");
+		Play.Answer();
 	}
 
 	static void Shop(Utils.LEVEL level, int mana)
@@ -39,15 +38,10 @@ public class ShopFinalTests
 	{
 		// The shop was visited at level 3 as the game asks, so the level menu lets the player into the dream.
 		LevelMenu(Utils.LEVEL.LEVEL_25, 0, true);
-		Driver.Tap("IntoDreamButton");
-		for (int i = 0; i < 4; i++)
-		{
-			Driver.Wait(2);
-			Driver.Click(320, 480);
-		}
-		Driver.Wait(1);
-		// Level 25 played to its goal.
-		GameManager.instance.actualCount = Flow4Gameplay.Instance.countToEnd;
+		Play.IntoDream();
+		// Level 25 played to its goal by lines, of its goal types first.
+		Play.Lines(() => GameManager.instance.actualCount >= Flow4Gameplay.Instance.countToEnd, 300, null,
+			LevelManager.GetLevelInfo(Utils.LEVEL.LEVEL_25).endLevelState.elementType);
 		Driver.Wait(6);
 		Assert.True(GameManager.GetCurrentState == FlowLastSceneGameplay.Instance);
 		string show = Driver.Show();

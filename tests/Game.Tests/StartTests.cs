@@ -12,11 +12,11 @@ public class StartTests
 	{
 		List<string> log = new List<string>();
 		EngineHost.Log = log.Add;
+		MainMenuManager.switchToLayer = string.Empty; // a new process starts without a sub-menu to reopen, whatever the last test left
 		StartGame.Setup(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
 		EngineHost.Log = log.Add;
 		Driver.Wait(1);
-		while (DialogManager.Instance.IsOpen)
-			Driver.Answer("ok");
+		Play.Answer("ok");
 		return log;
 	}
 
