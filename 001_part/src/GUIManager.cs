@@ -65,7 +65,6 @@ public class GUIManager : MonoBehaviour {
         SetRedBar("sadasf");
         _InicializeSlots();
         _HideHUD();
-        initialized = true;
     }
 
     public bool initialized { get { return _initialized; } set { _initialized = value; } }
@@ -216,7 +215,7 @@ public class GUIManager : MonoBehaviour {
         _blueBar.gameObject.renderer.enabled = !_isShoop;
         _redBar.gameObject.renderer.enabled = !_isShoop;
         _emptyBarHud.gameObject.renderer.enabled = !_isShoop;
-            boost.gameObject.renderer.enabled = !_isShoop;
+        boost.gameObject.renderer.enabled = !_isShoop;
         _ShowSlots(true);
     }
     void _HideHUD() {
