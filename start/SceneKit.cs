@@ -44,6 +44,14 @@ public static class SceneKit
 		return s;
 	}
 
+	// A Sprite that takes input (Orthello's registerInput, set in the inspector).
+	public static T Button<T>(string name, GameObject parent, float x, float y, float w, float h) where T : OTSprite
+	{
+		T s = Sprite<T>(name, parent, x, y, w, h);
+		s.registerInput = true;
+		return s;
+	}
+
 	public static TextMesh Text(string name, GameObject parent, float x, float y, string text)
 	{
 		GameObject go = Obj(name, parent, typeof(MeshRenderer));

@@ -34,7 +34,6 @@ public static class StartGame
 		EngineHost.RegisterScene("Dreams", DreamsScene.Build);
 		EngineHost.RegisterScene("Shoop", ShoopScene.Build);
 		EngineHost.LoadLevelNow("MainMenu");
-		PlayerSave.Load(); // this save folder's profile before the menu's first Start, also when the game starts again in one process (tests)
 		Driver.Booted();
 	}
 }

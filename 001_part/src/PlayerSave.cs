@@ -15,6 +15,9 @@ public class PlayerSave
 {
 	public const string FILE_NAME = "PlayerStat.txt";
 	
+	// The file the profile was read from.
+	private static string _loadedFrom;
+	
 	public static string FilePath
 	{
 		get { return Application.persistentDataPath + "/" + FILE_NAME; }
@@ -46,12 +49,26 @@ public class PlayerSave
 	}
 	
 	/// <summary>
-	/// The profile starts from a new player's values and the file gives back what was saved, so
-	/// without a file it is a new player. A line that cannot be read is skipped and logged, so a
-	/// damaged file still gives back the rest. The saved level also becomes the level being played
-	/// when a LevelManager is there.
+	/// The profile is read from a save folder once: it starts from a new player's values and the
+	/// file gives back what was saved, so without a file it is a new player. Later calls keep the
+	/// profile as the game has left it (a game reset lasts until it is saved). The profile's level
+	/// also becomes the level being played when a LevelManager is there.
 	/// </summary>
 	public static void Load()
+	{
+		if(_loadedFrom != FilePath)
+		{
+			_loadedFrom = FilePath;
+			_Read();
+		}
+		
+		if(UnityEngine.Object.FindSceneObjectsOfType(typeof(LevelManager)).Length > 0)
+		{
+			LevelManager.actualLevel = PlayerStatInfo.CurrentLevel;
+		}
+	}
+	
+	private static void _Read()
 	{
 		PlayerStatInfo.Reset();
 		PlayerStatInfo.IsSoundOn = true;
@@ -81,61 +98,50 @@ public class PlayerSave
 			string name = line.Substring(0, split);
 			string value = line.Substring(split + 1);
 			
-			try
+			if(properties.ContainsKey(name))
 			{
-				if(properties.ContainsKey(name))
+				PropertyInfo property = properties[name];
+				object read = property.PropertyType.IsEnum ? Enum.Parse(property.PropertyType, value) : Convert.ChangeType(value, property.PropertyType, CultureInfo.InvariantCulture);
+				property.SetValue(null, read, null);
+			}
+			else if(name == "Gallery")
+			{
+				_FromBits(value, PlayerStatInfo.GalleryInfo.unlocked);
+			}
+			else if(name == "Challenges")
+			{
+				_FromBits(value, PlayerStatInfo.ChallengeLevelInfo.completed);
+			}
+			else if(name.StartsWith("Score."))
+			{
+				PlayerStatInfo.SetScore((Utils.LEVEL)Enum.Parse(typeof(Utils.LEVEL), name.Substring(6)), int.Parse(value));
+			}
+			else if(name.StartsWith("PowerUp."))
+			{
+				Utils.POWER_UP_ELEMENT_TYPE type = (Utils.POWER_UP_ELEMENT_TYPE)Enum.Parse(typeof(Utils.POWER_UP_ELEMENT_TYPE), name.Substring(8));
+				string[] parts = value.Split(',');
+				foreach(PowerUp powerUp in PlayerStatInfo.PowerUpInf.powersUp)
 				{
-					PropertyInfo property = properties[name];
-					object read = property.PropertyType.IsEnum ? Enum.Parse(property.PropertyType, value) : Convert.ChangeType(value, property.PropertyType, CultureInfo.InvariantCulture);
-					property.SetValue(null, read, null);
-				}
-				else if(name == "Gallery")
-				{
-					_FromBits(value, PlayerStatInfo.GalleryInfo.unlocked);
-				}
-				else if(name == "Challenges")
-				{
-					_FromBits(value, PlayerStatInfo.ChallengeLevelInfo.completed);
-				}
-				else if(name.StartsWith("Score."))
-				{
-					PlayerStatInfo.SetScore((Utils.LEVEL)Enum.Parse(typeof(Utils.LEVEL), name.Substring(6)), int.Parse(value));
-				}
-				else if(name.StartsWith("PowerUp."))
-				{
-					Utils.POWER_UP_ELEMENT_TYPE type = (Utils.POWER_UP_ELEMENT_TYPE)Enum.Parse(typeof(Utils.POWER_UP_ELEMENT_TYPE), name.Substring(8));
-					string[] parts = value.Split(',');
-					foreach(PowerUp powerUp in PlayerStatInfo.PowerUpInf.powersUp)
+					if(powerUp.type == type)
 					{
-						if(powerUp.type == type)
-						{
-							powerUp.level = (Utils.POWER_UP_LEVEL)Enum.Parse(typeof(Utils.POWER_UP_LEVEL), parts[0]);
-							powerUp.isUnlock = bool.Parse(parts[1]);
-						}
+						powerUp.level = (Utils.POWER_UP_LEVEL)Enum.Parse(typeof(Utils.POWER_UP_LEVEL), parts[0]);
+						powerUp.isUnlock = bool.Parse(parts[1]);
 					}
 				}
 			}
-			catch(Exception e)
-			{
-				Debug.LogError("PlayerSave : cannot read " + line + " : " + e.Message);
-			}
-		}
-		
-		if(UnityEngine.Object.FindSceneObjectsOfType(typeof(LevelManager)).Length > 0)
-		{
-			LevelManager.actualLevel = PlayerStatInfo.CurrentLevel;
 		}
 	}
 	
 	/// <summary>
-	/// The public static properties of PlayerStatInfo that can be read and written.
+	/// The public static properties of PlayerStatInfo that can be read and written, but the score
+	/// of the game being played.
 	/// </summary>
 	private static List<PropertyInfo> _SavedProperties()
 	{
 		List<PropertyInfo> saved = new List<PropertyInfo>();
 		foreach(PropertyInfo property in typeof(PlayerStatInfo).GetProperties(BindingFlags.Public | BindingFlags.Static))
 		{
-			if(property.CanRead && property.CanWrite)
+			if(property.CanRead && property.CanWrite && property.Name != "Score")
 			{
 				saved.Add(property);
 			}

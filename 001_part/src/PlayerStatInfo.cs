@@ -71,10 +71,25 @@ public static class PlayerStatInfo
 	private static PowerUpInfoData _powerUpInf = new PowerUpInfoData();
 	private static Utils.LEVEL _currentLevel = Utils.LEVEL.LEVEL_1;
 	
+	private static int _score = 0;
+	
 	/// <summary>
-	/// The score of the game being played; not saved.
+	/// The score of the game being played, shown on the top bar (ManaPointTxt) as it changes; not
+	/// saved.
 	/// </summary>
-	public static int Score = 0;
+	public static int Score
+	{
+		get { return _score; }
+		set
+		{
+			_score = value;
+			GameObject topBar = GameObject.Find("ManaPointTxt");
+			if(topBar != null)
+			{
+				topBar.GetComponent<TextMesh>().text = _score.ToString();
+			}
+		}
+	}
 	
 	/// <summary>
 	/// The scene the donate shop returns to; not saved.
@@ -95,7 +110,7 @@ public static class PlayerStatInfo
 	/// </summary>
 	public static bool IsDemo { get { return true; } }
 	
-	// Saved values. PlayerSave saves every public static property that can be read and written.
+	// Saved values. PlayerSave saves every public static property that can be read and written, but Score.
 	public static int Mana { get; set; }
 	public static Utils.LEVEL CurrentLevel { get { return _currentLevel; } set { _currentLevel = value; } }
 	public static int DisActiveSlot { get; set; }

@@ -21,13 +21,6 @@ public static class DreamsScene
 		typeof(NightmareProtectorPowerUp), typeof(ManaMultiplayerPowerUpElement), typeof(DandylionPowerUpElement),
 		typeof(StrongDreamPowerUpElement), typeof(AnihilationPoweerUpElement) };
 
-	static T Button<T>(string name, GameObject parent, float x, float y, float w, float h) where T : OTSprite
-	{
-		T s = SceneKit.Sprite<T>(name, parent, x, y, w, h);
-		s.registerInput = true;
-		return s;
-	}
-
 	static GameObject Off(Component c)
 	{
 		c.gameObject.SetActiveRecursively(false);
@@ -69,8 +62,6 @@ public static class DreamsScene
 		return anim;
 	}
 
-	// The HUD of Dreams and Shoop: the power-up factory (it outlives the scene) with one sprite for each power-up, and the
-	// GUIManager that puts them in its slots.
 	// The HUD of Dreams and Shoop: the power-up factory with one sprite for each power-up (built once: it outlives the
 	// scene), the boost and four slots with their cooldown masks along the bottom, and the GUIManager over them.
 	public static GUIManager Hud()
@@ -94,6 +85,8 @@ public static class DreamsScene
 				powerUps.elementPrototypes[i].powerUpElementResources = element;
 			}
 		}
+		// The bottom bar's blank art is as high as the bar around the slots (it takes the taps over it).
+		SceneKit.Blank("HUD").height = 120;
 		GUIManager gui = SceneKit.Add<GUIManager>("GUIManager", null);
 		gui.boost = factory.GetComponentsInChildren<BoostPowerUpElement>()[0];
 		for (int i = 0; i < 4; i++)
@@ -175,10 +168,10 @@ public static class DreamsScene
 
 		// The level menu: its buttons, the mana text and the new-spell notice.
 		SceneKit.Add<MenuManager>("MenuManager", null);
-		Button<OTSprite>("IntoDreamButton", null, 0, -80, 320, 120);
-		Button<OTSprite>("WakeUpButton", null, 0, -240, 320, 120);
-		Button<OTSprite>("ShoopButton", null, 200, 300, 160, 120);
-		Button<OTSprite>("PauseButton", null, 270, 430, 80, 80);
+		SceneKit.Button<OTSprite>("IntoDreamButton", null, 0, -80, 320, 120);
+		SceneKit.Button<OTSprite>("WakeUpButton", null, 0, -240, 320, 120);
+		SceneKit.Button<OTSprite>("ShoopButton", null, 200, 300, 160, 120);
+		SceneKit.Button<OTSprite>("PauseButton", null, 270, 430, 80, 80);
 		SceneKit.Text("ManaText", null, -200, 430, "0");
 		Off(SceneKit.Sprite<OTSprite>("NewSpellInfo", null, 0, 150, 400, 150));
 
@@ -215,17 +208,18 @@ public static class DreamsScene
 		fadeRed.depth = -100;
 		SceneKit.Sprite<OTSprite>("ManaTutorial", null, 0, 200, 500, 200);
 		SceneKit.Sprite<OTSprite>("PauseTutorial", null, 0, 200, 500, 200);
-		Off(SceneKit.Sprite<FlowBuyFullVersion>("FullVersionScreen", null, 0, 0, 640, 960));
+		// The trial gate's screen takes the taps in front of the level menu.
+		Off(SceneKit.Button<FlowBuyFullVersion>("FullVersionScreen", null, 0, 0, 640, 960)).GetComponent<OTSprite>().depth = -60;
 
 		OTFilledSprite gameOver = SceneKit.Sprite<OTFilledSprite>("GameOverBackground", null, 1280, 0, 640, 960);
-		Button<OTSprite>("WakeUpButtonGameOver", gameOver.gameObject, 1280 - 160, -300, 280, 120);
-		Button<OTSprite>("FallASleepButtonGameOver", gameOver.gameObject, 1280 + 160, -300, 280, 120);
+		SceneKit.Button<OTSprite>("WakeUpButtonGameOver", gameOver.gameObject, 1280 - 160, -300, 280, 120);
+		SceneKit.Button<OTSprite>("FallASleepButtonGameOver", gameOver.gameObject, 1280 + 160, -300, 280, 120);
 		Off(gameOver);
 
 		OTFilledSprite lastScene = SceneKit.Sprite<OTFilledSprite>("LastSceneBackground", null, 0, 0, 640, 960);
 		lastScene.depth = 500;
-		Button<OTSprite>("BlueDor", lastScene.gameObject, -160, 0, 240, 400);
-		Button<OTSprite>("RedDor", lastScene.gameObject, 160, 0, 240, 400);
+		SceneKit.Button<OTSprite>("BlueDor", lastScene.gameObject, -160, 0, 240, 400);
+		SceneKit.Button<OTSprite>("RedDor", lastScene.gameObject, 160, 0, 240, 400);
 		SceneKit.Sprite<OTAnimatingSprite>("Clock", lastScene.gameObject, 0, 300, 200, 200);
 		SceneKit.Sprite<OTAnimatingSprite>("ClockFreeElement", lastScene.gameObject, 0, 300, 120, 120);
 		SceneKit.Sprite<OTSprite>("BlackScreen", lastScene.gameObject, 0, 0, 640, 960).depth = -200;
@@ -239,7 +233,7 @@ public static class DreamsScene
 		OTFilledSprite tutorial = SceneKit.Sprite<OTFilledSprite>("TutorialBackground", null, 0, 0, 640, 960);
 		tutorial.depth = -250;
 		GameObject tut = tutorial.gameObject;
-		Button<OTSprite>("TutorialResume", tut, 220, -420, 160, 80);
+		SceneKit.Button<OTSprite>("TutorialResume", tut, 220, -420, 160, 80);
 		SceneKit.Text("TutorialText", tut, 0, -200, "");
 		SceneKit.Text("ContinueText", tut, 0, -380, "").renderer.enabled = false;
 		SceneKit.Sprite<OTSprite>("BorderPortrait", tut, 0, 130, 460, 580);

@@ -4,13 +4,6 @@ using UnityEngine;
 // World = screen pixels (640x960, view at 0,0). Every layer sits at the view; hidden layers are inactive.
 public static class MainMenuScene
 {
-	static T Button<T>(string name, GameObject parent, float x, float y, float w, float h) where T : OTSprite
-	{
-		T s = SceneKit.Sprite<T>(name, parent, x, y, w, h);
-		s.registerInput = true;
-		return s;
-	}
-
 	static GameObject Layer(string name)
 	{
 		return SceneKit.Sprite<OTSprite>(name, null, 0, 0, 640, 960).gameObject;
@@ -33,16 +26,16 @@ public static class MainMenuScene
 
 		// Fall Asleep layer: the mode buttons, each with room of its own, and the wheels and pictures over them.
 		GameObject main = Layer("MainMenuLayer");
-		Button<OTSprite>("FallAsleepButton", main, 0, 250, 300, 140);
-		Button<OTSprite>("TakeANapButton", main, -210, 60, 180, 140);
-		Button<OTSprite>("ChallengesButton", main, 0, 60, 180, 140);
-		Button<OTSprite>("EndlessDreamButton", main, 210, 60, 180, 140);
-		Button<OTSprite>("DreamGalleryButton", main, -210, -140, 180, 140);
-		Button<OTSprite>("OptionsButton", main, 0, -140, 180, 140);
-		Button<OTSprite>("DonateButton", main, 210, -140, 180, 140);
-		Button<OTSprite>("FacebookButton", main, -210, -330, 180, 120);
-		Button<OTSprite>("TwitterButton", main, 0, -330, 180, 120);
-		Button<OTSprite>("GameCenterButton", main, 210, -330, 180, 120);
+		SceneKit.Button<OTSprite>("FallAsleepButton", main, 0, 250, 300, 140);
+		SceneKit.Button<OTSprite>("TakeANapButton", main, -210, 60, 180, 140);
+		SceneKit.Button<OTSprite>("ChallengesButton", main, 0, 60, 180, 140);
+		SceneKit.Button<OTSprite>("EndlessDreamButton", main, 210, 60, 180, 140);
+		SceneKit.Button<OTSprite>("DreamGalleryButton", main, -210, -140, 180, 140);
+		SceneKit.Button<OTSprite>("OptionsButton", main, 0, -140, 180, 140);
+		SceneKit.Button<OTSprite>("DonateButton", main, 210, -140, 180, 140);
+		SceneKit.Button<OTSprite>("FacebookButton", main, -210, -330, 180, 120);
+		SceneKit.Button<OTSprite>("TwitterButton", main, 0, -330, 180, 120);
+		SceneKit.Button<OTSprite>("GameCenterButton", main, 210, -330, 180, 120);
 		SceneKit.Sprite<OTSprite>("FAwheel1", main, -120, 250, 80, 80);
 		SceneKit.Sprite<OTSprite>("FAwheel2", main, 120, 250, 80, 80);
 		SceneKit.Sprite<OTSprite>("TNwheel1", main, -210, 60, 80, 80);
@@ -60,43 +53,43 @@ public static class MainMenuScene
 		SceneKit.Sprite<OTSprite>("DRwheel2", main, -170, -140, 60, 60);
 
 		GameObject challenge = Layer("ChallengeLayer");
-		OTSprite challengeBack = Button<OTSprite>("ChallengeBackButton", challenge, -220, -430, 180, 90);
-		OTSprite challengeDragger = Button<OTSprite>("ChallengeDragger", challenge, 0, 0, 640, 700);
+		OTSprite challengeBack = SceneKit.Button<OTSprite>("ChallengeBackButton", challenge, -220, -430, 180, 90);
+		OTSprite challengeDragger = SceneKit.Button<OTSprite>("ChallengeDragger", challenge, 0, 0, 640, 700);
 		challengeDragger.depth = 10;
 		GameObject challengeLimit = SceneKit.Obj("ChallengeLimit", challenge);
 		GameObject wheelInfo = Layer("WheelInfoLayer");
-		Button<OTSprite>("WheelInfoBackButton", wheelInfo, -220, -430, 180, 90);
-		Button<OTSprite>("WheelInfoEnterButton", wheelInfo, 220, -430, 180, 90);
+		SceneKit.Button<OTSprite>("WheelInfoBackButton", wheelInfo, -220, -430, 180, 90);
+		SceneKit.Button<OTSprite>("WheelInfoEnterButton", wheelInfo, 220, -430, 180, 90);
 
 		GameObject endless = Layer("EndlessLayer");
-		OTSprite endlessBack = Button<OTSprite>("EndlessBackButton", endless, -220, -430, 180, 90);
-		Button<OTSprite>("PlayEndless", endless, 0, 100, 240, 140);
-		Button<OTSprite>("ShopEndless", endless, 0, -150, 240, 140);
+		OTSprite endlessBack = SceneKit.Button<OTSprite>("EndlessBackButton", endless, -220, -430, 180, 90);
+		SceneKit.Button<OTSprite>("PlayEndless", endless, 0, 100, 240, 140);
+		SceneKit.Button<OTSprite>("ShopEndless", endless, 0, -150, 240, 140);
 		OTSprite endlessWheel = SceneKit.Sprite<OTSprite>("EndlessWheel", endless, 0, 300, 100, 100);
 		SceneKit.Sprite<OTAnimatingSprite>("nightmare", endless, 200, 300, 100, 100);
 		TextMesh endlessScore = SceneKit.Text("EndlessScore", endless, 0, -300, "");
 
 		GameObject nap = Layer("TakeANapLayer");
-		OTSprite napBack = Button<OTSprite>("TakeANapLayerBackButton", nap, -220, -430, 180, 90);
-		Button<OTSprite>("Game1", nap, -150, 100, 240, 200);
-		Button<OTSprite>("Game2", nap, 150, 100, 240, 200);
+		OTSprite napBack = SceneKit.Button<OTSprite>("TakeANapLayerBackButton", nap, -220, -430, 180, 90);
+		SceneKit.Button<OTSprite>("Game1", nap, -150, 100, 240, 200);
+		SceneKit.Button<OTSprite>("Game2", nap, 150, 100, 240, 200);
 		SceneKit.Sprite<OTSprite>("wheel1", nap, -150, 300, 80, 80);
 		SceneKit.Sprite<OTSprite>("wheel2", nap, 150, 300, 80, 80);
 		SceneKit.Text("score1", nap, -150, -100, "");
 		SceneKit.Text("score2", nap, 150, -100, "");
 
 		GameObject blocked = Layer("BlockedInfoLayer");
-		Button<OTSprite>("BlockedLayerBackButton", blocked, -220, -430, 180, 90);
+		SceneKit.Button<OTSprite>("BlockedLayerBackButton", blocked, -220, -430, 180, 90);
 
 		GameObject gallery = Layer("GalleryLayer");
 		SceneKit.Sprite<OTSprite>("top", gallery, 0, 430, 640, 100);
-		Button<OTSprite>("GalleryBackButton", gallery, -220, 430, 180, 90);
-		OTSprite galleryDragger = Button<OTSprite>("GalleryDragger", gallery, 0, 0, 640, 700);
+		SceneKit.Button<OTSprite>("GalleryBackButton", gallery, -220, 430, 180, 90);
+		OTSprite galleryDragger = SceneKit.Button<OTSprite>("GalleryDragger", gallery, 0, 0, 640, 700);
 		galleryDragger.depth = 10;
 		GameObject galleryLimit = SceneKit.Obj("GalleryLimit", gallery);
 		for (int i = 1; i <= 3; i++)
 		{
-			OTFilledSprite picture = Button<OTFilledSprite>("PictureLayer" + i, gallery, (i - 2) * 640, -960, 640, 960);
+			OTFilledSprite picture = SceneKit.Button<OTFilledSprite>("PictureLayer" + i, gallery, (i - 2) * 640, -960, 640, 960);
 			picture.depth = -50;
 			SceneKit.Text("text", picture.gameObject, (i - 2) * 640, -960, "");
 		}
@@ -113,7 +106,10 @@ public static class MainMenuScene
 		foreach (string n in new string[] { "cloudParticle", "cloudParticle2", "SparkleParticles", "SparkleParticlesSecondary", "sparks1", "sparks2" })
 			SceneKit.Add<ParticleEmitter>(n, null);
 		SceneKit.Add<ParticleSystem>("SparksHolder", null).gameObject.AddComponent<OTObject>();
-		SceneKit.Sprite<FlowBuyFullVersion>("FullVersionScreen", null, 0, 0, 640, 960).gameObject.SetActiveRecursively(false);
+		// The trial gate's screen takes the taps in front of the menu.
+		FlowBuyFullVersion gate = SceneKit.Button<FlowBuyFullVersion>("FullVersionScreen", null, 0, 0, 640, 960);
+		gate.depth = -60;
+		gate.gameObject.SetActiveRecursively(false);
 
 		// Prefabs the managers instantiate: the challenge wheel button and the gallery box.
 		WheelElement wheelButton = SceneKit.Sprite<WheelElement>("ChallengeButton", null, 0, 0, 130, 130);

@@ -17,13 +17,6 @@ public static class ShoopScene
 		"NightmareProtector", Utils.POWER_UP_ELEMENT_TYPE.NIGHTMARE_PROTECTOR, "No new nightmares for a while.",
 		"DestroyElement", Utils.POWER_UP_ELEMENT_TYPE.DESTROY_ELE, "Destroys the elements near the bottom." };
 
-	static T Button<T>(string name, float x, float y, float w, float h) where T : OTSprite
-	{
-		T s = SceneKit.Sprite<T>(name, null, x, y, w, h);
-		s.registerInput = true;
-		return s;
-	}
-
 	public static void Build()
 	{
 		OTView view = SceneKit.Root();
@@ -36,7 +29,7 @@ public static class ShoopScene
 		shop.mblure = blur;
 		SceneKit.Sprite<OTFilledSprite>("Background", null, 0, 0, 640, 960).depth = 1000;
 		SceneKit.Sprite<OTFilledSprite>("BuyBackground", null, 1280, 0, 640, 960).depth = 1000;
-		OTSprite back = Button<OTSprite>("BackButton", -220, 430, 160, 90);
+		OTSprite back = SceneKit.Button<OTSprite>("BackButton", null, -220, 430, 160, 90);
 		SceneKit.Text("info", null, 0, 430, "");
 		SceneKit.Add<CircleMotion>("CircleMotion", null).transform.position = new Vector3(0, 0, 500);
 		SceneKit.Add<CircleMotion>("SmallCircle", null).transform.position = new Vector3(0, 0, 500);
@@ -46,7 +39,7 @@ public static class ShoopScene
 		for (int i = 0; i < shop.menuPUpItem.Length; i++)
 		{
 			float x = i % 2 == 0 ? -150 : 150, y = 340 - 120 * (i / 2);
-			MenuPowerUpItem item = Button<MenuPowerUpItem>((string)Items[3 * i], x, y, 120, 90);
+			MenuPowerUpItem item = SceneKit.Button<MenuPowerUpItem>((string)Items[3 * i], null, x, y, 120, 90);
 			item.itemType = (Utils.POWER_UP_ELEMENT_TYPE)Items[3 * i + 1];
 			item.cost = 100;
 			item.upgradeCost = 250;
@@ -59,7 +52,7 @@ public static class ShoopScene
 			item.botton = SceneKit.Sprite<OTSprite>("ItemButton", item.gameObject, x, y - 55, 120, 20);
 			shop.menuPUpItem[i] = item;
 		}
-		UnlockSlotMenuPowerUpItem unlock = Button<UnlockSlotMenuPowerUpItem>("UnlockSlotItem", 220, 430, 160, 90);
+		UnlockSlotMenuPowerUpItem unlock = SceneKit.Button<UnlockSlotMenuPowerUpItem>("UnlockSlotItem", null, 220, 430, 160, 90);
 		unlock.cost = 500;
 		unlock.botton = SceneKit.Sprite<OTSprite>("UnlockSlotButton", unlock.gameObject, 220, 380, 120, 24);
 
@@ -70,19 +63,19 @@ public static class ShoopScene
 		string[] tiers = { "Posses", "Charm", "Enchant" };
 		for (int i = 0; i < 3; i++)
 		{
-			Button<OTSprite>(tiers[i] + "Button", 1080 + 200 * i, -150, 180, 180);
+			SceneKit.Button<OTSprite>(tiers[i] + "Button", null, 1080 + 200 * i, -150, 180, 180);
 			SceneKit.Text(tiers[i] + "Price", null, 1080 + 200 * i, -270, "");
 		}
 		SceneKit.Text("YourMana", null, 1280, -350, "");
 		// Bottom left, away from the shop view's BackButton: the release of a tap here must not land on what is there.
-		OTSprite buyExit = Button<OTSprite>("BuyExitButton", 1280 - 220, -420, 160, 90);
+		OTSprite buyExit = SceneKit.Button<OTSprite>("BuyExitButton", null, 1280 - 220, -420, 160, 90);
 
 		// The first-visit tutorial: the dimming layer, the arrow on the pointed-at button, the hint and its places.
 		ShoopTutorial tutorial = SceneKit.Add<ShoopTutorial>("ShoopTutorial", null);
 		OTFilledSprite layer = SceneKit.Sprite<OTFilledSprite>("TutorialLayer", null, 0, 0, 640, 960);
 		layer.depth = -100;
 		layer.gameObject.AddComponent<MeshRenderer>().enabled = false;
-		OTAnimatingSprite arrow = Button<OTAnimatingSprite>("Arrow", 0, 0, 188, 184);
+		OTAnimatingSprite arrow = SceneKit.Button<OTAnimatingSprite>("Arrow", null, 0, 0, 188, 184);
 		arrow.depth = -120;
 		arrow.gameObject.AddComponent<MeshRenderer>().enabled = false;
 		tutorial.arrow = arrow;

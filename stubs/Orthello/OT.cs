@@ -71,7 +71,8 @@ public class OT : MonoBehaviour
         HandleCollisions(objects);
     }
 
-    // Input events: button down, held (each frame, as a held button is touched), up, or touches; the nearest input objects under the pointer hear it (one ray cast: an object in front takes it from those behind), hidden ones too (Orthello ray-casts colliders).
+    // Input events: button down, held (each frame, as a held button is touched), up, or touches; the nearest input objects under the pointer take it
+    // (one ray cast: an object in front takes it from those behind, with an onInput handler or without), hidden ones too (Orthello ray-casts colliders).
     void HandleInput(List<OTObject> objects)
     {
         if (!Input.GetMouseButton(0) && !Input.GetMouseButtonUp(0) && Input.touchCount == 0)
@@ -79,7 +80,7 @@ public class OT : MonoBehaviour
         Vector2 point = view.mouseWorldPosition;
         List<OTObject> hit = new List<OTObject>();
         foreach (OTObject o in objects)
-            if (o.registerInput && o.enabled && o.onInput != null && o.Hit(point)) hit.Add(o);
+            if (o.registerInput && o.enabled && o.Hit(point)) hit.Add(o);
         float near = float.MaxValue;
         foreach (OTObject o in hit) near = Mathf.Min(near, o.transform.position.z);
         hit.RemoveAll(delegate(OTObject o) { return o.transform.position.z > near; });

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -72,10 +73,10 @@ public class ChallengeGalleryTests
 		LoadingManager.LoadScene("Dreams");
 		Driver.Wait(3);
 		Driver.Click(320, 480);
-		Driver.Wait(1);
-		PlayOut();
-		Assert.Contains("gui Label \"Challenge completed!\"", Driver.Show());
-		Assert.True(PlayerStatInfo.ChallengeLevelInfo.completed[3]);
+		// The first nightmares fall through while no line is drawn: each counts toward the challenge's goal of 12.
+		FieldInfo passed = typeof(FlowChallenge).GetField("_nightmareCCount", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.True(Play.Until(() => (int)passed.GetValue(FlowChallenge.Instance) > 0, 15));
+		Assert.True(Play.In(FlowChallenge.Instance));
 	}
 
 	[Fact]

@@ -11,7 +11,6 @@ public class MenuJobsTests
 	public void Job3_OptionsTogglesAreKeptAfterARestartAndResetAsksThenYesResets()
 	{
 		StartTests.Boot();
-		string save = Application.persistentDataPath;
 		Driver.Tap("OptionsButton");
 		Driver.Wait(1);
 		Driver.Press("Music");
@@ -20,7 +19,7 @@ public class MenuJobsTests
 		Driver.Wait(1);
 		LevelManager.actualLevel = Utils.LEVEL.LEVEL_7;
 		PlayerStatInfo.SaveStatInfo();
-		StartGame.Setup(save);
+		StartTests.Restart();
 		Driver.Wait(1);
 		Driver.Tap("OptionsButton");
 		Driver.Wait(1);
@@ -33,7 +32,7 @@ public class MenuJobsTests
 		Driver.Press("Yes");
 		Driver.Wait(1);
 		Assert.Equal(Utils.LEVEL.LEVEL_1, LevelManager.actualLevel);
-		Assert.Contains("CurrentLevel=LEVEL_1", File.ReadAllText(Path.Combine(save, "PlayerStat.txt")));
+		Assert.Contains("CurrentLevel=LEVEL_1", File.ReadAllText(PlayerSave.FilePath));
 	}
 
 	[Fact]

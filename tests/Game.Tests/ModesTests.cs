@@ -18,11 +18,15 @@ public class ModesTests
 	[Fact]
 	public void Job16_EndlessIsGatedThenARunEndsOnTheRestartScreenAndTheShopLinkOpensTheShop()
 	{
-		StartTests.Boot();
+		List<string> log = StartTests.Boot();
 		Driver.Tap("EndlessDreamButton");
 		Driver.Wait(2);
 		Assert.Contains("sprite FullVersionScreen image fvscreen1", Driver.Show());
 		Assert.True(LayerManager.CurrentLayer == LayerManager.MainMenuLayer);
+		Play.Taps(2, 1);
+		Driver.Press("Yes");
+		Driver.Wait(1);
+		Assert.Contains(log, l => l.StartsWith("OpenURL http")); // the store page of the full version
 
 		Play.Mode(LayerManager.EndlessLayer, "PlayEndless");
 		Assert.Equal(Utils.LEVEL.ENDLESS, LevelManager.actualLevel);
@@ -57,6 +61,7 @@ public class ModesTests
 		PlayToTheEnd(true);
 		int best = PlayerStatInfo.Score;
 		Assert.Contains("gui Label \"NEW RECORD!\"", Driver.Show());
+		Assert.Contains("text ManaPointTxt \"" + best + "\"", Driver.Show()); // the top bar's score as the lines made it
 
 		Driver.Press("Again");
 		Driver.Wait(2);
@@ -73,24 +78,33 @@ public class ModesTests
 		Assert.Equal("Dreams", Application.loadedLevelName);
 	}
 
-	// The gate of level 8 in Dreams (the saved level set as SetTmpLevel does): two screens, the dialog, and Yes.
+	// The gate of level 8 in Dreams, from a profile saved there: it takes the taps (Into the dream starts nothing), two
+	// screens, the dialog, and No, which ends the run for good: the next Fall Asleep plays level 1's intro.
 	[Fact]
-	public void Job22_TheGateShowsTwoScreensThenYesOpensTheStoreAndEndsTheRun()
+	public void Job22_TheGateTakesTheTapsShowsTwoScreensThenNoEndsTheRunAndANewGameStarts()
 	{
-		List<string> log = StartTests.Boot();
-		LevelManager.SetTmpLevel(Utils.LEVEL.LEVEL_8);
-		LoadingManager.LoadScene("Dreams");
-		Driver.Wait(3);
+		StartTests.Boot();
+		PlayerStatInfo.CurrentLevel = Utils.LEVEL.LEVEL_8;
+		PlayerStatInfo.IsShoopTutorialEnter = false; // the shop visited: the level menu's buttons take taps after 1 s
+		PlayerStatInfo.SaveStatInfo();
+		StartTests.Restart();
+		Driver.Wait(1);
+		Driver.Tap("FallAsleepButton");
+		Driver.Wait(4);
 		Assert.Contains("sprite FullVersionScreen image fvscreen1", Driver.Show());
-		Driver.Click(320, 100);
+		Driver.Tap("IntoDreamButton");
 		Driver.Wait(2);
+		Assert.True(Play.In(Menu.Instance));
 		Assert.Contains("sprite FullVersionScreen image fvscreen2", Driver.Show());
 		Driver.Click(320, 100);
 		Driver.Wait(1);
-		Driver.Press("Yes");
+		Driver.Press("No");
 		Driver.Wait(3);
-		Assert.Contains(log, l => l.StartsWith("OpenURL http")); // the store page of the full version
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Contains("text LevelText \"[START]\"", Driver.Show());
+		Driver.Tap("FallAsleepButton");
+		Driver.Wait(3);
+		Assert.Contains("text helperText \"Tap to continue\"", Driver.Show());
+		Assert.Equal(Utils.LEVEL.LEVEL_1, LevelManager.actualLevel);
 	}
 }

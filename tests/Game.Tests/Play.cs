@@ -55,9 +55,11 @@ public static class Play
 		return done();
 	}
 
+	// The elements on screen above the bottom bar (it takes the taps over it).
+	// The elements on screen above the bottom bar (it takes the taps over it).
 	public static List<FreeElement> OnScreen()
 	{
-		return GameManager.GetListElement().FindAll(e => e != null && !e.isDestroy && Mathf.Abs(e.position.y) < 380);
+		return GameManager.GetListElement().FindAll(e => e != null && !e.isDestroy && e.position.y < 380 && e.position.y > -360);
 	}
 
 	// Whether a straight drag from x to y passes clear of every other element's touch circle (radius 0.7 of its size).

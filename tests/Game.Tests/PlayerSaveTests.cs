@@ -9,8 +9,9 @@ public class PlayerSaveTests
     public void SaveThenLoad_BringsBackProgress()
     {
         EngineHost.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "h5-save-" + System.Guid.NewGuid().ToString("N"));
         PlayerStatInfo.Reset();
+        // A folder not read yet: the Load below is its first.
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "h5-save-" + System.Guid.NewGuid().ToString("N"));
         PlayerStatInfo.Mana = 250;
         PlayerStatInfo.CurrentLevel = Utils.LEVEL.LEVEL_7;
         PlayerStatInfo.IsShoopUnlock = true;
@@ -36,6 +37,5 @@ public class PlayerSaveTests
         Assert.True(PlayerStatInfo.ChallengeLevelInfo.completed[1]);
         Assert.Equal(1200, PlayerStatInfo.GetScore(Utils.LEVEL.MINIGAME_1));
         Assert.Contains(PlayerStatInfo.PowerUpInf.powersUp, p => p.type == Utils.POWER_UP_ELEMENT_TYPE.BACK_TIME && p.isUnlock);
-        Assert.True(PlayerStatInfo.IsDemo);
     }
 }

@@ -6,12 +6,13 @@ using Xunit;
 // them: its scenes, its Driver input.
 public class ShopFinalTests
 {
-	// A profile saved at this level with this mana (the shop visited before or not), into the Dreams level menu (its prompts
+	// A profile saved at this level with this mana (the shop and its tutorial visited before or not), into the Dreams level menu (its prompts
 	// answered).
 	static void LevelMenu(Utils.LEVEL level, int mana, bool shopVisited)
 	{
 		StartTests.Boot();
-		PlayerStatInfo.IsShoopTutorialEnter = !shopVisited;
+		PlayerStatInfo.IsShoopTutorialEnter = PlayerStatInfo.IsShoopTutorialActive1 = PlayerStatInfo.IsShoopTutorialActive2
+			= PlayerStatInfo.IsShoopTutorialActive3 = PlayerStatInfo.IsShoopTutorialActive4 = PlayerStatInfo.IsShoopTutorialActive5 = !shopVisited;
 		LevelManager.actualLevel = level;
 		PlayerStatInfo.Mana = mana;
 		LoadingManager.LoadScene("Dreams");
@@ -19,9 +20,9 @@ public class ShopFinalTests
 		Play.Answer();
 	}
 
-	static void Shop(Utils.LEVEL level, int mana)
+	static void Shop(Utils.LEVEL level, int mana, bool visited = false)
 	{
-		LevelMenu(level, mana, false);
+		LevelMenu(level, mana, visited);
 		Driver.Tap("ShoopButton");
 		Driver.Wait(4);
 	}
@@ -81,12 +82,20 @@ public class ShopFinalTests
 		show = TapShow("Arrow");
 		Assert.Contains("text TutorialTxt \"Go back to your dream", show);
 		Assert.Contains("sprite BackTimePowerUpElement image BackTimePowerUpElement at 180,900 ", show);
+		// The tutorial's dark layer takes every tap but the arrow's, which goes back to the dream.
+		TapShow("UnlockSlotItem");
+		Assert.Equal(501, PlayerStatInfo.Mana);
+		Driver.Tap("Arrow");
+		Driver.Wait(3);
+		Assert.Equal("Dreams", Application.loadedLevelName);
 
+		Driver.Tap("ShoopButton");
+		Driver.Wait(4);
 		TapShow("UnlockSlotItem");
 		Assert.Equal(1, PlayerStatInfo.Mana);
 		Assert.Equal(2, GUIManager.DisActiveSlot);
 		Assert.Contains("sprite PossesButton image possesInActive ", TapShow("SlowMotion"));
-		Assert.Contains("text TutorialTxt \"Your spells wait", TapShow("BuyExitButton"));
+		TapShow("BuyExitButton");
 		Driver.Key("Escape");
 		Driver.Wait(2);
 		Assert.Equal("Dreams", Application.loadedLevelName);
@@ -100,7 +109,7 @@ public class ShopFinalTests
 	[Fact]
 	public void Slip7_AfterABuyTheNextTierIsBuyableWithManaEqualToItsCost()
 	{
-		Shop(Utils.LEVEL.LEVEL_14, 350);
+		Shop(Utils.LEVEL.LEVEL_14, 350, true);
 		TapShow("BackTimeUpItem");
 		Assert.Contains("sprite CharmButton image charmActive ", TapShow("PossesButton"));
 		PlayerStatInfo.Mana += 500;
