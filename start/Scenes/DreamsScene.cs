@@ -241,7 +241,7 @@ public static class DreamsScene
 		SceneKit.Sprite<OTSprite>("BoostTut", tut, -250, -420, 90, 90);
 		OTSprite screen = SceneKit.Sprite<OTSprite>("TutorialScreen", tut, 0, 130, 448, 566);
 		screen.gameObject.AddComponent<LineRenderer>();
-		GameObject finger = SceneKit.Obj("FingerParent", screen.gameObject);
+		GameObject finger = SceneKit.Obj("FingerParent", screen.gameObject, typeof(FingerParentScript));
 		SceneKit.Sprite<OTSprite>("Finger", finger, 0, 0, 80, 100);
 		SceneKit.Sprite<OTSprite>("FingerShadow", finger, 0, 0, 80, 100);
 		SceneKit.Add<DummyScript>("dummy", screen.gameObject);

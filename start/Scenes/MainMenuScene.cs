@@ -53,7 +53,7 @@ public static class MainMenuScene
 		SceneKit.Sprite<OTSprite>("DRwheel2", main, -170, -140, 60, 60);
 
 		GameObject challenge = Layer("ChallengeLayer");
-		OTSprite challengeBack = SceneKit.Button<OTSprite>("ChallengeBackButton", challenge, -220, -430, 180, 90);
+		OTSprite challengeBack = SceneKit.Button<OTSprite>("ChallengeBackButton", challenge, -220, 430, 180, 90);
 		OTSprite challengeDragger = SceneKit.Button<OTSprite>("ChallengeDragger", challenge, 0, 0, 640, 700);
 		challengeDragger.depth = 10;
 		GameObject challengeLimit = SceneKit.Obj("ChallengeLimit", challenge);
@@ -62,7 +62,7 @@ public static class MainMenuScene
 		SceneKit.Button<OTSprite>("WheelInfoEnterButton", wheelInfo, 220, -430, 180, 90);
 
 		GameObject endless = Layer("EndlessLayer");
-		OTSprite endlessBack = SceneKit.Button<OTSprite>("EndlessBackButton", endless, -220, -430, 180, 90);
+		OTSprite endlessBack = SceneKit.Button<OTSprite>("EndlessBackButton", endless, -220, 430, 180, 90);
 		SceneKit.Button<OTSprite>("PlayEndless", endless, 0, 100, 240, 140);
 		SceneKit.Button<OTSprite>("ShopEndless", endless, 0, -150, 240, 140);
 		OTSprite endlessWheel = SceneKit.Sprite<OTSprite>("EndlessWheel", endless, 0, 300, 100, 100);
@@ -70,7 +70,7 @@ public static class MainMenuScene
 		TextMesh endlessScore = SceneKit.Text("EndlessScore", endless, 0, -300, "");
 
 		GameObject nap = Layer("TakeANapLayer");
-		OTSprite napBack = SceneKit.Button<OTSprite>("TakeANapLayerBackButton", nap, -220, -430, 180, 90);
+		OTSprite napBack = SceneKit.Button<OTSprite>("TakeANapLayerBackButton", nap, -220, 430, 180, 90);
 		SceneKit.Button<OTSprite>("Game1", nap, -150, 100, 240, 200);
 		SceneKit.Button<OTSprite>("Game2", nap, 150, 100, 240, 200);
 		SceneKit.Sprite<OTSprite>("wheel1", nap, -150, 300, 80, 80);
@@ -79,11 +79,12 @@ public static class MainMenuScene
 		SceneKit.Text("score2", nap, 150, -100, "");
 
 		GameObject blocked = Layer("BlockedInfoLayer");
-		SceneKit.Button<OTSprite>("BlockedLayerBackButton", blocked, -220, -430, 180, 90);
+		SceneKit.Button<OTSprite>("BlockedLayerBackButton", blocked, -220, 430, 180, 90);
 
 		GameObject gallery = Layer("GalleryLayer");
-		SceneKit.Sprite<OTSprite>("top", gallery, 0, 430, 640, 100);
-		SceneKit.Button<OTSprite>("GalleryBackButton", gallery, -220, 430, 180, 90);
+		// The top bar and its back button show over an open picture (its layers at -50).
+		SceneKit.Sprite<OTSprite>("top", gallery, 0, 430, 640, 100).depth = -60;
+		SceneKit.Button<OTSprite>("GalleryBackButton", gallery, -220, 430, 180, 90).depth = -60;
 		OTSprite galleryDragger = SceneKit.Button<OTSprite>("GalleryDragger", gallery, 0, 0, 640, 700);
 		galleryDragger.depth = 10;
 		GameObject galleryLimit = SceneKit.Obj("GalleryLimit", gallery);

@@ -21,6 +21,7 @@ namespace UnityEngine
         static List<Drawn> drawing = new List<Drawn>();
         static Vector2 offset;         // top-left of the enclosing window, in GUI space
         static Rect? clip;             // the enclosing window's rect on screen
+        static string hot;             // the control button 0 went down on (kind and text), as Unity's hot control
 
         static Color m_color = Color.white;
         static Matrix4x4 m_matrix = Matrix4x4.identity;
@@ -41,6 +42,7 @@ namespace UnityEngine
             skin = null;
             offset = Vector2.zero;
             clip = null;
+            if (Input.GetMouseButtonDown(0)) hot = null;
         }
 
         // Hook: end of the OnGUI pass.
@@ -82,12 +84,13 @@ namespace UnityEngine
             return d;
         }
 
-        // A click is a release of button 0 with the pointer inside the control and inside the enclosing window.
+        // A click is a press of button 0 on the control (drawn then) and the release on it, inside the enclosing window.
         static bool Clicked(Drawn d)
         {
-            if (!Input.GetMouseButtonUp(0)) return false;
             Vector2 p = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            return d.ScreenRect.Contains(p) && (clip == null || clip.Value.Contains(p));
+            bool inside = d.ScreenRect.Contains(p) && (clip == null || clip.Value.Contains(p));
+            if (Input.GetMouseButtonDown(0) && inside) hot = d.Kind + d.Text;
+            return Input.GetMouseButtonUp(0) && inside && hot == d.Kind + d.Text;
         }
     }
 

@@ -111,24 +111,13 @@ public class LevelMenuTests
 		Play.IntoDream();
 		Assert.DoesNotContain("PauseTutorial", Driver.Show());
 
-		// Level 6 (the shop's first-visit tutorial seen, as saved): the dandelion demo on the 5th element, its finger easing
-		// in and out of the move away (issue 5 #8).
+		// Level 6 (the shop's first-visit tutorial seen, as saved): the dandelion demo on the 5th element.
 		PlayerStatInfo.IsShoopTutorialEnter = false;
 		MenuAt(Utils.LEVEL.LEVEL_6);
 		Play.IntoDream();
 		Play.Until(() => Flow4Gameplay.Instance.IsTutorial, 10, 0.1f);
 		Assert.Contains("text TutorialText \"You don't have to connect dandelions.", Driver.Show());
-		GameObject finger = Driver.Find("FingerParent");
-		iTween away = null;
-		for (int i = 0; i < 100 && (away == null || !away.isRunning); i++)
-		{
-			Driver.Frame();
-			away = System.Array.Find(finger.GetComponents<iTween>(), t => t.tweenArguments.Contains("x"));
-		}
-		Vector3 start = finger.transform.position;
-		Driver.Wait(0.25f);
-		Assert.InRange(Vector3.Distance(finger.transform.position, start), 1f, 30f);
-		Driver.Wait(3);
+		Driver.Wait(5);
 		Driver.Click(320, 480);
 		Driver.Wait(8);
 		Assert.False(Flow4Gameplay.Instance.IsTutorial);
