@@ -1,5 +1,5 @@
 // Stand-in for Orthello 2D's OT: the scene's Orthello singleton (GameObject "OT" with a child "View" holding OTView
-// and the Camera). It creates objects from prototypes or by type, finds animations, and each frame raises onInput
+// and the Camera). It creates objects by type, finds animations, and each frame raises onInput
 // for the objects under the pointer and onCollision for collidable objects that start to overlap.
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +8,6 @@ public class OT : MonoBehaviour
 {
     public static bool objectPooling = true;
     static OTView _view;
-    static Dictionary<string, GameObject> prototypes = new Dictionary<string, GameObject>();
     List<OTObject[]> touching = new List<OTObject[]>();
 
     public static OTView view
@@ -24,14 +23,8 @@ public class OT : MonoBehaviour
         }
     }
 
-    // Scene builders register the prefabs that CreateObject makes by name (Orthello's prototype list).
-    public static void RegisterPrototype(string name, GameObject prefab) { prototypes[name] = prefab; }
-
     public static GameObject CreateObject(string objectPrototype)
     {
-        GameObject prefab;
-        if (prototypes.TryGetValue(objectPrototype, out prefab) && prefab != null)
-            return (GameObject)Object.Instantiate(prefab);
         GameObject go = new GameObject(objectPrototype);
         switch (objectPrototype)
         {

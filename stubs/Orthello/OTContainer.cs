@@ -75,7 +75,6 @@ public class OTAnimation : MonoBehaviour
 
     // Time to play all framesets once; every frame lasts duration / (all frames).
     public float duration { get { return _duration; } set { _duration = value; } }
-    public float fps { get { return FrameCount("") / _duration; } set { _duration = FrameCount("") / value; } }
 
     // The named frameset alone, or all of them when the name is empty or unknown.
     bool Selected(OTAnimationFrameset fs, string frameset)

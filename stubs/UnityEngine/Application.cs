@@ -28,7 +28,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             EngineHost.Log("OpenURL " + url);
-            EngineHost.OpenedUrls.Add(url);
         }
 
         public static void Quit() { EngineHost.QuitRequested = true; }

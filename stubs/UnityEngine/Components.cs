@@ -9,7 +9,6 @@ namespace UnityEngine
         public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
         public float pitch { get { return m_pitch; } set { m_pitch = value; } }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         // Plays (without end, as clips have no length here) from Play until Stop or Pause.
         public bool isPlaying { get; private set; }
 
@@ -25,7 +24,6 @@ namespace UnityEngine
 
         public string text { get; set; }
         public float characterSize { get { return m_characterSize; } set { m_characterSize = value; } }
-        public TextAnchor anchor { get; set; }
     }
 
     public class ParticleEmitter : Component

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static string ResourcesPath = "001_part/Resources";
         public static bool QuitRequested;
         public static Action<string> Log = Console.WriteLine;
-        public static List<string> OpenedUrls = new List<string>();
 
         // All live scene objects (prefabs left out), in creation order.
         public static IEnumerable<GameObject> Objects
@@ -58,7 +57,6 @@ namespace UnityEngine
             loading = false;
             frame = 0;
             QuitRequested = false;
-            OpenedUrls.Clear();
             Application.loadedLevelName = null;
             Time.ResetAll();
             Input.ResetAll();
@@ -131,12 +129,6 @@ namespace UnityEngine
                 pendingLoad = null;
                 LoadLevelNow(name);
             }
-        }
-
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / FixedStep - 0.001);
-            for (int i = 0; i < frames; i++) Frame();
         }
 
         // Sends OnApplicationPause(paused) to the MonoBehaviours of active objects.

@@ -4,7 +4,6 @@ using UnityEngine;
 public class MotionBlur : MonoBehaviour
 {
     public float blurAmount = 0.8f;
-    public bool extraBlur = false;
 }
 
 public class EdgeDetectEffect : MonoBehaviour

@@ -36,7 +36,7 @@ namespace UnityEngine
         static Vector3 pendingMouse, mouse;
         static bool pendingHeld, held, down, up;
         static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
-        static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         static Touch[] pendingTouches = new Touch[0], current = new Touch[0];
 
         public static bool multiTouchEnabled { get; set; }
@@ -49,7 +49,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
         // Hook: pointer state (screen pixels, y bottom-up) taking effect at the next BeginFrame.
@@ -72,8 +71,7 @@ namespace UnityEngine
             down = pendingHeld && !held;
             up = !pendingHeld && held;
             held = pendingHeld;
-            keysDown.Clear(); keysUp.Clear();
-            foreach (KeyCode k in pendingKeys) if (!keys.Contains(k)) keysDown.Add(k);
+            keysUp.Clear();
             foreach (KeyCode k in keys) if (!pendingKeys.Contains(k)) keysUp.Add(k);
             keys = new HashSet<KeyCode>(pendingKeys);
             current = pendingTouches;
@@ -88,7 +86,7 @@ namespace UnityEngine
         {
             pendingMouse = mouse = Vector3.zero;
             pendingHeld = held = down = up = false;
-            pendingKeys.Clear(); keys.Clear(); keysDown.Clear(); keysUp.Clear();
+            pendingKeys.Clear(); keys.Clear(); keysUp.Clear();
             pendingTouches = new Touch[0]; current = new Touch[0];
             multiTouchEnabled = false;
         }

@@ -37,8 +37,6 @@ namespace UnityEngine
         // Hooks to read what the game set (Unity 4 has no getters).
         public Color StartColor = Color.white, EndColor = Color.white;
         public float StartWidth = 1f, EndWidth = 1f;
-        public int VertexCount { get { return positions.Length; } }
-        public Vector3 GetPosition(int index) { return positions[index]; }
 
         public void SetColors(Color start, Color end) { StartColor = start; EndColor = end; }
         public void SetWidth(float start, float end) { StartWidth = start; EndWidth = end; }

@@ -36,8 +36,6 @@ namespace UnityEngine
             return values.TryGetValue(key, out v) ? v : defaultValue;
         }
 
-        public static bool HasKey(string key) { Load(); return values.ContainsKey(key); }
-
         public static void SetInt(string key, int value)
         {
             Load();
@@ -97,17 +95,15 @@ namespace UnityEngine
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
         public static void Log(object message) { EngineHost.Log(Text(message)); }
-        public static void LogWarning(object message) { EngineHost.Log("Warning: " + Text(message)); }
         public static void LogError(object message) { EngineHost.Log("Error: " + Text(message)); }
     }
 
-    // No network here: a WWW is made and is done at once, having fetched nothing.
+    // No network here: a WWW is made having fetched nothing.
     public sealed class WWW
     {
         public WWW(string url) { this.url = url; }
 
         public string url { get; private set; }
-        public bool isDone { get { return true; } }
 
         // As Unity's: UTF-8 bytes; space as '+'; controls, non-ASCII and @&;:<>=?"'/\!#%+$,{}|^[]` as lowercase %xx.
         public static string EscapeURL(string s)

@@ -19,7 +19,7 @@ public class MenuJobsTests
 		Driver.Wait(1);
 		LevelManager.actualLevel = Utils.LEVEL.LEVEL_7;
 		PlayerStatInfo.SaveStatInfo();
-		StartTests.Restart();
+		Play.Restart();
 		Driver.Wait(1);
 		Driver.Tap("OptionsButton");
 		Driver.Wait(1);

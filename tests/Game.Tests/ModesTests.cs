@@ -87,7 +87,7 @@ public class ModesTests
 		PlayerStatInfo.CurrentLevel = Utils.LEVEL.LEVEL_8;
 		PlayerStatInfo.IsShoopTutorialEnter = false; // the shop visited: the level menu's buttons take taps after 1 s
 		PlayerStatInfo.SaveStatInfo();
-		StartTests.Restart();
+		Play.Restart();
 		Driver.Wait(1);
 		Driver.Tap("FallAsleepButton");
 		Driver.Wait(4);

@@ -1,14 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
-// The tests' shared hand on the game, over Driver: the state check, dialog answers, the way into play, a bounded wait and
+// The tests' shared hand on the game, over Driver: the state check, a restart, dialog answers, the way into play, a bounded wait and
 // the line-drawing player. Every loop is bounded (a hang would stall the whole run); the tests assert after it.
 public static class Play
 {
 	public static bool In(FSMState<GameManager> state)
 	{
 		return GameManager.GetCurrentState == state;
+	}
+
+	// The program started again on this save folder's files: a copy of them, as the profile is read from a folder once.
+	public static void Restart()
+	{
+		string again = Application.persistentDataPath + "-again";
+		Directory.CreateDirectory(again);
+		foreach (string file in Directory.GetFiles(Application.persistentDataPath))
+			File.Copy(file, Path.Combine(again, Path.GetFileName(file)));
+		StartGame.Setup(again);
 	}
 
 	// Answers the open dialogs (at most 10 in a row).

@@ -22,7 +22,7 @@ public class PowerUpTests
 				p.level = Utils.POWER_UP_LEVEL.NORMAL;
 			}
 		PlayerStatInfo.SaveStatInfo();
-		StartTests.Restart();
+		Play.Restart();
 		Driver.Wait(1);
 		Driver.Tap("FallAsleepButton");
 		Driver.Wait(3);

@@ -20,16 +20,6 @@ public class StartTests
 		return log;
 	}
 
-	// The program started again on this save folder's files: a copy of them, as the profile is read from a folder once.
-	public static void Restart()
-	{
-		string again = Application.persistentDataPath + "-again";
-		Directory.CreateDirectory(again);
-		foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-			File.Copy(file, Path.Combine(again, Path.GetFileName(file)));
-		StartGame.Setup(again);
-	}
-
 	[Fact]
 	public void Job1_BootShowsTheMainMenuAtStart()
 	{
@@ -96,7 +86,7 @@ public class StartTests
 		{
 			SmartIAP.TestOnly_SetPurchasesSucceed(false);
 		}
-		Restart();
+		Play.Restart();
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Store.bin")));
 		Assert.True(StoreAssets.IsItemOwned("donate2"));
 		Assert.False(StoreAssets.IsItemOwned("donate1"));
