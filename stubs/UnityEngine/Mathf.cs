@@ -32,7 +32,8 @@ namespace UnityEngine
         public static float InverseLerp(float from, float to, float value)
         {
             return from != to ? Clamp01((value - from) / (to - from)) : 0f;
-        }    }
+        }
+    }
 
     public sealed class Random
     {
