@@ -28,6 +28,8 @@ public static class StartGame
 		Directory.CreateDirectory(saveFolder);
 		Application.persistentDataPath = Path.GetFullPath(saveFolder);
 		UnityEngine.Random.seed = 1;
+		// The bottom bar's blank art, in every scene, is as high as the bar around the slots (it takes the taps over it).
+		SceneKit.Blank("HUD").height = 120;
 		EngineHost.RegisterScene("MainMenu", MainMenuScene.Build);
 		EngineHost.RegisterScene("Loading", LoadingScene.Build);
 		EngineHost.RegisterScene("ShopScene", ShopSceneScene.Build);

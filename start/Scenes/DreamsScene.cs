@@ -85,8 +85,6 @@ public static class DreamsScene
 				powerUps.elementPrototypes[i].powerUpElementResources = element;
 			}
 		}
-		// The bottom bar's blank art is as high as the bar around the slots (it takes the taps over it).
-		SceneKit.Blank("HUD").height = 120;
 		GUIManager gui = SceneKit.Add<GUIManager>("GUIManager", null);
 		gui.boost = factory.GetComponentsInChildren<BoostPowerUpElement>()[0];
 		for (int i = 0; i < 4; i++)

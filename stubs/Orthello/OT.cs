@@ -26,6 +26,7 @@ public class OT : MonoBehaviour
     public static GameObject CreateObject(string objectPrototype)
     {
         GameObject go = new GameObject(objectPrototype);
+        go.transform.localScale = new Vector3(100, 100, 1); // Orthello's objects start 100x100
         switch (objectPrototype)
         {
             case "Sprite": go.AddComponent<OTSprite>(); break;

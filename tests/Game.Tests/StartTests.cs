@@ -32,7 +32,9 @@ public class StartTests
 	[Fact]
 	public void Job2_GalleryButtonOpensItsLayerAndEscapeGoesBack()
 	{
-		Boot();
+		List<string> log = Boot();
+		Driver.Tap("FacebookButton");
+		Assert.Contains(log, l => l.StartsWith("OpenURL http://www.facebook.com/"));
 		Driver.Tap("DreamGalleryButton");
 		Driver.Wait(2);
 		Assert.True(LayerManager.CurrentLayer == LayerManager.GalleryLayer);
