@@ -98,7 +98,7 @@ public sealed class Flow2Text : FSMState<GameManager> {
 
 		if (imageTime >= 0){
 			imageTime += Time.deltaTime;
-			cantouch = imageTime > 0.5f;
+			if (!Input.GetMouseButton(0)) cantouch = imageTime > 0.5f;
 			if (imageTime > 1.5f){
 				imageTime = -1;
 				textCol.a = 0f;
@@ -109,7 +109,7 @@ public sealed class Flow2Text : FSMState<GameManager> {
 		} else {
 			textCol.a = Mathf.Min (1f, textCol.a + Time.deltaTime * 2f);
 			helperText.renderer.material.color = textCol;
-			cantouch = true;
+			if (!Input.GetMouseButton(0)) cantouch = true;
 		}
 
 		if (Input.GetMouseButton(0) && cantouch){

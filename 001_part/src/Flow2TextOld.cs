@@ -53,8 +53,8 @@ public sealed class Flow2TextOld : FSMState<GameManager> {
         if (levelTextLetter != null)
         {
             levelTextLetter.renderer.enabled = true;
-            // currentLetter still holds the last state's value at this point; it is set for this
-            // text further down in Enter.
+            // currentLetter still holds the last state's value at this point; the letter is set
+            // again further down in Enter, once this text's first letter is known.
             levelTextLetter.text = currentLetter;
             levelTextLetter.transform.position = new Vector3(bground.position.x, bground.position.y, levelText.transform.position.z);
 			levelTextLetter.renderer.material.color = baseTextCol;
@@ -75,6 +75,7 @@ public sealed class Flow2TextOld : FSMState<GameManager> {
         currentText = string.Empty;
 		
 		currentLetter = fullText.Substring(0,1);
+		levelTextLetter.text = currentLetter;
         // One second is split evenly across characters. With 50 characters each one gets 0.02
         // seconds.
         letterTime = 1f / (fullText.Length);
@@ -113,7 +114,7 @@ public sealed class Flow2TextOld : FSMState<GameManager> {
 
 		if (imageTime >= 0){
 			imageTime += Time.deltaTime;
-			cantouch = imageTime > 0.5f;
+			if (!Input.GetMouseButton(0)) cantouch = imageTime > 0.5f;
 			if (imageTime > 1.5f){
 				imageTime = -1;
 				textCol.a = 0f;
@@ -124,7 +125,7 @@ public sealed class Flow2TextOld : FSMState<GameManager> {
 		} else {
 			textCol.a = Mathf.Min (1f, textCol.a + Time.deltaTime * 2f);
 			helperText.renderer.material.color = textCol;
-			cantouch = true;
+			if (!Input.GetMouseButton(0)) cantouch = true;
 		}
 
 		if (Input.GetMouseButton(0) && cantouch){

@@ -127,7 +127,7 @@ public sealed class Flow3Target : FSMState<GameManager> {
         if (imageTime >= 0)
         {
             imageTime += Time.deltaTime;
-            cantouch = imageTime > 0.5f;
+            if (!Input.GetMouseButton(0)) cantouch = imageTime > 0.5f;
             if (imageTime > 1.5f)
             {
                 imageTime = -1;
@@ -144,7 +144,7 @@ public sealed class Flow3Target : FSMState<GameManager> {
 			if(helperText != null){
             	helperText.renderer.material.color = textCol;
 			}
-            cantouch = true;
+            if (!Input.GetMouseButton(0)) cantouch = true;
         }
 
 		if (Input.GetMouseButton(0) && cantouch){

@@ -60,6 +60,8 @@ public sealed class FlowGameOver : FSMState<GameManager>
 		}
 
 		imageTime = 0;
+		fadein = true;
+		_waitTime = 0.0f;
 
 		_FindObject();
 		if(_gameOverBackground != null)
@@ -128,6 +130,7 @@ public sealed class FlowGameOver : FSMState<GameManager>
 		}
 		
 		_gameOverBackground.gameObject.SetActiveRecursively(false);
+		continueLayer.renderer.enabled = false;
 	}
 	
 	private void _FindObject()

@@ -203,7 +203,7 @@ public sealed class FlowGameOverRestart : FSMState<GameManager>
 	void UpdateRect(Rect r) {
 		current.Set(r.x, r.y, r.width, r.height);
 		float progress = clickTime / clickDuration;
-		current.y -= progress <= 0.5f ? -0.01f * H * progress : 0.01f * H * (1.0f - progress);
+		current.y -= progress <= 0.5f ? -0.01f * H * progress : -0.01f * H * (1.0f - progress);
 	}
 	
 	void Click(Rect r) {
@@ -423,8 +423,8 @@ public sealed class FlowGameOverRestart : FSMState<GameManager>
 			lastProgress = progress;
 		}
 		
-		// Releasing the mouse or touch re-enables input, including during a fade-in.
-		if (Input.GetMouseButton(0) == false) {
+		// Releasing the mouse or touch re-enables input once the fade-in is over.
+		if (Input.GetMouseButton(0) == false && !fadingIn) {
 			allowTouch = true;
 		}
     }

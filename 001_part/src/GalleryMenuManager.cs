@@ -294,7 +294,7 @@ public class GalleryMenuManager : MonoBehaviour
             _isDragging = true;
 
             _clickedY = Input.mousePosition.y;
-			prevMouseY = _clickedY;
+			prevMouseY = mouseY = _clickedY;
         }
         if (Input.GetMouseButtonUp(0))
         {

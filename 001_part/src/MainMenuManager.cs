@@ -815,6 +815,7 @@ public class MainMenuManager : MonoBehaviour
 			challengesButton.renderer.enabled = false;
 			
 			GameObject.Find("CHwheel2").GetComponent<OTSprite>().renderer.enabled = true;
+			GameObject.Find("CHwheel1").GetComponent<OTSprite>().renderer.enabled = true;
 			GameObject.Find("eyes").GetComponent<OTSprite>().renderer.enabled = true;
 			GameObject.Find("pictext-OnChallenges").GetComponent<OTSprite>().renderer.enabled = true;
 		}
@@ -830,12 +831,10 @@ public class MainMenuManager : MonoBehaviour
 		
 		if(PlayerStatInfo.IsTakeANapUnlock)
 		{
-			// On unlock the objects are activated, but renderers are not re-enabled. After the
-			// locked branch has disabled them, they remain hidden until the scene reloads.
 			takeANapButton.image = _instance.takeANapUnlockedTex;	// Nie trzeba nic używać
-			GameObject.Find("pictext-OnTakeANap").active = true;
-			GameObject.Find("klepsydra").active = true;
-			GameObject.Find("TNwheel1").active = true;
+			GameObject.Find("pictext-OnTakeANap").GetComponent<OTSprite>().renderer.enabled = true;
+			GameObject.Find("klepsydra").GetComponent<OTSprite>().renderer.enabled = true;
+			GameObject.Find("TNwheel1").GetComponent<OTSprite>().renderer.enabled = true;
 		} 
 		else
 		{

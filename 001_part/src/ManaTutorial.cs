@@ -52,15 +52,15 @@ public class ManaTutorial
 
     public void Execute()
     {
-        // While the button is up, touching is allowed only after the 2.5 s wait. The timing block
-        // below then overwrites this value on the same frame.
+        // While the button is up, touching is allowed only after the 2.5 s wait; a held press
+        // leaves cantouch as it was.
         if (!Input.GetMouseButton(0))
             cantouch = imageTime > 2.5f || imageTime < 0f;
 
         if (imageTime >= 0)
         {
             imageTime += Time.deltaTime;
-            cantouch = imageTime > 2.5f;
+            if (!Input.GetMouseButton(0)) cantouch = imageTime > 2.5f;
             if (imageTime > 2.5f)
             {
                 // -1 marks the wait as over, and from then on the prompt fades in. Touching is
@@ -76,7 +76,7 @@ public class ManaTutorial
         {
             textCol.a = Mathf.Min(1, textCol.a + Time.deltaTime * 2);
             helperText.renderer.material.color = textCol;
-            cantouch = true;
+            if (!Input.GetMouseButton(0)) cantouch = true;
         }
         
         if (Input.GetMouseButton(0) && cantouch)

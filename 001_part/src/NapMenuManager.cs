@@ -117,7 +117,7 @@ public class NapMenuManager : MonoBehaviour {
 		float progress = clickTime / clickDuration;
 		// Bounces the pressed button: with H = 960 it moves down up to 4.8 units at the midpoint
 		// and returns by the end.
-		current.y -= progress <= 0.5f ? -0.01f * H * progress : 0.01f * H * (1f - progress);
+		current.y -= progress <= 0.5f ? -0.01f * H * progress : -0.01f * H * (1f - progress);
 	}
 	
 	private void Click(Rect r)

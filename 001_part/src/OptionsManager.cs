@@ -165,7 +165,7 @@ public class OptionsManager : MonoBehaviour {
 	{
 		current.Set(r.x, r.y, r.width, r.height);
 		float progress = clickTime / clickDuration;
-		current.y -= progress <= 0.5f ? -0.01f * H * progress : 0.01f * H * (1f - progress);
+		current.y -= progress <= 0.5f ? -0.01f * H * progress : -0.01f * H * (1f - progress);
 	}
 	
 	private void Click(Rect r)
@@ -400,7 +400,7 @@ public class OptionsManager : MonoBehaviour {
 				GUI.Button(current, "Back", lbBtnStyle);
 				GUI.color = old;
 			}
-			else if (GUI.Button(rect, "Back", lbBtnStyle) || Input.GetKey(KeyCode.Escape))
+			else if (GUI.Button(rect, "Back", lbBtnStyle) || Input.GetKeyUp(KeyCode.Escape))
 			{
 				if (allowTouch)
 				{
@@ -432,7 +432,7 @@ public class OptionsManager : MonoBehaviour {
 				GUI.Button(current, "No", lbBtnStyle);
 				GUI.color = old;
 			}
-			else if (GUI.Button(rect, "No", lbBtnStyle) || Input.GetKey(KeyCode.Escape))
+			else if (GUI.Button(rect, "No", lbBtnStyle) || Input.GetKeyUp(KeyCode.Escape))
 			{
 				if (allowTouch)
 				{

@@ -339,7 +339,7 @@ public class PauseFlowState
         }
         else
         {
-            current.y -= 0.01f * H * (1 - progress);
+            current.y -= -0.01f * H * (1 - progress);
         }
     }
 

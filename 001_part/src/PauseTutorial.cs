@@ -49,15 +49,14 @@ public class PauseTutorial
 
     public void Execute()
     {
-        // A held touch is not rejected here. The timing branch decides cantouch regardless of this
-        // check.
+        // cantouch changes only while the button is up, so a touch held from before is not taken.
         if (!Input.GetMouseButton(0))
             cantouch = imageTime > 2.5f || imageTime < 0f;
 
         if (imageTime >= 0)
         {
             imageTime += Time.deltaTime;
-            cantouch = imageTime > 2.5f;
+            if (!Input.GetMouseButton(0)) cantouch = imageTime > 2.5f;
             if (imageTime > 2.5f)
             {
                 // After 2.5 s, touching is allowed straight away, even while the prompt is still
@@ -73,7 +72,7 @@ public class PauseTutorial
         {
             textCol.a = Mathf.Min(1, textCol.a + Time.deltaTime * 2);
             helperText.renderer.material.color = textCol;
-            cantouch = true;
+            if (!Input.GetMouseButton(0)) cantouch = true;
         }
 
         if (Input.GetMouseButton(0) && cantouch)

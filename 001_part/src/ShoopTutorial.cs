@@ -430,8 +430,7 @@ public class ShoopTutorial : MonoBehaviour {
 		arrowFading = true;
 		arrowStart = 0;
 		arrowEnd = time;
-		// The fade-out always starts at full opacity, whatever the arrow alpha is now.
-		arrowStartAlpha = 1;
+		arrowStartAlpha = arrowAlpha;
 		arrowEndAlpha = 0;
        
         arrow.GetComponent<MeshRenderer>().enabled = arrowAlpha == 0 ? false : true;

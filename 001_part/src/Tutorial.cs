@@ -249,8 +249,8 @@ public abstract class Tutorial
         this._redBar.ChangeColdDown(1f - redProgress, 1f);
         // val runs from 0 to 1 over the tween, and the glow follows a triangle that peaks at alpha
         // 1 when val is 0.5. For example, val 0.25 gives alpha 0.5. If the start and target are
-        // equal, this divides by zero.
-        float val = (redProgress - redStart) / (redTarget - redStart);
+        // equal, there is no glow.
+        float val = redTarget == redStart ? 0 : (redProgress - redStart) / (redTarget - redStart);
         this.redGlowColor.a = (val > 0.5f ? (1.0f - val) : val) * 2;
         this._redBarGlow.alpha = redGlowColor.a;
     }
@@ -259,7 +259,7 @@ public abstract class Tutorial
     {
         blueProgress = progress;
         this._blueBar.ChangeColdDown(1f - blueProgress, 1f);
-        float val = (blueProgress - blueStart) / (blueTarget - blueStart);
+        float val = blueTarget == blueStart ? 0 : (blueProgress - blueStart) / (blueTarget - blueStart);
         this.blueGlowColor.a = (val > 0.5f ? (1.0f - val) : val) * 2;
         this._blueBarGlow.alpha = blueGlowColor.a;
     }

@@ -95,9 +95,9 @@ public class WheelElement : OTSprite
 		current.Set(r.x, r.y, r.width, r.height);
 		float p = clickTime / clickDuration;
 		// Pressed-button offset. While p <= 0.5, y grows by 0.01*H*p. For example, at p = 0.5 that
-		// is 4.8 px down. After the half-way point it sits 0.01*H*(1-p) above the rest position,
+		// is 4.8 px down. After the half-way point it sits 0.01*H*(1-p) below the rest position,
 		// ending at 0.
-		current.y -= (p <= 0.5f) ? -0.01f * H * p : 0.01f * H * (1 - p);
+		current.y -= (p <= 0.5f) ? -0.01f * H * p : -0.01f * H * (1 - p);
 	}
 	
 	private void Click(Rect r)
