@@ -169,6 +169,9 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
         public void Reset(bool refreshCache) {
             _ResetData(refreshCache);
             _Reset(refreshCache);
+            _surviveTime = actualLevelInfo.endLevelState.surviveTime;
+            _nightmareEndCount = actualLevelInfo.endLevelState.nightmareEndCount;
+            _manaEndCount = actualLevelInfo.endLevelState.manaEndCount;
             PlayerStatInfo.Score = 0;
         }
 
@@ -489,7 +492,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
 
         /// <summary>
         /// Puts every per-level field back to its default. The fallback goal values (20 s survive,
-        /// 20 nightmares, 100 mana) are used only until Enter reads the level data.
+        /// 20 nightmares, 100 mana) are used only until Enter or Reset reads the level data.
         /// </summary>
         private void _ResetData(bool clearCache) {
             _countToEnd = 0;
@@ -497,7 +500,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
             _destroyCount = 0;
             _endGameplay = false;
             _startDestroyAnim = false;
-            _isAnimationCompleteEnded = false;
+            _isAnimationCompleteEnded = true;
             _isGoodComplete = false;
             _isEndAnimation = false;
             _isNightmareProtector = false;

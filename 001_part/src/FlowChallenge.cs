@@ -41,13 +41,18 @@ public sealed class FlowChallenge: FSMState<GameManager>
 	private bool                _isTutorial;
 	
 	/// <summary>
-	/// Restarts the current stage without going back through Enter. The end-type delegates and goal
-	/// values chosen in Enter are kept, and only counters, flags and the score are cleared.
+	/// Restarts the current stage without going back through Enter. The end-type delegates chosen in
+	/// Enter are kept, the goal and limit values are read again from the level, and counters, flags
+	/// and the score are cleared.
 	/// </summary>
 	public void Reset(bool refreshCache)
 	{
 		_ResetData(refreshCache);
 		_Reset(refreshCache);	
+		_surviveTime = actualLevelInfo.endLevelState.surviveTime;
+		_nightmareEndCount = actualLevelInfo.endLevelState.nightmareEndCount;
+		_manaEndCount = actualLevelInfo.endLevelState.manaEndCount;
+		_badEndValue = actualLevelInfo.endLevelState.badEndLevelValue;
 		PlayerStatInfo.Score = 0;
 	}
 	
@@ -314,6 +319,7 @@ public sealed class FlowChallenge: FSMState<GameManager>
 		starTime = 0.0f;
 		
 		_currentTimeEndType = 0.0f;
+		_currentTimeBadEnd = 0.0f;
 		
 		_goodEndType = EndType.ClumpingElement;
 		_surviveTime = 20.0f;
@@ -326,6 +332,7 @@ public sealed class FlowChallenge: FSMState<GameManager>
 		_lastDestroyCount = 0;
 		
 		_singleMoveMana = 0;
+		_goodEndCurrentValue = 0;
 		
 		_nightmareCCount = 0;
 		_nightmareEndCount = 20;
@@ -569,6 +576,7 @@ public sealed class FlowChallenge: FSMState<GameManager>
 	private float					_surviveTime 	= 20;
 	
 	private float _currentTimeEndType = 0.0f;
+	private float _currentTimeBadEnd = 0.0f;
 	
 	private float _lastTime;
 	private float _deltaTime;
@@ -842,15 +850,15 @@ public sealed class FlowChallenge: FSMState<GameManager>
 	/// </summary>
 	private bool TimeLimit(GameManager gManager)
 	{
-		if(_currentTimeEndType < _badEndValue)
+		if(_currentTimeBadEnd < _badEndValue)
 		{	
 			_deltaTime = Time.deltaTime;
-			_currentTimeEndType += _deltaTime;
+			_currentTimeBadEnd += _deltaTime;
 			
 			_lastTime += _deltaTime;
 			if(_lastTime > 1.0f)
 			{
-				GUIManager.SetRedBarSize((int)_badEndValue, (int)_currentTimeEndType);
+				GUIManager.SetRedBarSize((int)_badEndValue, (int)_currentTimeBadEnd);
 			
 				_lastTime = 0;	
 			}
