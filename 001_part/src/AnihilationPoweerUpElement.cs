@@ -63,7 +63,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
         {
             List<FreeElement> list = GameManager.GetListElement();
             
-            float levelmoveSpeed = LevelManager.GetLevelInfo(LevelManager.actualLevel).ElementMoveSpeed;
+            float levelmoveSpeed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
             foreach (FreeElement element in list)
             {              
                 element.SetSpeed(levelmoveSpeed);

@@ -52,7 +52,7 @@ public class BackTimePowerUpElement : PowerUpElement {
             Flow4Gameplay.Instance.StopCreate = false;
             _usingPowerUp = false;
             List<FreeElement> list = GameManager.GetListElement();
-            float levelmoveSpeed = LevelManager.GetLevelInfo(LevelManager.actualLevel).ElementMoveSpeed;
+            float levelmoveSpeed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
 
             foreach (FreeElement element in list)
             {
@@ -146,7 +146,7 @@ public class BackTimePowerUpElement : PowerUpElement {
 
 
         List<FreeElement> list = GameManager.GetListElement();
-        float levelmoveSpeed = LevelManager.GetLevelInfo(LevelManager.actualLevel).ElementMoveSpeed;
+        float levelmoveSpeed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
 
         foreach (FreeElement element in list)
         {

@@ -157,8 +157,8 @@ public class DandylionPowerUpElement : PowerUpElement {
 
         if (Application.loadedLevelName == "Dreams") {
             GameManager.GlimmerEmiter.emit = false;
-            GameManager.IsDandelionMulti = false;
         }
+        GameManager.IsDandelionMulti = false;
 
         SetParameters();
     }

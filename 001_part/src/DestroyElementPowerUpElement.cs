@@ -45,12 +45,11 @@ public class DestroyElementPowerUpElement : PowerUpElement {
         if (pause) return;
         base.Update();
 
-        // Speed is taken from the current level here, unlike RestartPowerUp, which falls back to
-        // the previous level at END_LEVEL.
+        // As in RestartPowerUp, the previous level's speed is used at END_LEVEL.
         if (_usingPowerUp &&  _test) {
             List<FreeElement> list = GameManager.GetListElement();
 
-            float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel).ElementMoveSpeed;
+            float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
 
             foreach (FreeElement el in list) {
                 el.SetSpeed(speed);

@@ -65,7 +65,7 @@ public class DestroyNightmaresPowerUp : PowerUpElement {
         if (_usingPowerUp &&  _test) {
             List<FreeElement> list = GameManager.GetListElement();
 
-            float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel).ElementMoveSpeed;
+            float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
 
             foreach (FreeElement el in list) {
                 el.SetSpeed(speed);

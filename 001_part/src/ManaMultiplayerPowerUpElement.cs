@@ -147,11 +147,11 @@ public class ManaMultiplayerPowerUpElement : PowerUpElement {
         slot._cooldownMask.ChangeColdDown(10 , 10);
 
 
-        // Outside Dreams the multiplier is left as it is when the button is reset.
+        // As in OnInput, the glimmer is Dreams only; the multiplier is switched off in every scene.
         if (Application.loadedLevelName == "Dreams") {
             GameManager.GlimmerEmiter.emit = false;
-            LineManager.ManaMultiplayer(false);
         }
+        LineManager.ManaMultiplayer(false);
 
         SetParameters();
     }

@@ -141,6 +141,7 @@ public class NightmareProtectorPowerUp : PowerUpElement {
         _stopCounting = true;
         _loadTime = 15;
         _endEffectTime = false;
+        Flow4Gameplay.Instance.IsNightmareProtector = false;
 
         slot._cooldownMask.ChangeColdDown(10 , 10);
 

@@ -113,12 +113,13 @@ public class PowerUpSlot : MonoBehaviour
         {
             if (PUpElement != null)
             {
-                // Unlike the item overload, this one leaves the replaced element active and
-                // accepting input.
+                // As in the item overload, the replaced element is moved off-screen, made inactive
+                // and takes no input.
                 PUpElement.position = new Vector2(PositionVec2.x, -800.0f);
-                PUpElement.gameObject.SetActiveRecursively(true);
-                PUpElement.registerInput = true;
+                PUpElement.gameObject.SetActiveRecursively(false);
+                PUpElement.registerInput = false;
                 PUpElement = null;
+                IsEmptySlot = true;
 
             }
             _SetPowerUpElement(item);

@@ -60,7 +60,7 @@ public class StopTimePowerUpElement : PowerUpElement
             // Restart from 0.3 so the end-of-effect ramp eases time back up instead of jumping.
             Time.timeScale = 0.3f;
             List<FreeElement> elements = GameManager.GetListElement();
-            float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel).ElementMoveSpeed;
+            float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
             foreach(FreeElement el in elements)
             {
                 el.SetSpeed(speed);

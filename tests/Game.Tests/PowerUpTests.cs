@@ -85,6 +85,20 @@ public class PowerUpTests
 		Assert.False(GameManager.instance.mblure.enabled);
 	}
 
+	// The shield is taken off when its power-up is cut short by a restart.
+	[Fact]
+	public void Job14_NightmareProtectorCutShortByARestartTakesItsShieldOff()
+	{
+		IntoPlay(Utils.POWER_UP_ELEMENT_TYPE.NIGHTMARE_PROTECTOR);
+		Driver.Tap("NightmareProtectorPowerUp");
+		Assert.True(Flow4Gameplay.Instance.IsNightmareProtector);
+		Driver.Tap("PauseButton");
+		Driver.Wait(1);
+		Driver.Press("Restart");
+		Driver.Wait(3);
+		Assert.False(Flow4Gameplay.Instance.IsNightmareProtector);
+	}
+
 	// Issue 5 #2: leaving a level during Stop Time leaves the next play with its elements.
 	[Fact]
 	public void StopTimeCutShortByARestartLetsTheNextPlaySpawnElements()
