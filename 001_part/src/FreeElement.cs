@@ -714,12 +714,12 @@ public class FreeElement : OTAnimatingSprite, IElement, IFreeElement
             return;
         }
 
-        if ((owner as FreeElement).GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE)
+        if ((owner.collisionObject as FreeElement).GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE)
         {
-            (owner as FreeElement).collidable = false;
-            (owner as FreeElement).child.registerInput = false;
+            (owner.collisionObject as FreeElement).collidable = false;
+            (owner.collisionObject as FreeElement).child.registerInput = false;
 
-            (owner as FreeElement).DestroyWithParticle();
+            (owner.collisionObject as FreeElement).DestroyWithParticle();
 
             
         }
@@ -761,7 +761,7 @@ public class FreeElement : OTAnimatingSprite, IElement, IFreeElement
             SphereCollider sc = GetComponent<SphereCollider>();
             SphereCollider sc2 = (SphereCollider)child.gameObject.GetComponent(typeof(SphereCollider));
             sc.radius = CHOUSEN_RADIUS_SIZE;
-            sc2.radius = CHOUSEN_RADIUS_SIZE;
+            sc2.radius = CHOUSEN_COLLISION_SIZE;
     }
 
 	public virtual void StopRotation(bool stopRrotate)

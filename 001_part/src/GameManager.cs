@@ -531,9 +531,7 @@ public class GameManager : MonoBehaviour {
             GUIManager.LockInputGUI(false);
 
             foreach(FreeElement el in _element) {
-                // The check uses the first element's isDestroy, not el's, so either every
-                // non-matching element is marked or none is.
-                if(el.GetElementType() != _actualType && !element.isDestroy) {
+                if(el.GetElementType() != _actualType && !el.isDestroy) {
                     el.SetChousenParameters();
                 }
             }
@@ -584,9 +582,6 @@ public class GameManager : MonoBehaviour {
     }
 
     void _DestroyElement() {
-        // This call clears _chousenElement through _ResetState, so the count check below always
-        // sees an empty list and never destroys anything.
-        instance._ResetChouseElementState();
         if(instance._chousenElement.Count > 1) {
             foreach(FreeElement el in instance._chousenElement) {
                 if(!el.isDestroy) {
@@ -597,6 +592,7 @@ public class GameManager : MonoBehaviour {
 
             _ResetState();
         }
+        instance._ResetChouseElementState();
     }
 
     /// <summary>

@@ -593,8 +593,8 @@ public class Line : MonoBehaviour
             indecies[i * 12 + 4] = lastEndIndex - 2;
             indecies[i * 12 + 5] = lastEndIndex;
             indecies[i * 12 + 6] = lastEndIndex - 3;
-            indecies[i * 12 + 7] = lastEndIndex;
-            indecies[i * 12 + 8] = lastEndIndex - 1;
+            indecies[i * 12 + 7] = lastEndIndex - 1;
+            indecies[i * 12 + 8] = lastEndIndex;
             indecies[i * 12 + 9] = lastEndIndex - 3;
             indecies[i * 12 + 10] = lastEndIndex;
             indecies[i * 12 + 11] = lastEndIndex - 2;

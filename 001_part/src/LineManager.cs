@@ -417,18 +417,17 @@ public class LineManager : MonoBehaviour
 
     private void _SetDestroyLineColor(Color color)
     {
-        // Uses "TintColor", while the other tint calls in this class use "_TintColor".
-        instance.destroyLineParticle.renderer.material.SetColor("TintColor", color);
+        instance.destroyLineParticle.renderer.material.SetColor("_TintColor", color);
     }
 
     private void _SetDestroyElementColor(Color color)
     {
-        instance.goodDestroyParticle.renderer.material.SetColor("TintColor", color);
+        instance.goodDestroyParticle.renderer.material.SetColor("_TintColor", color);
     }
 
     private void _SetBadDestroyElementColor(Color color)
     {
-        instance.badDestroyParticle.renderer.material.SetColor("TintColor", color);
+        instance.badDestroyParticle.renderer.material.SetColor("_TintColor", color);
     }
     private void _UnlockManaOnLine( bool unlock)
     {

@@ -487,6 +487,7 @@ public class TouchManager : MonoBehaviour
 	private void ResetTouchState()
 	{
 		_state = TouchState.Waiting;
+		_bolZoomRot = false;
 		_bolFingerDown[0] = false;
 		_bolFingerDown[1] = false;
 		_bolFingerDown[2] = false;
@@ -553,7 +554,7 @@ public class TouchManager : MonoBehaviour
 	}
 	/// <summary>
 	/// Removes the earlier of two equal neighbouring directions. After each removal the scan
-	/// restarts near the front.
+	/// restarts at the front.
 	/// </summary>
 	private void SignatureFinger(int id)
 	{
@@ -562,7 +563,7 @@ public class TouchManager : MonoBehaviour
 			if ( _intFingerTracking[id][i-1] == _intFingerTracking[id][i] )
 			{
 				_intFingerTracking[id].RemoveAt(i-1);
-				i = 1;
+				i = 0;
 			}
 		}
 	}
@@ -570,8 +571,7 @@ public class TouchManager : MonoBehaviour
 	private string FingerString(int id)
 	{
 		string strGesture = string.Empty;
-		// Starts at index 1, so the first direction is left out: [3,5,7] gives "57".
-		for ( int i =1;i < _intFingerTracking[id].Count;i++ )
+		for ( int i =0;i < _intFingerTracking[id].Count;i++ )
 		{
 			strGesture += _intFingerTracking[id][i].ToString();
 		}

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -88,5 +89,26 @@ public class DreamsTests
 		Driver.Wait(6);
 		Assert.True(Play.In(Menu.Instance));
 		Assert.Equal(Utils.LEVEL.LEVEL_2, LevelManager.actualLevel);
+
+		IntoPlay();
+		game = GameManager.instance;
+		// A new game: an element held (the finger just below its centre) is hit by the nearest one falling onto it; both break, as one failed move.
+		FreeElement held = null, falling = null;
+		Assert.True(Play.Until(() => (held = Play.OnScreen().Find(a => a.GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE
+			&& a.GetElementType() != Utils.FREE_ELEMENT_TYPE.DANDELION && (falling = Play.OnScreen().FindAll(b => b.position.y > a.position.y
+			&& Mathf.Abs(b.position.x - a.position.x) < 0.3f * a.size.x).OrderBy(b => b.position.y).FirstOrDefault()) != null
+			&& falling.GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE)) != null, 30, 0.1f));
+		moves = game.moveCount;
+		Vector3 at = Camera.main.WorldToScreenPoint(held.transform.position);
+		for (int i = 0; i < 4; i++)
+		{
+			Input.SetMouse(at - new Vector3(0, 10 * i, 0), true);
+			Driver.Frame();
+		}
+		Assert.True(Play.Until(() => falling.isDestroy, 15, 0.02f));
+		Input.SetMouse(at, false);
+		Driver.Frame();
+		Assert.True(held.isDestroy);
+		Assert.Equal(moves + 1, game.moveCount);
 	}
 }

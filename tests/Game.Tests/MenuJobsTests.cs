@@ -97,11 +97,13 @@ public class MenuJobsTests
 		public bool OnDrag(Vector2 at) { Calls.Add("drag " + At(at)); return false; }
 		public bool OnDragEnd(Vector2 at) { Calls.Add("dragend " + At(at)); return false; }
 		public bool OnFlick(int fingers, Vector2 at, int direction, int distance) { Calls.Add("flick " + fingers + " " + At(at) + " " + distance); return false; }
+		public bool OnGesture(string gesture) { Calls.Add("gesture " + gesture); return false; }
+		public bool OnZoom(bool zoomIn) { Calls.Add("zoom " + zoomIn); return false; }
 	}
 
-	static void Finger(TouchPhase phase, float x)
+	static void Finger(TouchPhase phase, float x, float y = 100)
 	{
-		Input.SetTouches(new Touch[] { new Touch(0, new Vector2(x, 100), phase) });
+		Input.SetTouches(new Touch[] { new Touch(0, new Vector2(x, y), phase) });
 		Driver.Frame();
 	}
 
@@ -124,5 +126,27 @@ public class MenuJobsTests
 		Driver.Frame();
 		Driver.Frame();
 		Assert.Equal(new string[] { "tap 1 100,100", "dragstart 150,100", "drag 200,100", "drag 200,100", "drag 200,100", "dragend 200,100", "flick 1 100,100 100" }, listener.Calls);
+
+		// After a two-finger zoom, a drag east then south is still analysed: the gesture is each direction once, "75".
+		listener.Calls.Clear();
+		for (int i = 0; i < 3; i++)
+		{
+			TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+			Input.SetTouches(new Touch[] { new Touch(0, new Vector2(100 - 50 * i, 100), phase), new Touch(1, new Vector2(300 + 50 * i, 100), phase) });
+			Driver.Frame();
+		}
+		Input.SetTouches(new Touch[0]);
+		Driver.Frame();
+		Driver.Frame();
+		Finger(TouchPhase.Began, 100);
+		for (int x = 130; x <= 400; x += 30)
+			Finger(TouchPhase.Moved, x);
+		for (int y = 70; y >= -200; y -= 30)
+			Finger(TouchPhase.Moved, 400, y);
+		Finger(TouchPhase.Ended, 400, -200);
+		Driver.Frame();
+		Driver.Frame();
+		Assert.Contains(listener.Calls, c => c.StartsWith("zoom "));
+		Assert.Equal("gesture 75", listener.Calls[listener.Calls.Count - 1]);
 	}
 }
