@@ -166,7 +166,7 @@ public sealed class Flow1BackgroundEnter : FSMState<GameManager> {
 	public override void Execute(GameManager gManager){
 
         // Only runs while the blur is still active.
-        if (!isEndBlure && gManager.mblure.blurAmount > 0)
+        if (!isEndBlure && gManager.mblure != null && gManager.mblure.blurAmount > 0)
         {
             gManager.mblure.blurAmount -= Time.deltaTime;
         }

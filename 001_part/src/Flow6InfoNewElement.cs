@@ -154,7 +154,7 @@ public sealed class Flow6InfoNewElement : FSMState<GameManager>
 	{
 		// Blur fades by one unit per second, and the component is switched off after one second
 		// whatever amount remains.
-		if(!isEndBlure && gManager.mblure.blurAmount > 0) gManager.mblure.blurAmount -= Time.deltaTime;
+		if(!isEndBlure && gManager.mblure != null && gManager.mblure.blurAmount > 0) gManager.mblure.blurAmount -= Time.deltaTime;
 		time += Time.deltaTime;
 		if(time > 1 && !isEndBlure)
 		{

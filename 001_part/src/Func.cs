@@ -5,13 +5,13 @@ using System.Text;
 public class Func : MonoBehaviour {
 	
 	/// <summary>
-	/// Throws if pRoot has no direct child named pName, because FindChild gives null before
-	/// .gameObject is read.
+	/// Gives null if pRoot has no direct child named pName.
 	/// </summary>
 	public static GameObject FindChild (GameObject pRoot, string pName) {
 		GameObject pRet = null;
 		
-		pRet = pRoot.transform.FindChild (pName).gameObject;
+		Transform pChild = pRoot.transform.FindChild (pName);
+		if (pChild != null) pRet = pChild.gameObject;
 		
 		return pRet;
 	}	
@@ -30,14 +30,12 @@ public class Func : MonoBehaviour {
 	            result.AppendLine(txt.Substring(lineStart));
 	            break;
 	        }
-	        for (var i = start; i > lineStart; i++)
+	        for (var i = start; i > lineStart; i--)
 	        {
 	            if (Char.IsWhiteSpace(txt,i))
 	            {
 	                result.AppendLine(txt.Substring(lineStart,i-lineStart));
-	                // lineStart stays on the whitespace, so the next line starts with that
-	                // character.
-	                lineStart = i;
+	                lineStart = i+1;
 	                break;
 	            }
 	            if (i == txt.Length-1)
@@ -45,6 +43,11 @@ public class Func : MonoBehaviour {
 	                result.AppendLine(txt.Substring(lineStart));
 	                exit = true;
 	                break;
+	            }
+	            if (i == lineStart+1)
+	            {
+	                result.AppendLine(txt.Substring(lineStart,start+1-lineStart));
+	                lineStart = start+1;
 	            }
 	        }
 	        start = Mathf.Min(lineLength+lineStart, txt.Length)-1;

@@ -30,15 +30,15 @@ public class TutorialFlowState
     }
 
     /// <summary>
-    /// Tutorial path groups are looked up by name, as Tut1 up to TutN, where N is the child count
-    /// of Paths. A gap in that numbering leaves the last group unshifted.
+    /// Tutorial path groups are looked up by name, as Tut1 up to Tut11, one per tutorial id; ids
+    /// without paths have no group.
     /// </summary>
     void FixAllPaths()
     {
         GameObject originalPaths = Func.FindChild(_screen.gameObject, "Paths");
         if (originalPaths != null)
         {
-            for (int i = 1; i <= originalPaths.transform.childCount; i++)
+            for (int i = 1; i <= TutorialLauncher.TUTORIAL_COUNT; i++)
             {
                 FixPaths(i, bgTranslation, bgScale);
             }
@@ -60,10 +60,10 @@ public class TutorialFlowState
     }
 
     /// <summary>
-    /// Starts as true, so Enter skips the path shift unless something clears this flag first. Once
-    /// FixAllPaths runs it is set back to true, so the nodes are never shifted twice.
+    /// Set once FixAllPaths has run, so the nodes are never shifted twice; a new scene's tutorial
+    /// screen brings new nodes, which Enter shifts again.
     /// </summary>
-    private bool pathsFixed = true;
+    private bool pathsFixed;
 
     /// <summary>
     /// The background is used before the null check further down, so a missing TutorialBackground
@@ -76,12 +76,13 @@ public class TutorialFlowState
         _ActiveObject();
         LineManager.IsPaused = true;
         _resumeButton = Func.FindChild(_background.gameObject, "TutorialResume").GetComponent<OTSprite>();
+        OTSprite lastScreen = _screen;
         _screen = GameObject.Find("TutorialScreen").GetComponent<OTSprite>();
         _text = Func.FindChild(_background.gameObject, "TutorialText").GetComponent<TextMesh>();
         continueText = Func.FindChild(_background.gameObject, "ContinueText").GetComponent<TextMesh>();
         if (_background)
         {
-            if (!pathsFixed) // On decale les path qu'une fois
+            if (!pathsFixed || _screen != lastScreen) // On decale les path qu'une fois par scene
             {
                 // Both values are measured before the background is moved to the origin and
                 // resized to the screen, because they describe its layout as placed in the scene.

@@ -227,7 +227,7 @@ public static class DreamsScene
 		SceneKit.Text("text2", lastScene.gameObject, 0, 0, "It was only a dream.").renderer.enabled = false;
 
 		// The tutorial overlay: its texts and resume button, the demo screen with the finger, the demo bars and the
-		// finger paths (iTweenPath Tut<N>FingerParent, 13 nodes or more).
+		// finger paths (iTweenPath Tut<N>FingerParent, 13 nodes or more, placed with the overlay aside; the state moves them along).
 		OTFilledSprite tutorial = SceneKit.Sprite<OTFilledSprite>("TutorialBackground", null, 0, 0, 640, 960);
 		tutorial.depth = -250;
 		GameObject tut = tutorial.gameObject;
@@ -255,7 +255,7 @@ public static class DreamsScene
 			path.pathName = "Tut" + n + "FingerParent";
 			path.nodes = new List<Vector3>();
 			for (int k = 0; k < 16; k++)
-				path.nodes.Add(new Vector3(-150 + 20 * k, 250 - 15 * k, 0));
+				path.nodes.Add(new Vector3(-1280 - 150 + 20 * k, 250 - 15 * k, 0));
 		}
 		// Active at load but aside (the state moves it to the view), so the demo bars have started before a demo sets them.
 		tutorial.position = new Vector2(-1280, 0);

@@ -55,6 +55,7 @@ public class LevelEndTests
 		Driver.Wait(3);
 		string text = Func.BreakText(LevelManager.GetLevelInfo(Utils.LEVEL.LEVEL_2).elementText, 13);
 		Assert.Contains("text elementText \"" + text.Replace("\n", "\\n") + "\"", Driver.Show());
+		Assert.All(text.Split('\n'), line => Assert.True(line.Length <= 13 && !line.StartsWith(" "), line));
 		// One tap leaves the info screen, also on its first showing.
 		Driver.Click(320, 480);
 		Driver.Wait(2);

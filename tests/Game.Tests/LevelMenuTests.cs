@@ -116,10 +116,17 @@ public class LevelMenuTests
 		MenuAt(Utils.LEVEL.LEVEL_6);
 		Play.IntoDream();
 		Play.Until(() => Flow4Gameplay.Instance.IsTutorial, 10, 0.1f);
-		Assert.Contains("text TutorialText \"You don't have to connect dandelions.", Driver.Show());
+		Assert.Contains("text TutorialText \"You don't have to connect\\ndandelions.", Driver.Show());
 		Driver.Wait(5);
 		Driver.Click(320, 480);
 		Driver.Wait(8);
 		Assert.False(Flow4Gameplay.Instance.IsTutorial);
+
+		// Level 1 in a new Dreams scene: the first demo's finger path is moved onto the demo screen with the overlay.
+		MenuAt(Utils.LEVEL.LEVEL_1);
+		Play.Taps(4);
+		Assert.True(Play.Until(() => Flow4Gameplay.Instance.IsTutorial, 60));
+		Rect screen = Driver.Find("TutorialScreen").GetComponent<OTSprite>().rect;
+		Assert.All(iTweenPath.GetPath("Tut1FingerParent"), node => Assert.True(screen.Contains(node), node.ToString()));
 	}
 }

@@ -76,11 +76,11 @@ public class ShopFinalTests
 		Assert.Contains("sprite PossesButton image possesActive ", show);
 		Assert.Contains("sprite CharmButton image charmLock ", show);
 		show = TapShow("Arrow");
-		Assert.Contains("text TutorialTxt \"Go back to the spells", show);
+		Assert.Contains("text TutorialTxt \"Go back to the\\nspells", show);
 		Assert.Contains("sprite PossesButton image possesBuyed ", show);
 		Assert.Equal(501, PlayerStatInfo.Mana);
 		show = TapShow("Arrow");
-		Assert.Contains("text TutorialTxt \"Go back to your dream", show);
+		Assert.Contains("text TutorialTxt \"Go back to your\\ndream", show);
 		Assert.Contains("sprite BackTimePowerUpElement image BackTimePowerUpElement at 180,900 ", show);
 		// The tutorial's dark layer takes every tap but the arrow's, which goes back to the dream.
 		TapShow("UnlockSlotItem");

@@ -28,5 +28,6 @@ public class StringExtTests
         Assert.Equal("5", url.GetQueryStringValue("k"));
         Assert.Equal("a+b%26c", url.GetQueryStringValue("msg"));
         Assert.Null(url.GetQueryStringValue("missing"));
+        Assert.Equal("5", "http://example.com/share?pk=9&k=5".GetQueryStringValue("k"));
     }
 }

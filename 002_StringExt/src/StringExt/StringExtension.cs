@@ -30,8 +30,10 @@ namespace StringExt
 		{
 			//find the key=...
 			int idx = url.IndexOf(key + "=");
+			while(idx > 0 && url[idx-1] != '?' && url[idx-1] != '&')
+				idx = url.IndexOf(key + "=", idx + 1);
 			
-			// Returns the raw text after the first "key=" without unescaping it; e.g. "a?k=5&b=2"
+			// Returns the raw text after the first parameter named key without unescaping it; e.g. "a?k=5&b=2"
 			// with "k" gives "5". Null means the key was not found.
 			if(idx != -1)
 			{
