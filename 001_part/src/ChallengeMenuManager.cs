@@ -283,7 +283,7 @@ public class ChallengeMenuManager : MonoBehaviour
 
         // The tween shares its name with the first, and the 0.3s wait lets the overshoot finish
         // before this starts.
-        if( (diff >= 0f && Dragger.position.y > bound) || (diff <= 0f && Dragger.position.y < bound) )
+        if( Dragger.position.y != bound )
         {
             iTween.ValueTo(gameObject, iTween.Hash("name", "challengesSpringEffect", "from", Dragger.position.y, "to", bound, "time", 0.3f, "easetype", iTween.EaseType.easeOutCubic, "onupdate", "SpringEffectUpdate"));       	
         }

@@ -111,6 +111,7 @@ public class FadeManager : MonoBehaviour
     {
         this.GetComponent<OTSprite>().position = OT.view.position;
         this.alpha = 1;
+        this.GetComponent<OTSprite>().alpha = this.alpha;
         this.GetComponent<MeshRenderer>().enabled = true;
     }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -180,15 +181,15 @@ public class XmlParser
                     break;
                 case "createObjectSpeed":
                     levelInfo = node.ChildNodes[i].InnerText;
-                    levelData.levelInfoData.createObjectSpeed = Convert.ToDouble(levelInfo);
+                    levelData.levelInfoData.createObjectSpeed = Convert.ToDouble(levelInfo, CultureInfo.InvariantCulture);
                     break;
                 case "elementMoveSpeed":
                     levelInfo = node.ChildNodes[i].InnerText;
-                    levelData.levelInfoData.elementMoveSpeed = Convert.ToDouble(levelInfo);
+                    levelData.levelInfoData.elementMoveSpeed = Convert.ToDouble(levelInfo, CultureInfo.InvariantCulture);
                     break;
                 case "elementSize":
                     levelInfo = node.ChildNodes[i].InnerText;
-                    levelData.levelInfoData.elementSize = Convert.ToDouble(levelInfo);
+                    levelData.levelInfoData.elementSize = Convert.ToDouble(levelInfo, CultureInfo.InvariantCulture);
                     break;
                 case "levelId":
                     levelInfo = node.ChildNodes[i].InnerText;
@@ -227,11 +228,11 @@ public class XmlParser
                     valueSingle = 0.0f;
                     if (node.ChildNodes[i].Attributes["value"] != null)
                     {
-                        value = float.Parse(node.ChildNodes[i].Attributes["value"].Value);
+                        value = float.Parse(node.ChildNodes[i].Attributes["value"].Value, CultureInfo.InvariantCulture);
                     }
                     if (node.ChildNodes[i].Attributes["value_single"] != null)
                     {
-                        valueSingle = float.Parse(node.ChildNodes[i].Attributes["value_single"].Value);
+                        valueSingle = float.Parse(node.ChildNodes[i].Attributes["value_single"].Value, CultureInfo.InvariantCulture);
                     }
                     // Only COMBO and SINGLE_MOVE_MANA store the goal values. Unknown names fall
                     // back to ClumpingElement.
@@ -272,7 +273,7 @@ public class XmlParser
                     value = 0.0f;
                     if (node.ChildNodes[i].Attributes["value"] != null)
                     {
-                        value = float.Parse(node.ChildNodes[i].Attributes["value"].Value);
+                        value = float.Parse(node.ChildNodes[i].Attributes["value"].Value, CultureInfo.InvariantCulture);
                     }
                     // Only the limit types keep the value. Unknown names count as Normal.
                     switch (endInfo)
@@ -295,7 +296,7 @@ public class XmlParser
                     break;
                 case "time_survive":
                     endInfo = node.ChildNodes[i].InnerText;
-                    levelData.endLevel.surviveTime = (float)Convert.ToDouble(endInfo);
+                    levelData.endLevel.surviveTime = (float)Convert.ToDouble(endInfo, CultureInfo.InvariantCulture);
                     break;
                 case "nightmare_count":
                     endInfo = node.ChildNodes[i].InnerText;
@@ -406,8 +407,8 @@ public class XmlParser
     }
 
     /// <summary>
-    /// Missing fields keep the LevelParams defaults. Values go through culture-sensitive
-    /// float.Parse.
+    /// Missing fields keep the LevelParams defaults. Values are read with a decimal point whatever
+    /// the device's culture.
     /// </summary>
     private LevelParams _ParseLevelParams(XmlNode node)
     {
@@ -421,13 +422,13 @@ public class XmlParser
             string name= node.ChildNodes[i].Name;
            
             if(name == "startTime")              
-                lvParam.startTime = float.Parse(node.ChildNodes[i].InnerText);
+                lvParam.startTime = float.Parse(node.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
             else if(name =="createObjectSpeed")
-                lvParam.createObjectSpeed = float.Parse(node.ChildNodes[i].InnerText);
+                lvParam.createObjectSpeed = float.Parse(node.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
             else if (name == "elementMoveSpeed")
-                lvParam.elementMoveSpeed = float.Parse(node.ChildNodes[i].InnerText);
+                lvParam.elementMoveSpeed = float.Parse(node.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
             else if (name == "elementSize")
-                lvParam.elementSize = float.Parse(node.ChildNodes[i].InnerText);
+                lvParam.elementSize = float.Parse(node.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
         }
 
         return lvParam;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -37,5 +38,22 @@ public class LevelXmlTests
         Assert.True(LevelManager.HasLevel(Utils.LEVEL.MINIGAME_1) && LevelManager.HasLevel(Utils.LEVEL.MINIGAME_2));
         Assert.Equal(EndType.ManaSingleMove, LevelManager.GetLevelInfo(Utils.LEVEL.CHALLENGE_11).endLevelState.endLevelType);
         Assert.Equal(BadEndType.MoveLimit, LevelManager.GetLevelInfo(Utils.LEVEL.CHALLENGE_7).endLevelState.badEndLevelType);
+
+        // The same values on a device whose culture writes a decimal comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            EngineHost.Reset();
+            EngineHost.ResourcesPath = FindResources();
+            new GameObject("LevelManager").AddComponent<LevelManager>();
+            LevelManager.CreateLevel();
+            Assert.Equal(1.6f, LevelManager.GetLevelInfo(Utils.LEVEL.LEVEL_1).CreateObjectSpeed);
+            Assert.Equal(1.05f, LevelManager.GetLevelInfo(Utils.LEVEL.LEVEL_9).Timeline[0].elementMoveSpeed);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
