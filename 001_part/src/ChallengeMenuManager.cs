@@ -90,7 +90,7 @@ public class ChallengeMenuManager : MonoBehaviour
             {            
                 GoBack();
             }
-            else if( LayerManager.CurrentLayer == LayerManager.MainMenuLayer )
+            else if( LayerManager.CurrentLayer == LayerManager.MainMenuLayer && !MainMenuManager.Options.IsRenderingGUI() )
             {
                 Application.Quit();
             }
@@ -171,7 +171,7 @@ public class ChallengeMenuManager : MonoBehaviour
         {
             IsDragging = true;
             ClickedY = Input.mousePosition.y;
-            prevMouseY = ClickedY;
+            prevMouseY = mouseY = ClickedY;
         }
 
         if(Input.GetMouseButtonUp(0))

@@ -263,9 +263,8 @@ public sealed class Flow6InfoNewElement : FSMState<GameManager>
 	{
 		current.Set(r.x, r.y, r.width, r.height);
 		float p = clickTime/clickDuration;
-		// Button dips and returns: at p = 0.25 it moves 0.0025*H = 2.4 units down, back to 0 at p
-		// = 0.5, then rises until p = 1.
-		current.y -= (p <= 0.5f) ? (-0.01f*H)*p : (0.01f*H)*(1f - p);
+		// Button dips and returns: 0.005*H = 4.8 units down at p = 0.5, back to 0 at p = 1.
+		current.y -= (p <= 0.5f) ? (-0.01f*H)*p : (-0.01f*H)*(1f - p);
 	}
 
 	void Click(Rect r)

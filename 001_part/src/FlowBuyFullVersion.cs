@@ -437,7 +437,7 @@ public class FlowBuyFullVersion : OTSprite
 	{
 		current.Set(r.x, r.y, r.width, r.height);
 		float _lastProgress = clickTime/clickDuration;
-		current.y -= (_lastProgress <= 0.5f) ? (-0.01f * H) * _lastProgress : (0.01f * H) * (1f - _lastProgress);
+		current.y -= (_lastProgress <= 0.5f) ? (-0.01f * H) * _lastProgress : (-0.01f * H) * (1f - _lastProgress);
 	}
 	
 	void Click(Rect r)

@@ -80,7 +80,7 @@ public class GUIBarRedTransparent : MonoBehaviour {
 
 		hSliderValue = (int) orginalSize.x;
 		hSValue = 0;
-		size = orginalSize;
+		size = isRootParent ? orginalSize : new Vector2 (_paretnScale.x/2.0f, orginalSize.y);
 		
 		pozi = new Vector2 (transform.position.x, transform.position.y);
 		

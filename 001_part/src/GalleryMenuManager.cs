@@ -803,8 +803,8 @@ public class GalleryMenuManager : MonoBehaviour
 
     /// <summary>
     /// A release at 20 or more pixels per sample first carries the dragger on by diff over 0.3 s,
-    /// unless it is already moving further out past the bound. Then, if it is past the bound in the
-    /// direction it moved (or at rest), it eases back to the bound. Both tweens use the same name
+    /// unless it is already moving further out past the bound. Then, wherever it is off the bound,
+    /// it eases back to the bound. Both tweens use the same name
     /// and drive SpringEffectUpdate.
     /// </summary>
     private IEnumerator _SpringEffect(float bound)
@@ -836,8 +836,7 @@ public class GalleryMenuManager : MonoBehaviour
             }
         }
 
-        if ((diff >= 0 && Dragger.position.y > bound) ||
-            (diff <= 0 && Dragger.position.y < bound))
+        if (Dragger.position.y != bound)
         {
             iTween.ValueTo(gameObject, iTween.Hash(
                 "name", "gallerySpringEffect",

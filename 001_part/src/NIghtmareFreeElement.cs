@@ -127,7 +127,7 @@ public class NightmareFreeElement : FreeElement
         if ((owner as FreeElement).isDestroy == true)
             return;
 
-		if ((owner as FreeElement).GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE)
+		if ((owner.collisionObject as FreeElement).GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE)
 		{
 		    GameManager.DestroyChousenElement(true);
 		}

@@ -33,6 +33,14 @@ public class MenuJobsTests
 		Driver.Wait(1);
 		Assert.Equal(Utils.LEVEL.LEVEL_1, LevelManager.actualLevel);
 		Assert.Contains("CurrentLevel=LEVEL_1", File.ReadAllText(PlayerSave.FilePath));
+		// Escape on the options closes them; the game goes on.
+		Driver.Wait(1);
+		Driver.Tap("OptionsButton");
+		Driver.Wait(1);
+		Driver.Key("Escape");
+		Driver.Wait(1);
+		Assert.False(EngineHost.QuitRequested);
+		Assert.DoesNotContain("gui Button \"Back\"", Driver.Show());
 	}
 
 	[Fact]
