@@ -39,7 +39,8 @@ public static class Driver
 			Frame();
 	}
 
-	static void Pointer(Vector2 screen, bool held, int frames)
+	// The pointer at a screen point (pixels, y bottom-up), held or not, for that many frames.
+	public static void Pointer(Vector2 screen, bool held, int frames)
 	{
 		Input.SetMouse(new Vector3(screen.x, screen.y, 0), held);
 		for (int i = 0; i < frames; i++)

@@ -44,12 +44,8 @@ public class ChallengeGalleryTests
 		Assert.Contains("sprite ChallengeDragger image ChallengeDragger at 320,480 ", Driver.Show());
 		// Also when the drag ends with a small move back up: pressed, moved 180 down and 10 up, released.
 		foreach (float y in new float[] { 480, 420, 360, 300, 310 })
-		{
-			Input.SetMouse(new Vector3(320, y, 0), true);
-			Driver.Frame();
-		}
-		Input.SetMouse(new Vector3(320, 310, 0), false);
-		Driver.Frame();
+			Driver.Pointer(new Vector2(320, y), true, 1);
+		Driver.Pointer(new Vector2(320, 310), false, 1);
 		Assert.Contains("sprite ChallengeDragger image ChallengeDragger at 320,570 ", Driver.Show());
 		Driver.Wait(1);
 		Assert.Contains("sprite ChallengeDragger image ChallengeDragger at 320,480 ", Driver.Show());

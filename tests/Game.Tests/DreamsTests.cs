@@ -99,15 +99,11 @@ public class DreamsTests
 			&& Mathf.Abs(b.position.x - a.position.x) < 0.3f * a.size.x).OrderBy(b => b.position.y).FirstOrDefault()) != null
 			&& falling.GetElementType() != Utils.FREE_ELEMENT_TYPE.NIGHTMARE)) != null, 30, 0.1f));
 		moves = game.moveCount;
-		Vector3 at = Camera.main.WorldToScreenPoint(held.transform.position);
+		Vector2 at = Camera.main.WorldToScreenPoint(held.transform.position);
 		for (int i = 0; i < 4; i++)
-		{
-			Input.SetMouse(at - new Vector3(0, 10 * i, 0), true);
-			Driver.Frame();
-		}
+			Driver.Pointer(at - new Vector2(0, 10 * i), true, 1);
 		Assert.True(Play.Until(() => falling.isDestroy, 15, 0.02f));
-		Input.SetMouse(at, false);
-		Driver.Frame();
+		Driver.Pointer(at, false, 1);
 		Assert.True(held.isDestroy);
 		Assert.Equal(moves + 1, game.moveCount);
 	}

@@ -13,14 +13,19 @@ public class LevelXmlTests
         return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "001_part", "Resources"));
     }
 
-    [Fact]
-    public void CreateLevel_ReadsStoryLevelsGoalsAndModes()
+    // A new engine with a LevelManager, which reads the levels.
+    static void CreateLevel()
     {
         EngineHost.Reset();
         EngineHost.ResourcesPath = FindResources();
         new GameObject("LevelManager").AddComponent<LevelManager>();
-
         LevelManager.CreateLevel();
+    }
+
+    [Fact]
+    public void CreateLevel_ReadsStoryLevelsGoalsAndModes()
+    {
+        CreateLevel();
 
         for (int i = (int)Utils.LEVEL.LEVEL_1; i <= (int)Utils.LEVEL.END_LEVEL; i++)
         {
@@ -44,10 +49,7 @@ public class LevelXmlTests
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try
         {
-            EngineHost.Reset();
-            EngineHost.ResourcesPath = FindResources();
-            new GameObject("LevelManager").AddComponent<LevelManager>();
-            LevelManager.CreateLevel();
+            CreateLevel();
             Assert.Equal(1.6f, LevelManager.GetLevelInfo(Utils.LEVEL.LEVEL_1).CreateObjectSpeed);
             Assert.Equal(1.05f, LevelManager.GetLevelInfo(Utils.LEVEL.LEVEL_9).Timeline[0].elementMoveSpeed);
         }
