@@ -7,10 +7,10 @@ using UnityEngine;
 // Program and the tests both start the game here.
 public static class StartGame
 {
-	// The repository folder above dir (the one holding 001_part), or null.
+	// The repository folder above dir (the one holding Game.csproj), or null.
 	static string Repo(string dir)
 	{
-		while (dir != null && !Directory.Exists(Path.Combine(dir, "001_part")))
+		while (dir != null && !File.Exists(Path.Combine(dir, "Game.csproj")))
 			dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
 		return dir;
 	}
@@ -24,7 +24,7 @@ public static class StartGame
 	public static void Setup(string saveFolder)
 	{
 		EngineHost.Reset();
-		EngineHost.ResourcesPath = Path.Combine(Repo(AppContext.BaseDirectory) ?? Repo(Here()), "001_part", "Resources");
+		EngineHost.ResourcesPath = Path.Combine(Repo(AppContext.BaseDirectory) ?? Repo(Here()), "Resources");
 		Directory.CreateDirectory(saveFolder);
 		Application.persistentDataPath = Path.GetFullPath(saveFolder);
 		UnityEngine.Random.seed = 1;

@@ -25,7 +25,7 @@ namespace UnityEngine
         internal static string pendingLoad;
 
         public static float FixedStep = 1 / 30f;
-        public static string ResourcesPath = "001_part/Resources";
+        public static string ResourcesPath = "Resources";
         public static bool QuitRequested;
         public static Action<string> Log = Console.WriteLine;
 

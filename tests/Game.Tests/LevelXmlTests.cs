@@ -4,13 +4,13 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// J26: the level definitions in 001_part/Resources/level.xml, read by LevelManager.CreateLevel through XmlParser.
+// J26: the level definitions in Resources/level.xml, read by LevelManager.CreateLevel through XmlParser.
 public class LevelXmlTests
 {
-    // The repository's 001_part/Resources, found from this source file (tests/Game.Tests/LevelXmlTests.cs).
+    // The repository's Resources, found from this source file (tests/Game.Tests/LevelXmlTests.cs).
     static string FindResources([CallerFilePath] string source = "")
     {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "001_part", "Resources"));
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "Resources"));
     }
 
     // A new engine with a LevelManager, which reads the levels.
