@@ -43,7 +43,7 @@ public class Toast : MonoBehaviour {
 		currentColor = new Color();
 		
 		// Maps the W×H layout to the screen; a 1280×1920 screen scales everything by 2.
-		matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3((float)Screen.width/W, (float)Screen.height/H, 1f));
+		matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width/W, Screen.height/H, 1f));
 	}
 	
 	void Update () {

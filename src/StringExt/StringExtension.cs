@@ -6,7 +6,7 @@ namespace StringExt
 	public static class StringExtension
 	{
 		//to append a parameter to any URL string
-		public static string AppendQueryString(this string url, string key,string value, bool doNotEncrypt = false)
+		public static string AppendQueryString(this string url, string key,string value, bool doNotEscape = false)
 		{
 			//if there already is a '?' in the url then we'll have 
 			//to tack ours on with a '&' instead, otherwise, its safe to use '?'
@@ -17,7 +17,7 @@ namespace StringExt
 				url += "?";
 			
 			// Key and value go in unescaped here, so an & or = inside them splits the pair.
-			if(doNotEncrypt)
+			if(doNotEscape)
 				url += key + "=" + value;
 			else
 				url += WWW.EscapeURL(key) + "=" + WWW.EscapeURL(value);
