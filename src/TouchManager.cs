@@ -654,8 +654,8 @@ public class TouchManager : MonoBehaviour
 			{
 				// The method must return bool, or the cast throws. Once one listener returns true,
 				// the later listeners are not called.
-				object strResult = method.Invoke(objListener.go, null);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, null);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -676,8 +676,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnTap");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -708,8 +708,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnFlick");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -729,8 +729,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnZoom");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -750,8 +750,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnRotate");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -771,8 +771,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnDragStart");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -792,8 +792,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnDragEnd");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -813,8 +813,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnDrag");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
@@ -842,8 +842,8 @@ public class TouchManager : MonoBehaviour
 			MethodInfo method = objType.GetMethod("OnGesture");
 			if ( method != null && bolResult == false )
 			{
-				object strResult = method.Invoke(objListener.go, arrParams);
-				bolResult = (bool) strResult;
+				object objResult = method.Invoke(objListener.go, arrParams);
+				bolResult = (bool) objResult;
 			}
 		}
 	}
