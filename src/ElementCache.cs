@@ -82,7 +82,7 @@ public class ElementCache  {
 		
 		// create elements and add to the cache
 		for(int i=0; i<count; i++){
-			FreeElement el = (FreeElement)ElementPrefabFactory.CreateElement(type);
+			FreeElement el = ElementPrefabFactory.CreateElement(type);
 			el.enabled = false;
 			el.gameObject.SetActiveRecursively(false);
 			((FreeElement[])cache[type])[i] = el;
@@ -110,7 +110,7 @@ public class ElementCache  {
 			while(el==null || el.enabled){
 				if(i>=((FreeElement[])cache[type]).Length){ 
 					// if there is no elements in cache, creates the new
-					el = (FreeElement)ElementPrefabFactory.CreateElement(type);
+					el = ElementPrefabFactory.CreateElement(type);
 					el.Reset();
 	
 					ElementPrefabFactory.ResetElement(el);
@@ -128,13 +128,13 @@ public class ElementCache  {
 				cacheInd[type] = (ind+1)%((FreeElement[])cache[type]).Length;
 				// gets the element for test
 				
-				el = ((FreeElement[])cache[type])[(int)(ind)];
+				el = ((FreeElement[])cache[type])[ind];
 				i++;
 			}
 		}else{
 			// No pool for this type: a new element is made every call and never tracked for
 			// clearing.
-			el = (FreeElement)ElementPrefabFactory.CreateElement(type);
+			el = ElementPrefabFactory.CreateElement(type);
 		}	
 		if(el!=null){
 			ElementPrefabFactory.ResetElement(el);
