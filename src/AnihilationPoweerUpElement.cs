@@ -177,7 +177,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
         foreach (FreeElement element in _toRemove)
         {
             // An unset level (0) and NORMAL both give plain mana with no multiplier.
-            if ((int)this.level == 0 || this.level == Utils.POWER_UP_LEVEL.NORMAL)
+            if (this.level == Utils.POWER_UP_LEVEL.NONE || this.level == Utils.POWER_UP_LEVEL.NORMAL)
             {
                 element.DestroyWithPowerUp(freeElementParticle, 1, false);
             }

@@ -175,7 +175,7 @@ public class DestroyNightmaresPowerUp : PowerUpElement {
         foreach (FreeElement de in destroy) {
             // At NONE or NORMAL each destroyed nightmare gives a value of 1 with mana multiplying
             // off, whatever SetParameters stored.
-            if(level == 0 || level == Utils.POWER_UP_LEVEL.NORMAL) {
+            if(level == Utils.POWER_UP_LEVEL.NONE || level == Utils.POWER_UP_LEVEL.NORMAL) {
                 de.DestroyWithPowerUp(freeElementParticle , 1 , false);
             }
             else {
