@@ -278,7 +278,7 @@ public class FreeElement : OTAnimatingSprite, IElement, IFreeElement
             }
             foreach (Transform cr in _child.gameObject.transform)
             {
-                _idleParticle = cr.gameObject as GameObject;
+                _idleParticle = cr.gameObject;
             }
         }
 
