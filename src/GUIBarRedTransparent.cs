@@ -210,8 +210,8 @@ public class GUIBarRedTransparent : MonoBehaviour {
 		// recedes.
 		pozi.x -= delta/2.0f; 
 		
-		float _tempVector = _transform.position.z;
-		Vector3 pos = new Vector3(pozi.x, pozi.y, _tempVector);
+		float posZ = _transform.position.z;
+		Vector3 pos = new Vector3(pozi.x, pozi.y, posZ);
 		_transform.position = pos;
 		
 		// Stored so the next call only reacts to scale changes made after this one.
