@@ -210,8 +210,7 @@ public class GUIBarRedTransparent : MonoBehaviour {
 		// recedes.
 		pozi.x -= delta/2.0f; 
 		
-		float posZ = _transform.position.z;
-		Vector3 pos = new Vector3(pozi.x, pozi.y, posZ);
+		Vector3 pos = new Vector3(pozi.x, pozi.y, _transform.position.z);
 		_transform.position = pos;
 		
 		// Stored so the next call only reacts to scale changes made after this one.
