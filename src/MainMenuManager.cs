@@ -137,8 +137,8 @@ public class MainMenuManager : MonoBehaviour
 		sparksHolder = GameObject.Find("SparksHolder").GetComponent<OTObject>();
 		// The spark size is scaled by screen width over Utils.DestinityWidth, so sparks keep the
 		// same on-screen proportion across resolutions.
-		sparksHolder.transform.particleSystem.startSize = 100f * (Screen.width/(float)Utils.DestinityWidth);
-		sparksHolder.transform.particleSystem.transform.localScale *= (Screen.width/(float)Utils.DestinityWidth);
+		sparksHolder.transform.particleSystem.startSize = 100f * (Screen.width/Utils.DestinityWidth);
+		sparksHolder.transform.particleSystem.transform.localScale *= (Screen.width/Utils.DestinityWidth);
 		// Maps the 640x960 design layout onto the real screen for every GUI call. For example, a
 		// 1280x1920 screen gives a scale of 2 on each axis.
 		matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 ((float)Screen.width / W, (float)Screen.height / H, 1f));
@@ -185,15 +185,15 @@ public class MainMenuManager : MonoBehaviour
 		
 		/******************************************************/
 		// NOTE: TEMP przekalkuwanie cząsteczek pod względem proporcji
-		sparks1.minSize = sparks1.minSize * (Screen.width/(float)Utils.DestinityWidth);
-		sparks1.maxSize = sparks1.maxSize * (Screen.width/(float)Utils.DestinityWidth);
-		sparks1.minEnergy = sparks1.minEnergy * (Screen.width/(float)Utils.DestinityWidth);
-		sparks1.maxEnergy = sparks1.maxEnergy * (Screen.width/(float)Utils.DestinityWidth);
+		sparks1.minSize = sparks1.minSize * (Screen.width/Utils.DestinityWidth);
+		sparks1.maxSize = sparks1.maxSize * (Screen.width/Utils.DestinityWidth);
+		sparks1.minEnergy = sparks1.minEnergy * (Screen.width/Utils.DestinityWidth);
+		sparks1.maxEnergy = sparks1.maxEnergy * (Screen.width/Utils.DestinityWidth);
 
-		sparks2.minSize = sparks2.minSize * (Screen.width/(float)Utils.DestinityWidth);
-		sparks2.maxSize = sparks2.maxSize * (Screen.width/(float)Utils.DestinityWidth);
-		sparks2.minEnergy = sparks2.minEnergy * (Screen.width/(float)Utils.DestinityWidth);
-		sparks2.maxEnergy = sparks2.maxEnergy * (Screen.width/(float)Utils.DestinityWidth);
+		sparks2.minSize = sparks2.minSize * (Screen.width/Utils.DestinityWidth);
+		sparks2.maxSize = sparks2.maxSize * (Screen.width/Utils.DestinityWidth);
+		sparks2.minEnergy = sparks2.minEnergy * (Screen.width/Utils.DestinityWidth);
+		sparks2.maxEnergy = sparks2.maxEnergy * (Screen.width/Utils.DestinityWidth);
 		
 		/******************************************************/
 		// NOTE: TEMP ukrycie elementów
