@@ -86,7 +86,7 @@ public sealed class Menu : FSMState<GameManager>
     {
         // Stays true only if no rating prompt is shown this entry, so the donation prompt never
         // appears alongside a rating prompt.
-        bool showedApiration = true;
+        bool noRatingShown = true;
         ElementCache.ClearCache(); 
 
         GameManager.GetBackground().tintColor = Color.white;
@@ -137,7 +137,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[0] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
         if (LevelManager.actualLevel >= Utils.LEVEL.LEVEL_6) // LEVEL 6
@@ -147,7 +147,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[1] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
         if(LevelManager.actualLevel >= Utils.LEVEL.LEVEL_7) // LEVEL 7
@@ -166,7 +166,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[2] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
         if(LevelManager.actualLevel >= Utils.LEVEL.LEVEL_10) // LEVEL 10
@@ -184,7 +184,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[3] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
         if (LevelManager.actualLevel >= Utils.LEVEL.LEVEL_13) // LEVEL 13
@@ -203,7 +203,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[4] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
         if (LevelManager.actualLevel >= Utils.LEVEL.LEVEL_18)  // LEVEL 18
@@ -213,7 +213,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[5] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
         if (LevelManager.actualLevel >= Utils.LEVEL.LEVEL_19) // LEVEL 19
@@ -226,7 +226,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[6] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
         if (LevelManager.actualLevel >= Utils.LEVEL.LEVEL_24) // LEVEL 24
@@ -236,7 +236,7 @@ public sealed class Menu : FSMState<GameManager>
             {
                 AppiraterBinding.Show();
                 _isShowed[7] = true;
-                showedApiration = false;
+                noRatingShown = false;
             }
         }
 
@@ -267,7 +267,7 @@ public sealed class Menu : FSMState<GameManager>
         // entry.
         if (LevelManager.actualLevel == Utils.LEVEL.LEVEL_8 || LevelManager.actualLevel == Utils.LEVEL.LEVEL_15 || LevelManager.actualLevel == Utils.LEVEL.LEVEL_22 || LevelManager.actualLevel == Utils.LEVEL.END_LEVEL)
         {
-            if (showedApiration)
+            if (noRatingShown)
             {
                 ShowDonateAlert();
             }
