@@ -13,7 +13,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
     public GameObject freeElementParticle;
     public Material particleMaterial;
     private bool _usingPowerUp = false;
-    bool _test = false;
+    bool _boostExpired = false;
     private bool _stopCounting = true;
     private bool _loadingTime = false;
     private float _boostDuration = 3f;
@@ -48,7 +48,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
     }
 
    	/// <summary>
-   	/// Timeline: after the tap, _actualBoosTime counts up to 3 s. Then _test is set, the counter
+   	/// Timeline: after the tap, _actualBoosTime counts up to 3 s. Then _boostExpired is set, the counter
    	/// resets and the recharge starts. The next frame restores speeds and spawning, and the counter
    	/// runs 25 s more before the power-up is usable again.
    	/// </summary>
@@ -59,7 +59,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
 
         // This sits ahead of the counting so speeds are restored on the frame after the effect
         // ends, even though counting continues through the recharge.
-        if (_usingPowerUp && _test)
+        if (_usingPowerUp && _boostExpired)
         {
             List<FreeElement> list = GameManager.GetListElement();
             
@@ -101,7 +101,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
         // rather than from the tap.
         if (_actualBoosTime > _boostDuration)
         {
-            _test = true;
+            _boostExpired = true;
             _actualBoosTime = 0f;
             _loadingTime = true;
         }
@@ -190,7 +190,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
         _toRemove.Clear();
         _usingPowerUp = true;
         _stopCounting = false;
-        _test = false;
+        _boostExpired = false;
 
         PlaySound();
     }
@@ -202,7 +202,7 @@ public class AnihilationPoweerUpElement : PowerUpElement {
     public override void RestartPowerUp()
     {
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _loadingTime = false;
         _stopCounting = true;
         _actualBoosTime = 0f;

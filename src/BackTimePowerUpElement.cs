@@ -11,7 +11,7 @@ public class BackTimePowerUpElement : PowerUpElement {
     #region variables
 
     private bool _usingPowerUp = false;
-    bool _test = false;
+    bool _boostExpired = false;
     private bool _stopCounting = true;
     private bool _loadingTime = false;
     private float _boostDuration = 3f;
@@ -47,7 +47,7 @@ public class BackTimePowerUpElement : PowerUpElement {
 
         // Runs on the frame after the 3 s effect ends. It restores forward speed and turns blur
         // and glimmer off.
-        if (_usingPowerUp && _test)
+        if (_usingPowerUp && _boostExpired)
         {
             Flow4Gameplay.Instance.StopCreate = false;
             _usingPowerUp = false;
@@ -87,7 +87,7 @@ public class BackTimePowerUpElement : PowerUpElement {
 
        if (_actualBoosTime > _boostDuration)
        {
-           _test = true;
+           _boostExpired = true;
            _actualBoosTime = 0f;
            _loadingTime = true;
        }
@@ -156,7 +156,7 @@ public class BackTimePowerUpElement : PowerUpElement {
 
         _usingPowerUp = true;
         _stopCounting = false;
-        _test = false;
+        _boostExpired = false;
 
         PlaySound();
     }
@@ -168,7 +168,7 @@ public class BackTimePowerUpElement : PowerUpElement {
     public override void RestartPowerUp()
     {
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _loadingTime = false;
         _stopCounting = true;
         _actualBoosTime = 0f;

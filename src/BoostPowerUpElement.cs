@@ -9,7 +9,7 @@ public class BoostPowerUpElement : PowerUpElement {
 
     #region variables
     private bool _usingPowerUp = false;
-    bool _test = false;
+    bool _boostExpired = false;
     bool _endEffectTime = false;
     
     public float boostMotionValue = 3f;
@@ -33,19 +33,19 @@ public class BoostPowerUpElement : PowerUpElement {
    /// </summary>
    protected override void Update () {
 
-        if (_usingPowerUp &&_test)
+        if (_usingPowerUp &&_boostExpired)
         {
             _usingPowerUp = false;
             _endEffectTime = true;
         }
         if (!Input.GetMouseButton(0))
         {
-            _test = true;
+            _boostExpired = true;
         }
 
         if (GameManager.instance != null)
         {
-            if (_test && _endEffectTime)
+            if (_boostExpired && _endEffectTime)
             {
                 if (Time.timeScale > 1f)
                 {
@@ -111,13 +111,13 @@ public class BoostPowerUpElement : PowerUpElement {
 
 
         _usingPowerUp = true;
-        _test = false;
+        _boostExpired = false;
     }
 
     public override void RestartPowerUp()
     {
 
-        _test = false;
+        _boostExpired = false;
         _endEffectTime = false;
         Time.timeScale = 1f;
         GameManager.instance.mblure.blurAmount = 0.73f;

@@ -13,7 +13,7 @@ public class DandylionPowerUpElement : PowerUpElement {
     private bool _usingPowerUp=false;
 
     private bool _stopCounting =  true;
-    private bool _test =  false;
+    private bool _boostExpired =  false;
 
     private float _actualBoosTime = 0;
 
@@ -50,9 +50,9 @@ public class DandylionPowerUpElement : PowerUpElement {
         if (pause) return;
         base.Update();
 
-        // _test is raised once the boost time runs out; this block ends the effect on the next
+        // _boostExpired is raised once the boost time runs out; this block ends the effect on the next
         // frame and lets another boost be used.
-        if (_usingPowerUp &&  _test) {
+        if (_usingPowerUp &&  _boostExpired) {
             GameManager.IsDandelionMulti = false;
             _usingPowerUp = false;
             GameManager.GlimmerEmiter.emit = false;
@@ -81,7 +81,7 @@ public class DandylionPowerUpElement : PowerUpElement {
         if (_usingPowerUp) {
 
             if (_actualBoosTime > _boostDuration) {
-                _test = true;
+                _boostExpired = true;
                 _actualBoosTime = 0;
                 _loadingTime = true;
             }
@@ -133,7 +133,7 @@ public class DandylionPowerUpElement : PowerUpElement {
 
         _usingPowerUp = true;
         _stopCounting = false;
-        _test = false;
+        _boostExpired = false;
 
         PlaySound();
 
@@ -142,7 +142,7 @@ public class DandylionPowerUpElement : PowerUpElement {
     public override void RestartPowerUp() {
 
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _actualBoosTime = 0;
         _boostDuration = 7f;
         _loadingTime = false;

@@ -20,7 +20,7 @@ public class DestroyElementPowerUpElement : PowerUpElement {
     private bool _usingPowerUp =  false;
 
     private bool _stopCounting =  true;
-    private bool _test =  false;
+    private bool _boostExpired =  false;
 
     private float _actualBoosTime = 0;
 
@@ -46,7 +46,7 @@ public class DestroyElementPowerUpElement : PowerUpElement {
         base.Update();
 
         // As in RestartPowerUp, the previous level's speed is used at END_LEVEL.
-        if (_usingPowerUp &&  _test) {
+        if (_usingPowerUp &&  _boostExpired) {
             List<FreeElement> list = GameManager.GetListElement();
 
             float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
@@ -80,7 +80,7 @@ public class DestroyElementPowerUpElement : PowerUpElement {
         if (_usingPowerUp) {
 
             if (_actualBoosTime > _boostDuration) {
-                _test = true;
+                _boostExpired = true;
                 _actualBoosTime = 0;
                 _loadingTime = true;
             }
@@ -171,7 +171,7 @@ public class DestroyElementPowerUpElement : PowerUpElement {
 
         _usingPowerUp = true;
         _stopCounting = false;
-        _test = false;
+        _boostExpired = false;
 
         PlaySound();
 
@@ -179,7 +179,7 @@ public class DestroyElementPowerUpElement : PowerUpElement {
 
     public override void RestartPowerUp() {
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _loadingTime = false;
         _stopCounting = true;
 

@@ -20,7 +20,7 @@ public class DestroyNightmaresPowerUp : PowerUpElement {
     private bool _usingPowerUp=false;
 
     private bool _stopCounting =  true;
-    private bool _test =  false;
+    private bool _boostExpired =  false;
 
     private float _actualBoosTime = 0;
 
@@ -62,7 +62,7 @@ public class DestroyNightmaresPowerUp : PowerUpElement {
 
         // Ends the effect one frame after the 3-second boost: restores the level speed, spawning
         // and the shared boost flag.
-        if (_usingPowerUp &&  _test) {
+        if (_usingPowerUp &&  _boostExpired) {
             List<FreeElement> list = GameManager.GetListElement();
 
             float speed = LevelManager.GetLevelInfo(LevelManager.actualLevel != Utils.LEVEL.END_LEVEL ? LevelManager.actualLevel : LevelManager.GetPreviousLevel()).ElementMoveSpeed;
@@ -96,7 +96,7 @@ public class DestroyNightmaresPowerUp : PowerUpElement {
         if (_usingPowerUp) {
 
             if (_actualBoosTime > _boostDuration) {
-                _test = true;
+                _boostExpired = true;
                 _actualBoosTime = 0;
                 _loadingTime = true;
             }
@@ -187,7 +187,7 @@ public class DestroyNightmaresPowerUp : PowerUpElement {
 
         _usingPowerUp = true;
         _stopCounting = false;
-        _test = false;
+        _boostExpired = false;
 
         PlaySound();
 
@@ -195,7 +195,7 @@ public class DestroyNightmaresPowerUp : PowerUpElement {
 
     public override void RestartPowerUp() {
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _loadingTime = false;
         _stopCounting = true;
 

@@ -14,7 +14,7 @@ public class ManaMultiplayerPowerUpElement : PowerUpElement {
     private bool _usingPowerUp=false;
 
     private bool _stopCounting =  true;
-    private bool _test =  false;
+    private bool _boostExpired =  false;
 
     private float _actualBoosTime = 0;
 
@@ -52,7 +52,7 @@ public class ManaMultiplayerPowerUpElement : PowerUpElement {
         base.Update();
 
         // Turning the multiplier off here ends the effect one frame after the 7-second boost.
-        if (_usingPowerUp &&  _test) {
+        if (_usingPowerUp &&  _boostExpired) {
             LineManager.ManaMultiplayer(false);
             _usingPowerUp = false;
             GameManager.GlimmerEmiter.emit = false;
@@ -77,7 +77,7 @@ public class ManaMultiplayerPowerUpElement : PowerUpElement {
         if (_usingPowerUp) {
 
             if (_actualBoosTime > _boostDuration) {
-                _test = true;
+                _boostExpired = true;
                 _actualBoosTime = 0;
                 _loadingTime = true;
             }
@@ -127,7 +127,7 @@ public class ManaMultiplayerPowerUpElement : PowerUpElement {
 
         _usingPowerUp = true;
         _stopCounting = false;
-        _test = false;
+        _boostExpired = false;
 
         PlaySound();
 
@@ -136,7 +136,7 @@ public class ManaMultiplayerPowerUpElement : PowerUpElement {
     public override void RestartPowerUp() {
 
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _actualBoosTime = 0;
         _boostDuration = 7f;
         _loadingTime = false;

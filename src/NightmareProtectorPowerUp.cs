@@ -13,7 +13,7 @@ public class NightmareProtectorPowerUp : PowerUpElement {
     private bool _usingPowerUp=false;
 
     private bool _stopCounting =  true;
-    private bool _test =  false;
+    private bool _boostExpired =  false;
 
     private float _actualBoosTime = 0;
 
@@ -54,7 +54,7 @@ public class NightmareProtectorPowerUp : PowerUpElement {
 
         // The shield drops one frame after the boost ends, together with the emitter and the
         // shared boost flag.
-        if (_usingPowerUp &&  _test) {
+        if (_usingPowerUp &&  _boostExpired) {
             Flow4Gameplay.Instance.IsNightmareProtector = false;
             _usingPowerUp = false;
             GameManager.GlimmerEmiter.emit = false;
@@ -79,7 +79,7 @@ public class NightmareProtectorPowerUp : PowerUpElement {
         if (_usingPowerUp) {
 
             if (_actualBoosTime > _boostDuration) {
-                _test = true;
+                _boostExpired = true;
                 _actualBoosTime = 0;
                 _loadingTime = true;
             }
@@ -124,7 +124,7 @@ public class NightmareProtectorPowerUp : PowerUpElement {
 
         _usingPowerUp = true;
         _stopCounting = false;
-        _test = false;
+        _boostExpired = false;
 
         Flow4Gameplay.Instance.IsNightmareProtector = true;
 
@@ -135,7 +135,7 @@ public class NightmareProtectorPowerUp : PowerUpElement {
     public override void RestartPowerUp() {
 
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _actualBoosTime = 0;
         _loadingTime = false;
         _stopCounting = true;

@@ -10,7 +10,7 @@ public class SlowMotionPowerUpElement : PowerUpElement
     public Color color;
 
     private bool _usingPowerUp = false;
-    private bool _test = false;
+    private bool _boostExpired = false;
     private bool _loadingTime = false;
 
     /// <summary>
@@ -58,9 +58,9 @@ public class SlowMotionPowerUpElement : PowerUpElement
             return;
 
         base.Update();
-        // _test marks the boost as expired; this releases the shared boost lock one frame after
+        // Once the boost has expired, this releases the shared boost lock one frame after
         // the timer ran past the duration.
-        if (_usingPowerUp && _test)
+        if (_usingPowerUp && _boostExpired)
         {
             _usingPowerUp = false;
             _endEffectTime = true;
@@ -88,7 +88,7 @@ public class SlowMotionPowerUpElement : PowerUpElement
             _actualBoosTime = 0.0f;
             tintColor = Utils.PowerUpActoveColor;
         }
-        if (_test && _endEffectTime)
+        if (_boostExpired && _endEffectTime)
         {
             if (Time.timeScale < 1)
             {
@@ -121,7 +121,7 @@ public class SlowMotionPowerUpElement : PowerUpElement
         }
         if (_actualBoosTime > _boostDuration)
         {
-            _test = true;
+            _boostExpired = true;
             _actualBoosTime = 0.0f;
             _loadingTime = true;
         }
@@ -185,7 +185,7 @@ public class SlowMotionPowerUpElement : PowerUpElement
 
              _usingPowerUp = true;
              _stopCounting = false;
-             _test = false;
+             _boostExpired = false;
              PlaySound();
          }
     }
@@ -193,7 +193,7 @@ public class SlowMotionPowerUpElement : PowerUpElement
     public override void RestartPowerUp()
     {
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _loadingTime = false;
         _stopCounting = true;
         _actualBoosTime = 0.0f;

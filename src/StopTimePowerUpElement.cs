@@ -10,7 +10,7 @@ public class StopTimePowerUpElement : PowerUpElement
     public Color color;
 
     private bool _usingPowerUp = false;
-    private bool _test = false;
+    private bool _boostExpired = false;
     private bool _loadingTime = false;
 
     private bool _stopCounting = true;
@@ -52,7 +52,7 @@ public class StopTimePowerUpElement : PowerUpElement
         base.Update();
         // Boost expired: restart element creation and element motion at the current level's speed,
         // and begin the ramp back up from 0.3.
-        if (_usingPowerUp && _test)
+        if (_usingPowerUp && _boostExpired)
         {
             Flow4Gameplay.Instance.StopCreate = false;
             _usingPowerUp = false;
@@ -85,7 +85,7 @@ public class StopTimePowerUpElement : PowerUpElement
             _actualBoosTime = 0.0f;
             tintColor = Utils.PowerUpActoveColor;
         }
-        if (_test && _endEffectTime)
+        if (_boostExpired && _endEffectTime)
         {
             if (Time.timeScale < 1)
             {
@@ -119,7 +119,7 @@ public class StopTimePowerUpElement : PowerUpElement
         }
         if (_actualBoosTime > _boostDuration)
         {
-            _test = true;
+            _boostExpired = true;
             _actualBoosTime = 0.0f;
             _loadingTime = true;
         }
@@ -200,7 +200,7 @@ public class StopTimePowerUpElement : PowerUpElement
 
             _usingPowerUp = true;
             _stopCounting = false;
-            _test = false;
+            _boostExpired = false;
             PlaySound();
         }
     }
@@ -209,7 +209,7 @@ public class StopTimePowerUpElement : PowerUpElement
     {
         
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _loadingTime = false;
         _stopCounting = true;
         _actualBoosTime = 0.0f;

@@ -9,7 +9,7 @@ public class StrongDreamPowerUpElement : PowerUpElement
     public Color color;
 
     private bool _usingPowerUp = false;
-    private bool _test = false;
+    private bool _boostExpired = false;
 
     private float _actualBoosTime = 0.0f;
     private float _boostDuration = 4.0f;
@@ -45,7 +45,7 @@ public class StrongDreamPowerUpElement : PowerUpElement
         base.Update();
         // The flag clears on the frame after the timer passes the duration, and the lock on other
         // boosts is released at the same time.
-        if (_usingPowerUp && _test)
+        if (_usingPowerUp && _boostExpired)
         {
             GameManager.IsStrongDream = false;
             _usingPowerUp = false;
@@ -74,7 +74,7 @@ public class StrongDreamPowerUpElement : PowerUpElement
 
         if (_actualBoosTime > _boostDuration)
         {
-            _test = true;
+            _boostExpired = true;
             _actualBoosTime = 0.0f;
             _loadingTime = true;
         }
@@ -130,7 +130,7 @@ public class StrongDreamPowerUpElement : PowerUpElement
 
             _usingPowerUp = true;
             _stopCounting = false;
-            _test = false;
+            _boostExpired = false;
             PlaySound();
         }
     }
@@ -138,7 +138,7 @@ public class StrongDreamPowerUpElement : PowerUpElement
     public override void RestartPowerUp()
     {
         _usingPowerUp = false;
-        _test = false;
+        _boostExpired = false;
         _actualBoosTime = 0.0f;
         _loadingTime = false;
         _stopCounting = true;
