@@ -49,13 +49,13 @@ public class Tutorial3: Tutorial
 
 		// The HUD is shifted left by 45% of the camera rect width in pixels, so it stays in view
 		// while it doubles in size.
-		float hudWidth = screen.rect.width * Screen.width*0.45f;
+		float xDiff = screen.rect.width * Screen.width*0.45f;
 
 		// Растягиваем HUD
 		float tmpTime = 0;
 		
 		iTween.ScaleTo(hud.gameObject, iTween.Hash("time", 1.5f, "x", hud.size.x*2.0f, "y", hud.size.y*2.0f, "easetype", iTween.EaseType.easeInExpo));
-		iTween.MoveBy (hud.gameObject, iTween.Hash ("time", 1.5f, "x", -hudWidth, "easetype", iTween.EaseType.easeInExpo));
+		iTween.MoveBy (hud.gameObject, iTween.Hash ("time", 1.5f, "x", -xDiff, "easetype", iTween.EaseType.easeInExpo));
 		tmpTime += 1.5f;
 
 		// The fill starts only after the 1.5 s zoom and lasts 0.7 s, so the restart is timed after

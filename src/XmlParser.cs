@@ -144,7 +144,7 @@ public class XmlParser
         for (int i = 0; i < node.ChildNodes.Count; i++)
         {
             string levelInfo = string.Empty;
-            string levelInfo2 = string.Empty;
+            string isNewValue = string.Empty;
             switch (node.ChildNodes[i].LocalName)
             {
                 case "background1":
@@ -158,9 +158,9 @@ public class XmlParser
                 case "new_element":
                     // Throws if <new_element> has no "isNew" attribute, which aborts the whole
                     // load and triggers the caller's fallback.
-                    levelInfo2 = node.ChildNodes[i].Attributes["isNew"].Value;
+                    isNewValue = node.ChildNodes[i].Attributes["isNew"].Value;
                     levelInfo = node.ChildNodes[i].InnerText;
-                    levelData.levelInfoData.newElement = Convert.ToBoolean(levelInfo2);
+                    levelData.levelInfoData.newElement = Convert.ToBoolean(isNewValue);
                     levelData.levelInfoData.newItemName = levelInfo;
                     break;
                 case "music":
