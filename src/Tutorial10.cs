@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class Tutorial10: Tutorial
 {
-	private BrainFreeElement clock1, clock2, clock3;
+	private BrainFreeElement brain1, brain2, brain3;
 	private NightmareFreeElement nightmare;
-	private Vector2 clockSize, fingerSize, fingerShadowSize;
+	private Vector2 brainSize, fingerSize, fingerShadowSize;
 
 	private Vector2 nightmarePosition;
 	private Color red = new Color(0.8f, 0.1f, 0.1f, 1);
@@ -48,15 +48,15 @@ public class Tutorial10: Tutorial
 		line.gameObject.active = true;
 		line.renderer.enabled = true;
 		
-		clock1 = (BrainFreeElement)ElementPrefabFactory.CreateElement (Utils.FREE_ELEMENT_TYPE.BRAIN);
-		clock2 = (BrainFreeElement)ElementPrefabFactory.CreateElement (Utils.FREE_ELEMENT_TYPE.BRAIN);
-		clock3 = (BrainFreeElement)ElementPrefabFactory.CreateElement (Utils.FREE_ELEMENT_TYPE.BRAIN);
+		brain1 = (BrainFreeElement)ElementPrefabFactory.CreateElement (Utils.FREE_ELEMENT_TYPE.BRAIN);
+		brain2 = (BrainFreeElement)ElementPrefabFactory.CreateElement (Utils.FREE_ELEMENT_TYPE.BRAIN);
+		brain3 = (BrainFreeElement)ElementPrefabFactory.CreateElement (Utils.FREE_ELEMENT_TYPE.BRAIN);
 
 		nightmare = (NightmareFreeElement)ElementPrefabFactory.CreateElement(Utils.FREE_ELEMENT_TYPE.NIGHTMARE);
 		
-		elements.Add(clock1);
-		elements.Add(clock2);
-		elements.Add(clock3);
+		elements.Add(brain1);
+		elements.Add(brain2);
+		elements.Add(brain3);
 		elements.Add(nightmare);
 
 		for (int i=0; i<elements.Count; i++) 
@@ -70,7 +70,7 @@ public class Tutorial10: Tutorial
 		nightmare.rotationSpeed = 1;
 		nightmare.size = new Vector2(Screen.height*0.1f, Screen.height*0.1f) ;
 
-		clockSize = clock1.size;
+		brainSize = brain1.size;
 		fingerSize = finger.size;
 		fingerShadowSize = fingerShadow.size;
 		
@@ -90,20 +90,20 @@ public class Tutorial10: Tutorial
 		
 		fingerParent.transform.position = new Vector3(-214, -36, fingerParent.transform.position.z);
 		
-		clock1.alpha = 1;
-		clock2.alpha = 1;
-		clock3.alpha = 1;
+		brain1.alpha = 1;
+		brain2.alpha = 1;
+		brain3.alpha = 1;
 		nightmare.alpha = 1;
 		
-		clock1.tintColor = Color.white;
-		clock2.tintColor = Color.white;
-		clock3.tintColor = Color.white;
+		brain1.tintColor = Color.white;
+		brain2.tintColor = Color.white;
+		brain3.tintColor = Color.white;
 		nightmare.tintColor = Color.white;
 		
-		clock1.position = new Vector2 (path[0].x, path[0].y);
+		brain1.position = new Vector2 (path[0].x, path[0].y);
 		// Waypoints 0, 4 and 8 are used, so this path needs at least 9 points.
-		clock2.position = new Vector2 (path[4].x, path[4].y);
-		clock3.position = new Vector2 (path[8].x, path[8].y);
+		brain2.position = new Vector2 (path[4].x, path[4].y);
+		brain3.position = new Vector2 (path[8].x, path[8].y);
 		
 		nightmare.position =  new Vector2 (50*(Screen.width/Utils.DestinityWidth), 380*(Screen.height/Utils.DestinityHeight));
 
@@ -114,7 +114,7 @@ public class Tutorial10: Tutorial
 		iTween.MoveTo(fingerParent, path[0], startTime);
 		iTween.ScaleTo(finger.gameObject, iTween.Hash("time", 0.5f, "x", 0.6f*finger.size.x, "y", 0.6f*finger.size.y, "delay", startTime));
 		iTween.ScaleTo(fingerShadow.gameObject, iTween.Hash("time", 0.5f, "x", 0.8f*fingerShadow.size.x, "y", 0.8f*fingerShadow.size.y, "delay", startTime));
-		iTween.ScaleTo (clock1.gameObject, iTween.Hash ("time", 0.5f, "x", 1.3f*clock1.size.x, "y", 1.3f*clock1.size.y, "delay", startTime));
+		iTween.ScaleTo (brain1.gameObject, iTween.Hash ("time", 0.5f, "x", 1.3f*brain1.size.x, "y", 1.3f*brain1.size.y, "delay", startTime));
 		iTween.ScaleTo (dummy, iTween.Hash ("time", 0.5f, "x", 10, "oncomplete", "ShowLine", "oncompleteparams", this,"delay", startTime));
 
 		startTime += 0.5f;
@@ -133,18 +133,18 @@ public class Tutorial10: Tutorial
 
 		startTime += 1.2f;
 		
-		iTween.ScaleTo (clock2.gameObject, iTween.Hash ("time", 0.5f, "x", 1.3f * clock1.size.x, "y", 1.3f * clock1.size.y, "delay", startTime));
+		iTween.ScaleTo (brain2.gameObject, iTween.Hash ("time", 0.5f, "x", 1.3f * brain1.size.x, "y", 1.3f * brain1.size.y, "delay", startTime));
 		
 		startTime += 0.8f;
 		
-		iTween.ScaleTo (clock3.gameObject, iTween.Hash ("time", 0.5f, "x", 1.3f * clock1.size.x, "y", 1.3f * clock1.size.y, "delay", startTime));
+		iTween.ScaleTo (brain3.gameObject, iTween.Hash ("time", 0.5f, "x", 1.3f * brain1.size.x, "y", 1.3f * brain1.size.y, "delay", startTime));
 		
 		startTime += 0.5f;
 		
 
-		iTween.ScaleTo (clock1.gameObject, iTween.Hash ("time", 1.2f, "x", clock1.size.x, "y", clock1.size.y, "delay", startTime));
-		iTween.ScaleTo (clock2.gameObject, iTween.Hash ("time", 1.2f, "x", clock2.size.x, "y", clock2.size.y, "delay", startTime));
-		iTween.ScaleTo (clock3.gameObject, iTween.Hash ("time", 1.2f, "x", clock2.size.x, "y", clock2.size.y, "delay", startTime));
+		iTween.ScaleTo (brain1.gameObject, iTween.Hash ("time", 1.2f, "x", brain1.size.x, "y", brain1.size.y, "delay", startTime));
+		iTween.ScaleTo (brain2.gameObject, iTween.Hash ("time", 1.2f, "x", brain2.size.x, "y", brain2.size.y, "delay", startTime));
+		iTween.ScaleTo (brain3.gameObject, iTween.Hash ("time", 1.2f, "x", brain2.size.x, "y", brain2.size.y, "delay", startTime));
 		iTween.ScaleTo (dummy, iTween.Hash ("time", 1.2f, "x", 10, "oncomplete", "InitAnimations", "oncompleteparams", this,"delay", startTime));
 		// The red flash and fade last 0.3 s, so the pieces stay hidden for the rest of the 1.2 s
 		// before the restart.
@@ -164,14 +164,14 @@ public class Tutorial10: Tutorial
 	{
 		line.material.SetColor ("_TintColor", red);
 		
-		clock1.tintColor = red;
-		clock2.tintColor = red;
-		clock3.tintColor = red;
+		brain1.tintColor = red;
+		brain2.tintColor = red;
+		brain3.tintColor = red;
 		nightmare.tintColor = red;
 		
-		clock1.alpha = val;
-		clock2.alpha = val;
-		clock3.alpha = val;
+		brain1.alpha = val;
+		brain2.alpha = val;
+		brain3.alpha = val;
 		nightmare.alpha = val;
 		line.SetWidth (lineWidth*val, lineWidth*val);
 	}

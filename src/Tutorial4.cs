@@ -12,7 +12,7 @@ public class Tutorial4 : Tutorial {
 
     private ClockFreeElement clock;
     private CatFreeElement cat;
-    private ClockFreeElement mask;
+    private ClockFreeElement clock2;
 
     private Vector2 fingerSize;
     private Vector2 fingerShadowSize;
@@ -55,11 +55,11 @@ public class Tutorial4 : Tutorial {
 
         clock = ElementPrefabFactory.CreateElement(Utils.FREE_ELEMENT_TYPE.CLOCK) as ClockFreeElement;
         cat = ElementPrefabFactory.CreateElement(Utils.FREE_ELEMENT_TYPE.CAT) as CatFreeElement;
-        mask = ElementPrefabFactory.CreateElement(Utils.FREE_ELEMENT_TYPE.CLOCK) as ClockFreeElement;
+        clock2 = ElementPrefabFactory.CreateElement(Utils.FREE_ELEMENT_TYPE.CLOCK) as ClockFreeElement;
 
         elements.Add(clock);
         elements.Add(cat);
-        elements.Add(mask);
+        elements.Add(clock2);
 
         // Elements are paused so their own movement does not fight the tweens; depth -252 and the
         // "alpha" material apply to every element in the list.
@@ -90,7 +90,7 @@ public class Tutorial4 : Tutorial {
         SetBlueBarSize(0f);
 
         clock.position = new Vector2(0.036f * Screen.width, 0.36f * Screen.height);
-        mask.position = new Vector2(-0.23f * Screen.width, 0.339f * Screen.height);
+        clock2.position = new Vector2(-0.23f * Screen.width, 0.339f * Screen.height);
         cat.position = new Vector3(0.333f * Screen.width, 0.315f * Screen.height);
 
         boost.alpha = 1f;
@@ -100,7 +100,7 @@ public class Tutorial4 : Tutorial {
         // At 1 s each, the three elements move down 100 together and return later at the same
         // speed.
         iTween.MoveBy(clock.gameObject, iTween.Hash("time", 1f, "y", -100f, "easetype", iTween.EaseType.linear));
-        iTween.MoveBy(mask.gameObject, iTween.Hash("time", 1f, "y", -100f, "easetype", iTween.EaseType.linear));
+        iTween.MoveBy(clock2.gameObject, iTween.Hash("time", 1f, "y", -100f, "easetype", iTween.EaseType.linear));
         iTween.MoveBy(cat.gameObject, iTween.Hash("time", 1f, "y", -100f, "easetype", iTween.EaseType.linear));
 
         iTween.MoveTo(fingerParent, iTween.Hash("time", 0.8f, "x", 215, "y", -40));
@@ -116,7 +116,7 @@ public class Tutorial4 : Tutorial {
         delay += 1.5f;
 
         iTween.MoveBy(clock.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay));
-        iTween.MoveBy(mask.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay));
+        iTween.MoveBy(clock2.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay));
         iTween.MoveBy(cat.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay));
 
         delay += 1.1f;
@@ -128,7 +128,7 @@ public class Tutorial4 : Tutorial {
         iTween.MoveBy(fingerParent, iTween.Hash("time", 1f, "x", 15, "y", -15, "delay", delay - 0.2f));
 
         iTween.MoveBy(clock.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay - 0.2f));
-        iTween.MoveBy(mask.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay - 0.2f));
+        iTween.MoveBy(clock2.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay - 0.2f));
         iTween.MoveBy(cat.gameObject, iTween.Hash("time", 1f, "y", 100f, "easetype", iTween.EaseType.linear, "delay", delay - 0.2f));
         delay += 1.1f;
 
