@@ -863,10 +863,10 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
                 _deltaTime = Time.deltaTime;
                 _actualTime += _deltaTime;
                 if (_actualTime < _duration) {
-                    Vector2 v2 = Vector2.zero;
-                    v2.x = _easyElasticOut.ease(_actualTime, fromValue.x, _orginalSize.x - fromValue.x, _duration);
-                    v2.y = _easyElasticOut.ease(_actualTime, fromValue.y, _orginalSize.y - fromValue.y, _duration);
-                    _fantasyFaild.size = v2;
+                    Vector2 size = Vector2.zero;
+                    size.x = _easyElasticOut.ease(_actualTime, fromValue.x, _orginalSize.x - fromValue.x, _duration);
+                    size.y = _easyElasticOut.ease(_actualTime, fromValue.y, _orginalSize.y - fromValue.y, _duration);
+                    _fantasyFaild.size = size;
                 }
                 if (_actualTime < _duration) {
                     _gameOverMask.alpha = _easeLinear.ease(_actualTime, 0, 1, _duration);

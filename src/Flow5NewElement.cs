@@ -101,16 +101,16 @@ public sealed class Flow5NewElement : FSMState<GameManager> {
         if (_isAnimation) {
             if (_tweenTime < _duration) {
                 // change pos
-                Vector2 vect = Vector2.zero;
-                vect.x = _circIn.ease(_tweenTime, fromValue.x, toValue.x - fromValue.x, _duration);
-                vect.y = _circIn.ease(_tweenTime, fromValue.y, toValue.y - fromValue.y, _duration);
-                newElement.position = vect;
+                Vector2 position = Vector2.zero;
+                position.x = _circIn.ease(_tweenTime, fromValue.x, toValue.x - fromValue.x, _duration);
+                position.y = _circIn.ease(_tweenTime, fromValue.y, toValue.y - fromValue.y, _duration);
+                newElement.position = position;
 
                 // change size
-                Vector2 vect2 = Vector2.zero;
-                vect2.x = _linear.ease(_tweenTime, 99.25f * (Screen.width / Utils.DestinityWidth), 397f * (Screen.width / Utils.DestinityWidth) - 99.25f * (Screen.width / Utils.DestinityWidth), _duration);
-                vect2.y = _linear.ease(_tweenTime, 84f * (Screen.height / Utils.DestinityHeight), 336f * (Screen.height / Utils.DestinityHeight) - 84f * (Screen.height / Utils.DestinityHeight), _duration);
-                newElement.size = vect2;
+                Vector2 size = Vector2.zero;
+                size.x = _linear.ease(_tweenTime, 99.25f * (Screen.width / Utils.DestinityWidth), 397f * (Screen.width / Utils.DestinityWidth) - 99.25f * (Screen.width / Utils.DestinityWidth), _duration);
+                size.y = _linear.ease(_tweenTime, 84f * (Screen.height / Utils.DestinityHeight), 336f * (Screen.height / Utils.DestinityHeight) - 84f * (Screen.height / Utils.DestinityHeight), _duration);
+                newElement.size = size;
             }
             else {
                 _isAnimation = false;

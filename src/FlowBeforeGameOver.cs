@@ -68,10 +68,10 @@ public sealed class FlowBeforeGameOver : FSMState<GameManager>
 
 		if (_actualTime < _duration)
 		{
-            Vector2 _value = Vector2.zero;
-            _value.x = _easyElasticOut.ease(_actualTime, fromValue.x, _orginalSize.x - fromValue.x, _duration);
-			_value.y = _easyElasticOut.ease(_actualTime, fromValue.y, _orginalSize.y - fromValue.y, _duration);			
-            _fantasyFaild.size = _value;
+            Vector2 size = Vector2.zero;
+            size.x = _easyElasticOut.ease(_actualTime, fromValue.x, _orginalSize.x - fromValue.x, _duration);
+			size.y = _easyElasticOut.ease(_actualTime, fromValue.y, _orginalSize.y - fromValue.y, _duration);			
+            _fantasyFaild.size = size;
         }
 
 		if (_actualTime < _duration)

@@ -437,9 +437,9 @@ public sealed class FlowChallenge: FSMState<GameManager>
 	
 		GUIManager.SetBlueBarSizeInstant(30, 0);
 		
-		GameObject player = GameObject.Find("helperText");
+		GameObject helperText = GameObject.Find("helperText");
 			
-		player.GetComponent<TextMesh>().renderer.enabled = false;
+		helperText.GetComponent<TextMesh>().renderer.enabled = false;
 		
 		_isPause = false;
 		_isTutorial = false;
@@ -452,7 +452,7 @@ public sealed class FlowChallenge: FSMState<GameManager>
 	/// </summary>
 	private void _CreateElement()
 	{
-		FreeElement newObject2 = null;
+		FreeElement newElement = null;
 		
 		int randElement = (int)UnityEngine.Random.Range(0.0f, (float)sumOfLevelCount);
 		
@@ -473,12 +473,12 @@ public sealed class FlowChallenge: FSMState<GameManager>
 						{
 							if(elemInfoCopy[j].elementType != Utils.FREE_ELEMENT_TYPE.NIGHTMARE)
 							{
-								newObject2 = ElementCache.GetElement(elemInfoCopy[j].elementType);
+								newElement = ElementCache.GetElement(elemInfoCopy[j].elementType);
 								break;
 							}
 						}
 					} else {
-						newObject2 = ElementCache.GetElement(elemInfoCopy[elemInfoCopy.Count-1  - i].elementType);
+						newElement = ElementCache.GetElement(elemInfoCopy[elemInfoCopy.Count-1  - i].elementType);
 					}
 				} else {
 					return;
@@ -487,45 +487,45 @@ public sealed class FlowChallenge: FSMState<GameManager>
 			}
 		}
 
-		if(newObject2.GetElementType() == Utils.FREE_ELEMENT_TYPE.NIGHTMARE)
+		if(newElement.GetElementType() == Utils.FREE_ELEMENT_TYPE.NIGHTMARE)
 		{
-			newObject2.SetSize(_elementSize * 1.25f, _elementSize * 1.25f);
+			newElement.SetSize(_elementSize * 1.25f, _elementSize * 1.25f);
 		} else {
-			newObject2.SetSize(_elementSize, _elementSize);
+			newElement.SetSize(_elementSize, _elementSize);
 		}
 		
 		
 		// Spawns just above the top edge at a random x that keeps the whole element on screen. If
 		// it overlaps the previously spawned element, it is pushed to the opposite side edge.
-		int count2 = GameManager.GetListElement().Count;
+		int elementCount = GameManager.GetListElement().Count;
 		
-		newObject2.position = new Vector2(Screen.width / 2 * -1 + newObject2.size.x / 2.0f + UnityEngine.Random.value * (Screen.width - newObject2.size.x),Screen.height/2 + newObject2.size.y/2.0f);
+		newElement.position = new Vector2(Screen.width / 2 * -1 + newElement.size.x / 2.0f + UnityEngine.Random.value * (Screen.width - newElement.size.x),Screen.height/2 + newElement.size.y/2.0f);
 		
-		if(count2 > 1)
+		if(elementCount > 1)
 		{
-			FreeElement temp = GameManager.GetListElement()[count2-2];
+			FreeElement temp = GameManager.GetListElement()[elementCount-2];
 			
 			
-			if(_IsCollision(temp, newObject2))
+			if(_IsCollision(temp, newElement))
 			{	
 				if(temp.position.x > 0)
 				{
-					newObject2.position = new Vector2(Screen.width / 2 * -1 + newObject2.size.x / 2.0f,Screen.height/2 + newObject2.size.y/2.0f);
+					newElement.position = new Vector2(Screen.width / 2 * -1 + newElement.size.x / 2.0f,Screen.height/2 + newElement.size.y/2.0f);
 				} else {
-					newObject2.position = new Vector2(Screen.width/2 - newObject2.size.x/2.0f,Screen.height/2 + newObject2.size.y/2.0f);
+					newElement.position = new Vector2(Screen.width/2 - newElement.size.x/2.0f,Screen.height/2 + newElement.size.y/2.0f);
 				}
 			}
 		
 		}
 		
-		newObject2.SetSpeed(actualLevelInfo.ElementMoveSpeed);
-		newObject2.rotationSpeed = UnityEngine.Random.Range(-1.0f, 1.0f);
+		newElement.SetSpeed(actualLevelInfo.ElementMoveSpeed);
+		newElement.rotationSpeed = UnityEngine.Random.Range(-1.0f, 1.0f);
 		// Clamps the spin to at least 0.5 in either direction, so every element visibly rotates.
-		if(newObject2.rotationSpeed < 0)
+		if(newElement.rotationSpeed < 0)
 		{
-			newObject2.rotationSpeed = Mathf.Min(newObject2.rotationSpeed, -0.5f);
+			newElement.rotationSpeed = Mathf.Min(newElement.rotationSpeed, -0.5f);
 		} else {
-			newObject2.rotationSpeed = Mathf.Max(newObject2.rotationSpeed, 0.5f);
+			newElement.rotationSpeed = Mathf.Max(newElement.rotationSpeed, 0.5f);
 		}
 	}
 	

@@ -372,11 +372,11 @@ public sealed class FlowGameOverRestart : FSMState<GameManager>
 		rect.width  =  W * RL_W;
 		rect.height =  H * RL_H;
 		if (playClicked) {
-			Color leftButtonColor = GUI.color;
+			Color prevColor = GUI.color;
 			GUI.color = buttonColor;
 			UpdateRect(rect);
 			GUI.Button(current, "Again", MainMenuManager.Options.rbBtnStyle);
-			GUI.color = leftButtonColor;		
+			GUI.color = prevColor;		
 		}
 		else if (GUI.Button(rect, "Again", MainMenuManager.Options.rbBtnStyle)) {
 			if(allowTouch) {
