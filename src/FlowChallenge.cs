@@ -287,7 +287,7 @@ public sealed class FlowChallenge: FSMState<GameManager>
 	public void AddMana(int mana)
 	{
 		_manaCurrentCount += mana;
-		GUIManager.SetBlueBarSize((int)_manaEndCount, (int)_manaCurrentCount);
+		GUIManager.SetBlueBarSize(_manaEndCount, _manaCurrentCount);
 	}
 	
 	public void SetSingleMoveMana(int mana)
