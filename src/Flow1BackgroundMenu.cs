@@ -38,7 +38,7 @@ public sealed class Flow1BackgroundMenu : FSMState<LayerManager>
             _levelText.GetComponent<TextMesh>().renderer.enabled = true;
             // Level 0 shows "[Start]"; otherwise the label is one-based, e.g. level value 4 shows
             // "[Level 5]".
-            if (LevelManager.actualLevel == 0)
+            if (LevelManager.actualLevel == Utils.LEVEL.LEVEL_1)
             {
                 _levelText.GetComponent<TextMesh>().text = "[Start]";
             }

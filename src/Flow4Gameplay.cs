@@ -100,12 +100,12 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
         /// </summary>
         private Flow4Gameplay() {
             _functionDelegates = new FunctionDelegate[6];
-            _functionDelegates[0] = TapElement;
-            _functionDelegates[1] = ClumpingElement;
-            _functionDelegates[2] = TimeSurvive;
-            _functionDelegates[3] = ElementSurvival;
-            _functionDelegates[4] = ManaStore;
-            _functionDelegates[5] = Infinite;
+            _functionDelegates[(int)EndType.TapElement] = TapElement;
+            _functionDelegates[(int)EndType.ClumpingElement] = ClumpingElement;
+            _functionDelegates[(int)EndType.TimeSurvive] = TimeSurvive;
+            _functionDelegates[(int)EndType.ElementSurvival] = ElementSurvival;
+            _functionDelegates[(int)EndType.ManaStore] = ManaStore;
+            _functionDelegates[(int)EndType.Infinite] = Infinite;
         }
 
         static Flow4Gameplay() {
@@ -388,7 +388,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
                 _CreateElement();
 
                 // useless if -> for tutorial creation of limited elements number
-                if((int)actualLevelInfo.levelName == 0) {
+                if(actualLevelInfo.levelName == Utils.LEVEL.LEVEL_1) {
                     GameManager.TutorialLauncher.UpdateForTut(1, 1);
                 }
                 else if (LevelManager.actualLevel == Utils.LEVEL.LEVEL_2) {
@@ -632,7 +632,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
             for(int i = 0; i < elemInfoCopy.Count; i++) {
                 width -= elemInfoCopy[elemInfoCopy.Count - 1 - i].count;
                 if(rand >= width) {
-                    if((int)elemInfoCopy[elemInfoCopy.Count - 1 - i].elementType != 0) {
+                    if(elemInfoCopy[elemInfoCopy.Count - 1 - i].elementType != Utils.FREE_ELEMENT_TYPE.EMPTY) {
 
                         if(_isNightmareProtector && elemInfoCopy[elemInfoCopy.Count - 1 - i].elementType == Utils.FREE_ELEMENT_TYPE.NIGHTMARE) {
                             // protect from creating nightmare -> create other element
@@ -906,7 +906,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
                     FlowGameOverRestart.badComplete = false;
                     // Challenge levels are numbered from 201; this turns the level into an index
                     // into the completed array.
-                    int challengeLevel = (int)LevelManager.actualLevel - 201;
+                    int challengeLevel = (int)LevelManager.actualLevel - (int)Utils.LEVEL.CHALLENGE_1;
                     PlayerStatInfo.ChallengeLevelInfo.completed[challengeLevel] = true;
 
                     if (!GUIManager.IsBlueBarChange) {
@@ -932,7 +932,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
 
         private bool _BadCompleteLevel(GameManager gManager) {
             // nightmare and mana are in minigame type -> only if minigame loose condition is from another f. type
-            if((int)LevelManager.actualLevel >= 101) {
+            if((int)LevelManager.actualLevel >= (int)Utils.LEVEL.MINIGAME_1) {
                 return _BadCompleteLevelWithRestart(gManager);
             }
 

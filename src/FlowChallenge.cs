@@ -783,7 +783,7 @@ public sealed class FlowChallenge: FSMState<GameManager>
 						FlowGameOverRestart.badComplete = false;
 						// Challenge levels are numbered from 201, so subtracting 201 gives the
 						// index into the completed array.
-						int challengeState = ((int)LevelManager.actualLevel - 201);
+						int challengeState = ((int)LevelManager.actualLevel - (int)Utils.LEVEL.CHALLENGE_1);
 						
 						PlayerStatInfo.ChallengeLevelInfo.completed[challengeState] = true;
 						gManager.ChangeState(FlowGameOverRestart.Instance);
