@@ -302,7 +302,7 @@ public class ChallengeMenuManager : MonoBehaviour
 		int count = 0;
 		// Counting stops at the first missing level id, so a gap in the challenge levels hides
 		// every challenge after it.
-		for( int i = 201; i < 301; i++)
+		for( int i = (int)Utils.LEVEL.CHALLENGE_1; i < (int)Utils.LEVEL.ENDLESS; i++)
 		{
 			if(LevelManager.HasLevel((Utils.LEVEL)i))
 			{
@@ -385,7 +385,7 @@ public class ChallengeMenuManager : MonoBehaviour
 
 			// Throws if a challenge level is missing, because GetLevelInfo returns null. The
 			// consecutive count above prevents this.
-			LevelInfo info = LevelManager.GetLevelInfo((Utils.LEVEL)(201 + i));
+			LevelInfo info = LevelManager.GetLevelInfo(Utils.LEVEL.CHALLENGE_1 + i);
 			element.wheelText = info.goalText;   
 			
 			buttons[i] = button;
@@ -475,7 +475,7 @@ public class ChallengeMenuManager : MonoBehaviour
 				limitY = - element.position.y;
 			}
 
-			LevelInfo info = LevelManager.GetLevelInfo((Utils.LEVEL)(201 + i));
+			LevelInfo info = LevelManager.GetLevelInfo(Utils.LEVEL.CHALLENGE_1 + i);
 
 			element.wheelText = info.goalText;
 		}

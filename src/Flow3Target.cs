@@ -177,7 +177,7 @@ public sealed class Flow3Target : FSMState<GameManager> {
         goalText.transform.localScale = goalScale;
 
         // Enum values of 101 and above reset score and the mana text before play starts.
-        if ((int)LevelManager.actualLevel >= (int)Utils.LEVEL.MINIGAME_1)
+        if (LevelManager.actualLevel >= Utils.LEVEL.MINIGAME_1)
         {
             PlayerStatInfo.Score = 0;
             GameObject.Find("ManaPointTxt").GetComponent<TextMesh>().text = "0";

@@ -932,7 +932,7 @@ public sealed class Flow4Gameplay : FSMState<GameManager> {
 
         private bool _BadCompleteLevel(GameManager gManager) {
             // nightmare and mana are in minigame type -> only if minigame loose condition is from another f. type
-            if((int)LevelManager.actualLevel >= (int)Utils.LEVEL.MINIGAME_1) {
+            if(LevelManager.actualLevel >= Utils.LEVEL.MINIGAME_1) {
                 return _BadCompleteLevelWithRestart(gManager);
             }
 

@@ -697,7 +697,7 @@ public class FreeElement : OTAnimatingSprite, IElement, IFreeElement
             isDestroy = true;
 
             // Level 0 is the tutorial; this advances its step.
-            if((int)LevelManager.actualLevel == 0)
+            if(LevelManager.actualLevel == Utils.LEVEL.LEVEL_1)
             {
                 GameManager.TutorialLauncher.UpdateForTut(10, 2);
             }

@@ -98,9 +98,9 @@ public class GameManager : MonoBehaviour {
         // Levels 1 to 24 open on the menu state, 101 and above start at the target flow with a
         // random gallery background, and level 0 and levels 25 to 100 begin with the background
         // enter flow.
-        if(((int)LevelManager.actualLevel != 0) && ((int)LevelManager.actualLevel < 25))
+        if((LevelManager.actualLevel != Utils.LEVEL.LEVEL_1) && ((int)LevelManager.actualLevel < 25))
             FSM.Configure(GameManager.instance, Menu.Instance);
-        else if((int)LevelManager.actualLevel >= 101) {
+        else if(LevelManager.actualLevel >= Utils.LEVEL.MINIGAME_1) {
             FSM.Configure(GameManager.instance, Flow3Target.Instance);
             SetRandomBackground();
         } else {
@@ -545,7 +545,7 @@ public class GameManager : MonoBehaviour {
         } else {
             // Level 0 is the tutorial, and its hint only advances if the line already held an
             // element.
-            if((int)LevelManager.actualLevel == 0 && instance._chousenElement.Count >= 1) {
+            if(LevelManager.actualLevel == Utils.LEVEL.LEVEL_1 && instance._chousenElement.Count >= 1) {
                 tutorialLauncher.UpdateForTut(10, 2);
             }
             element.DestroyWithParticle(LineManager.BadDestroyparticle != null, null);
@@ -699,7 +699,7 @@ public class GameManager : MonoBehaviour {
             _ResetState();
             moveCount = moveCount + 1;
 
-            if((int)LevelManager.actualLevel == 0) {
+            if(LevelManager.actualLevel == Utils.LEVEL.LEVEL_1) {
                 tutorialLauncher.UpdateForTut(1, 2);
             } else if(LevelManager.actualLevel == Utils.LEVEL.LEVEL_2) {
                 tutorialLauncher.UpdateForTut(1, 8);

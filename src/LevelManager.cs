@@ -51,8 +51,8 @@ public class LevelManager : MonoBehaviour
 	/// Mini games use level ids 101 to 200 and challenges use 201 to 300. Both ranges exclude the
 	/// upper bound.
 	/// </summary>
-	public static bool isMiniGame { get { return (int)instance._actualLevel >= 101 && (int)instance._actualLevel < 201; } }
-	public static bool isChallenge { get { return (int)instance._actualLevel >= 201 && (int)instance._actualLevel < 301; } }
+	public static bool isMiniGame { get { return instance._actualLevel >= Utils.LEVEL.MINIGAME_1 && instance._actualLevel < Utils.LEVEL.CHALLENGE_1; } }
+	public static bool isChallenge { get { return instance._actualLevel >= Utils.LEVEL.CHALLENGE_1 && instance._actualLevel < Utils.LEVEL.ENDLESS; } }
 	public static bool isEndless { get { return instance._actualLevel == Utils.LEVEL.ENDLESS; } }
 
 

@@ -98,7 +98,7 @@ public class NightmareFreeElement : FreeElement
             GameManager.DestroyChousenElement(true);
             LineManager.DestroyImmediately();
 
-            if ((int)LevelManager.actualLevel == 0)
+            if (LevelManager.actualLevel == Utils.LEVEL.LEVEL_1)
             {
                 GameManager.TutorialLauncher.UpdateForTut(10, 2);
             }
