@@ -20,17 +20,23 @@ public class Func : MonoBehaviour {
 	{
 	    StringBuilder result = new StringBuilder();
 	    int lineStart=0;
-	    int start = Mathf.Min(lineLength, txt.Length)-1;
+	    int start = lineLength;
 	    var exit = false;
 	    while (!exit)
 	    {
-	        // With empty txt, start is -1 and lands here at once, so the result is one empty line.
-	        if (start <= lineStart)
+	        // Once the rest fits (with empty txt at once), it is the last line, so empty txt gives one empty line.
+	        if (start >= txt.Length)
 	        {
 	            result.AppendLine(txt.Substring(lineStart));
 	            break;
 	        }
-	        for (var i = start; i > lineStart; i--)
+	        // Back from the limit to the last whitespace; where there is none, forward to the next one.
+	        var i = start;
+	        while (i > lineStart && !Char.IsWhiteSpace(txt,i))
+	            i--;
+	        if (i == lineStart)
+	            i = start;
+	        for (; ; i++)
 	        {
 	            if (Char.IsWhiteSpace(txt,i))
 	            {
@@ -44,13 +50,8 @@ public class Func : MonoBehaviour {
 	                exit = true;
 	                break;
 	            }
-	            if (i == lineStart+1)
-	            {
-	                result.AppendLine(txt.Substring(lineStart,start+1-lineStart));
-	                lineStart = start+1;
-	            }
 	        }
-	        start = Mathf.Min(lineLength+lineStart, txt.Length)-1;
+	        start = lineLength+lineStart;
 	    }
 	    return result.ToString();
 	}

@@ -43,6 +43,8 @@ public class LevelXmlTests
         Assert.True(LevelManager.HasLevel(Utils.LEVEL.MINIGAME_1) && LevelManager.HasLevel(Utils.LEVEL.MINIGAME_2));
         Assert.Equal(EndType.ManaSingleMove, LevelManager.GetLevelInfo(Utils.LEVEL.CHALLENGE_11).endLevelState.endLevelType);
         Assert.Equal(BadEndType.MoveLimit, LevelManager.GetLevelInfo(Utils.LEVEL.CHALLENGE_7).endLevelState.badEndLevelType);
+        // Level 3's goal, wrapped as Flow3Target wraps a story goal: a full line stays whole, a long word too.
+        Assert.Equal("Link 10\nfireflies\n", Func.BreakText(LevelManager.GetLevelInfo(Utils.LEVEL.LEVEL_3).goalText, 7));
 
         // The same values on a device whose culture writes a decimal comma.
         CultureInfo culture = CultureInfo.CurrentCulture;
